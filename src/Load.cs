@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class Load : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,100 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class PartyHeroContent : MonoBehaviour {
+
+    public RectTransform Hero;
+    float ct = 0f;
+    
+	void Awake () {
+
+        PartyListCreate.PartyInHeros.Clear();
+
+        SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
+        string key = "select * from party";
+        DataTable data = sqlDB.ExecuteQuery(key);
+
+        foreach (DataRow row in data.Rows)
+        {
+            for (int _i = 1; _i <= 5; _i++)
+            {
+                int cnt = (int)row["p" + _i];
+
+                if(cnt > 0)
+                {
+                    PartyListCreate.PartyInHeros.Add(cnt);
+                }
+            }
+        }
+
+        key = "select * from hero where lv>0";
+        data = sqlDB.ExecuteQuery(key);
+
+        int heroID = 0;
+
+        foreach (DataRow row in data.Rows)
+        {
+            RectTransform instance = Instantiate(Hero);
+            heroID = (int)row["id"];
+            instance.name = string.Empty + heroID;
+
+            if (General.heros[heroID - 1, 0] == null)
+            {
+                General.HeroLoad(heroID - 1);
+            }
+
+            instance.transform.FindChild("PartyDragSprite").GetComponent<Image>().sprite = General.heros[heroID - 1, 0];
+            instance.transform.FindChild("PartyDragSprite").gameObject.name = "Hero" + heroID;
+            
+            instance.transform.SetParent(this.gameObject.transform);
+            
+            instance.transform.FindChild("Lv").GetComponent<Text>().text = "Lv:" + (int)row["Lv"];
+
+            instance.transform.localScale = new Vector3(1f , 1f , 1f);
+
+            HeroStatusClass.HeroStatus status = HeroStatusClass.Heros[heroID-1];
+                        
+            instance.gameObject.SetActive(true);
+
+            if (Application.systemLanguage == SystemLanguage.Korean)
+            {
+                instance.transform.FindChild("StatusPanel/Atk").GetComponent<Text>().text = "공:" + General.StringFormat(status.Atk);
+                instance.transform.FindChild("StatusPanel/def").GetComponent<Text>().text = "방:" + General.StringFormat(status.Def);
+                instance.transform.FindChild("StatusPanel/sch").GetComponent<Text>().text = "탐:" + General.StringFormat(status.Sch);
+            }
+            else
+            {
+                instance.transform.FindChild("StatusPanel/Atk").GetComponent<Text>().text = "攻:" + General.StringFormat(status.Atk);
+                instance.transform.FindChild("StatusPanel/def").GetComponent<Text>().text = "防:" + General.StringFormat(status.Def);
+                instance.transform.FindChild("StatusPanel/sch").GetComponent<Text>().text = "探:" + General.StringFormat(status.Sch);
+            }
+            
+            key = "SELECT guild_hero_master.id, guild_Name_master.name, Hero.Lv FROM(guild_hero_master INNER JOIN guild_Name_master ON guild_hero_master.guildid = guild_Name_master.id) INNER JOIN Hero ON guild_hero_master.id = Hero.id WHERE Hero.id=" + heroID;
+            DataTable dt = sqlDB.ExecuteQuery(key);
+            
+            int iPartyID = PartyListCreate.PartyInHeros.IndexOf(heroID);
+            
+            if (iPartyID >= 0)
+            {
+                instance.transform.FindChild("Hero"+heroID).GetComponent<Image>().enabled = false;
+                if (Application.systemLanguage == SystemLanguage.Korean)
+                {
+                    instance.transform.FindChild("GuildID").GetComponent<Text>().text = "사용중";
+                }
+                else
+                {
+                    instance.transform.FindChild("GuildID").GetComponent<Text>().text = "使用中";
+                }
+            }
+            else
+            {
+                instance.transform.FindChild("Hero"+heroID).GetComponent<Image>().enabled = true;
+
+                instance.transform.FindChild("GuildID").GetComponent<Text>().text = string.Empty;
+            }
+
+            instance.transform.FindChild("GuildNamePanel/GuildName").GetComponent<Text>().text = string.Empty + General.getGuildName(heroID);
+            
+        }
+	}
+}

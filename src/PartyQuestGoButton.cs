@@ -1,0 +1,55 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class PartyQuestGoButton : MonoBehaviour
+{
+    GameObject i;
+    bool sw;
+
+    // Use this for initialization
+    void Start()
+    {
+        i = this.gameObject.transform.parent.transform.FindChild("Heros/1/Image/id").gameObject;
+
+        sw = false;
+
+        //出発中判定
+        if (this.gameObject.transform.parent.transform.FindChild("MSG").GetComponent<Text>().text == "クエスト出発中")
+        {
+            sw = true;
+        }
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (int.Parse(i.GetComponent<Text>().text) == 0)
+        {//ヒーローがいないパーティなら
+            GetComponent<Button>().interactable = false;
+        }
+        else if (sw)
+        {//出発中は使用できないように
+            GetComponent<Button>().interactable = false;
+        }
+        else
+        {
+            GetComponent<Button>().interactable = true;
+        }
+    }
+
+    public void GoQuest()
+    {
+        SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_yes");
+
+        //クエストを出発するパーティ番号を保存
+        GameObject parent = this.gameObject.transform.parent.gameObject;
+
+        int GepnowQuest = int.Parse(parent.name);
+
+        Party.PageCnt = GepnowQuest;
+
+        FadeManager.Instance.LoadLevel("QuestConfirm", 0.2f);
+    }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class QuestMenu : MonoBehaviour {
+
+	void Start () {
+	}
+
+
+    // Update is called once per frame
+    void Update ()
+    {
+        var no = int.Parse(transform.gameObject.transform.name);
+        if (QuestMenuBase.go[no-1] == 2)
+        {
+            if (Application.systemLanguage == SystemLanguage.Korean)
+            {
+                transform.gameObject.transform.FindChild("QuestAction").GetComponent<Text>().text = "퀘스트 완료！";
+            }
+            else
+            {
+                transform.gameObject.transform.FindChild("QuestAction").GetComponent<Text>().text = "クエスト完了！";
+            }
+        }
+    }
+
+    public void QuestMenu1() {
+		var no = transform.gameObject.transform.name;
+		QuestMenuBase.Quest = int.Parse(no);
+        SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_yes");
+        if (QuestMenuBase.go[QuestMenuBase.Quest - 1] == 2)
+        {
+            FadeManager.Instance.LoadLevel("QuestComplite", 0.1f);
+        }
+        else
+        {
+			General.QuestToParty = true;
+
+            if (Application.systemLanguage == SystemLanguage.Korean)
+            {
+                if (transform.gameObject.transform.FindChild("QuestAction").GetComponent<Text>().text != "퀘스트 실행중")
+                {
+                    FadeManager.Instance.LoadLevel("party", 0.1f);
+                }
+            }
+            else
+            {
+                if (transform.gameObject.transform.FindChild("QuestAction").GetComponent<Text>().text != "クエスト実行中")
+                {
+                    FadeManager.Instance.LoadLevel("party", 0.1f);
+                }
+            }
+        }
+    }
+}

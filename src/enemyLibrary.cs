@@ -1,0 +1,131 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Data;
+using System.Numerics;
+
+public class enemyLibrary : MonoBehaviour
+{
+	void Start()
+	{
+		GameObject.Find("Canvas/GameObject/Slider").GetComponent<Slider>().value = 1;
+		SliderValueChange();
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+
+	}
+
+	public void monChangeL()
+	{
+		float now = GameObject.Find("Canvas/GameObject/Slider").GetComponent<Slider>().value;
+		now--;
+		if (now <= 0)
+		{
+			now = 1;
+		}
+		GameObject.Find("Canvas/GameObject/Slider").GetComponent<Slider>().value = now;
+		SliderValueChange();
+	}
+
+	public void monChangeR()
+	{
+		float now = GameObject.Find("Canvas/GameObject/Slider").GetComponent<Slider>().value;
+		now++;
+		if (now > 561)
+		{
+			now = 561;
+		}
+		GameObject.Find("Canvas/GameObject/Slider").GetComponent<Slider>().value = now;
+		SliderValueChange();
+	}
+
+	public void SliderValueChange()
+	{
+		string StrS = string.Empty;
+		int now = int.Parse("" + GameObject.Find("Canvas/GameObject/Slider").GetComponent<Slider>().value);
+		now--;
+		int n = now;
+		//モンスターの画像を変更
+		Image img1 = GameObject.Find("Canvas/GameObject/Image").GetComponent<Image>();
+		if (General.EnemySpriteSrc[n] == string.Empty)
+		{
+			//スイッチデータベースに接続
+			SqliteDatabase sqliteDB = new SqliteDatabase("GameMaster.db");
+
+			//データーベースからデータを読み来る。
+			StrS = "select * from enemyMasterN";
+
+			//テーブルに読み込み
+			DataTable dataTable = sqliteDB.ExecuteQuery(StrS);
+			foreach (DataRow rows in dataTable.Rows)
+			{
+				string t = (string)rows["SRC"];
+				t = t.Replace(".png", "");
+				General.EnemySpriteSrc[n] = "sprite/enemy/" + t;
+
+				var bigi = new BigInteger("0");
+				bigi = new BigInteger((string)rows["HP"]);
+				General.EnemyHP[n] = bigi;
+				bigi = new BigInteger((string)rows["PRISE"]);
+				General.EnemyPrise[n] = bigi;
+				bigi = new BigInteger((string)rows["PAY"]);
+				General.EnemyPay[n] = bigi;
+				bigi = new BigInteger((string)rows["ATTACK"]);
+				General.EnemyAttack.Add(bigi);
+
+				General.EnemyDown[n] = (int)rows["DOWN"];
+				General.EnemyOpen[n] = (int)rows["OPEN"];
+				General.EnemyRank[n] = (int)rows["RANK"];
+			}
+		}
+		img1.sprite = Resources.Load<Sprite>(General.EnemySpriteSrc[now]);
+		img1.SetNativeSize();
+
+		if (General.EnemyOpen[now] == 1)
+		{
+			img1.color = Color.white;
+			if (Application.systemLanguage == SystemLanguage.Korean)
+			{
+				GameObject.Find("Canvas/GameObject/monID").GetComponent<Text>().text = "Floor:" + (now + 1);
+				GameObject.Find("Canvas/GameObject/monHP").GetComponent<Text>().text = "기본HP:" + General.EnemyHP[now];
+				GameObject.Find("Canvas/GameObject/monDOWN").GetComponent<Text>().text = "격퇴수:" + General.StringFormat(General.EnemyDown[now]);
+				GameObject.Find("Canvas/GameObject/monGold").GetComponent<Text>().text = "기본Gold:" + General.StringFormat(General.EnemyPay[now]);
+				GameObject.Find("Canvas/GameObject/monExp").GetComponent<Text>().text = "기본Exp:" + (General.StringFormat((General.EnemyPay[now] / 10) * (General.EnemyDown[now] * General.EnemyRank[now]) + General.EnemyPay[now] / 10));
+				GameObject.Find("Canvas/GameObject/monRank").GetComponent<Text>().text = "랭크:" + General.EnemyRank[now];
+			}
+			else
+			{
+				GameObject.Find("Canvas/GameObject/monID").GetComponent<Text>().text = "Floor:" + (now + 1);
+				GameObject.Find("Canvas/GameObject/monHP").GetComponent<Text>().text = "基本HP:" + General.EnemyHP[now];
+				GameObject.Find("Canvas/GameObject/monDOWN").GetComponent<Text>().text = "倒した数:" + General.StringFormat(General.EnemyDown[now]);
+				GameObject.Find("Canvas/GameObject/monGold").GetComponent<Text>().text = "基本Gold:" + General.StringFormat(General.EnemyPay[now]);
+				GameObject.Find("Canvas/GameObject/monExp").GetComponent<Text>().text = "基本Exp:" + (General.StringFormat((General.EnemyPay[now] / 10) * (General.EnemyDown[now] * General.EnemyRank[now]) + General.EnemyPay[now] / 10));
+				GameObject.Find("Canvas/GameObject/monRank").GetComponent<Text>().text = "ランク:" + General.EnemyRank[now];
+			}
+		}
+		else
+		{
+			img1.color = Color.black;
+			if (Application.systemLanguage == SystemLanguage.Korean)
+			{
+				GameObject.Find("Canvas/GameObject/monID").GetComponent<Text>().text = "Floor:" + (now + 1);
+				GameObject.Find("Canvas/GameObject/monHP").GetComponent<Text>().text = "기본HP:???";
+				GameObject.Find("Canvas/GameObject/monDOWN").GetComponent<Text>().text = "격퇴수:???";
+				GameObject.Find("Canvas/GameObject/monGold").GetComponent<Text>().text = "기본Gold:???";
+				GameObject.Find("Canvas/GameObject/monExp").GetComponent<Text>().text = "기본Exp:???";
+				GameObject.Find("Canvas/GameObject/monRank").GetComponent<Text>().text = "랭크:???";
+			}
+			else
+			{
+				GameObject.Find("Canvas/GameObject/monID").GetComponent<Text>().text = "Floor:" + (now + 1);
+				GameObject.Find("Canvas/GameObject/monHP").GetComponent<Text>().text = "基本HP:???";
+				GameObject.Find("Canvas/GameObject/monDOWN").GetComponent<Text>().text = "倒した数:???";
+				GameObject.Find("Canvas/GameObject/monGold").GetComponent<Text>().text = "基本Gold:???";
+				GameObject.Find("Canvas/GameObject/monExp").GetComponent<Text>().text = "基本Exp:???";
+				GameObject.Find("Canvas/GameObject/monRank").GetComponent<Text>().text = "ランク:???";
+			}
+		}
+	}
+}

@@ -1,0 +1,223 @@
+using UnityEngine;
+using System.Collections;
+using UnityEngine.UI;
+using System.Numerics;
+using System.Collections.Generic;
+
+public class itemSellDialog : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	public void sellOK(){
+
+        GameObject BaseObj = GameObject.Find("Canvas/sellDialog");
+        SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
+
+		for (int i = 0; i < itemlistcontroller.sellIds.Count; i++) {
+			Debug.Log ("sell id:"+itemlistcontroller.sellIds [i]);
+			string sqlQuery = "delete from item where id="+itemlistcontroller.sellIds[i];
+			sqlDB.ExecuteQuery (sqlQuery);
+		}
+
+		BigInteger money = new BigInteger (""+BaseObj.transform.Find ("sellMoney").GetComponent<Text> ().text);
+      
+        General.AddMoney(money);
+        SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se_yes");
+        FadeManager.Instance.LoadLevel("itemList", 0f);
+    }
+
+	public void sellCancel(){
+
+		Destroy (GameObject.Find ("Canvas/sellDialog").gameObject);
+    
+	}
+
+	public void sellOK_All(){
+        //まとめて売る
+
+        int rank= this.gameObject.transform.parent.gameObject.transform.FindChild ("RankBox").GetComponent<ComboBox> ().SelectedIndex;
+		int type= this.gameObject.transform.parent.gameObject.transform.FindChild ("TypeBox").GetComponent<ComboBox> ().SelectedIndex;
+		if (type == 6) {
+			type = 7;
+		}
+		string str1 = string.Empty;
+		if (type == 0) {
+			str1 = string.Empty;
+		} else {
+			str1 = " item.type="+type;
+		}
+
+
+
+		Debug.Log ("rank;"+rank+" type;"+type);
+
+		string str2=string.Empty;
+		switch (rank) {
+		case 0:
+			str2 = " and rank<1";
+			break;
+		case 1:
+			str2 = " and rank<2";
+			break;
+		case 2:
+			str2 = " and rank<3";
+			break;
+		case 3:
+			str2 = " and rank<4";
+			break;
+		case 4:
+			str2 = " and rank<5";
+			break;
+		case 5:
+			str2 = " and rank<6";
+			break;
+		case 6:
+			str2 = " and rank<7";
+			break;
+		case 7:
+			str2 = " and rank<8";
+			break;
+		case 8:
+			str2 = " and rank<9";
+			break;
+		case 9:
+			str2 = " and rank<10";
+			break;
+		case 10:
+			str2 = string.Empty;
+			break;
+
+
+		}
+
+
+		//計算
+		BigInteger sell = 0;
+		SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
+		if (type == 0) {
+			//全部
+			for (int i = 1; i <= 7; i++) {
+				if (i != 6) {
+					string str3 = CreateQuery (i,0) + "WHERE equip=0 and item.type = " + i + str2;
+
+					DataTable table_id = sqlDB.ExecuteQuery (str3);
+
+					Debug.Log ("select sq;"+str3);
+
+					foreach (DataRow row_id in table_id.Rows) {
+						sell = sell + ((int)row_id ["rank"] * 50) + General.roop (new BigInteger (""+250), (int)row_id ["lv"], 1.2f);
+					}
+					table_id = null;
+					str3 = "delete from item where (item.id) in (" + CreateQuery(i,1)+ " WHERE equip=0 and item.type = " + i + str2 + ")";
+					sqlDB.ExecuteQuery (str3);
+				}
+
+			}
+
+		} else if (type != 6) {
+			string str3 = CreateQuery (type,0) + "WHERE equip=0 and "+str1 + str2;
+
+			DataTable table_id = sqlDB.ExecuteQuery (str3);
+			foreach (DataRow row_id in table_id.Rows) {
+				sell = sell + ((int)row_id ["rank"] * 50) + General.roop (new BigInteger (""+250), (int)row_id ["lv"], 1.2f);
+			}
+			str3 = "delete from item where (item.id) in ("+CreateQuery(type,1)+" WHERE equip=0 and "+str1+str2+ ")";
+			sqlDB.ExecuteQuery (str3);
+		}
+
+		if (sell > 0) {
+			StartCoroutine ("Msg", sell);
+		}
+    }
+
+	IEnumerator Msg(BigInteger sell){
+		
+
+		yield return new WaitForSeconds (0.5f);
+              SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se_equip");
+		General.AddMoney (sell);
+
+
+        GameObject prefabs = (GameObject)Resources.Load("Prefab/MsgPanel");
+
+        GameObject obj = GameObject.Find("DialogCanvas");
+
+        RectTransform pref = prefabs.GetComponent<RectTransform>();
+
+        RectTransform panel = (RectTransform)Instantiate(pref);
+
+        panel.name = "MsgPanel";
+
+        panel.transform.localPosition = new Vector3(0, +300);
+        panel.transform.SetParent(obj.transform, false);
+        if (Application.systemLanguage == SystemLanguage.Korean)
+        {
+            panel.transform.FindChild("Text").GetComponent<Text>().text = ""+General.StringFormat(sell)+"G 손에 넣었다！";
+        }
+        else
+        {
+			panel.transform.FindChild ("Text").GetComponent<Text> ().text = "" + General.StringFormat (sell) + "G 手に入れた！";
+		}
+    }
+
+	string CreateType(int type){
+		string str = string.Empty;
+		switch (type) {
+		case 1:
+			str = "helm";
+			break;
+		case 2:
+			str = "armor";
+			break;
+		case 3:
+			str = "shield";
+			break;
+		case 4:
+			str = "shoes";
+			break;
+		case 5:
+			str = "globe";
+			break;
+		case 6:
+			str = "accesory";
+			break;
+		case 7:
+			str = "weapon";
+			break;
+
+
+
+		}
+		return str;
+	}
+	string CreateQuery(int type,int st){
+
+		string str1 = CreateType (type);
+		string str2 = string.Empty;
+		if (st == 0) {
+			str2 = "SELECT item.id, rank, item.lv FROM " + str1 + " INNER JOIN item ON " + str1 + ".id = item.typeid ";
+		} else {
+			str2 = "SELECT item.id FROM " + str1 + " INNER JOIN item ON " + str1 + ".id = item.typeid ";
+
+		}
+		return str2;
+
+	}
+
+
+	public void sellCancel_All(){
+
+		Destroy (GameObject.Find("DialogCanvas").gameObject);
+		FadeManager.Instance.LoadLevel ("ItemList", 0f);
+
+	}
+
+}

@@ -1,0 +1,345 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using System.Data;
+
+using UnityEngine.SceneManagement;
+
+
+public class itemlistcontroller : MonoBehaviour
+{
+    public static List<int> itemLv = new List<int>();
+    public static List<int> itemPlus = new List<int>();
+    public static List<string> itemSrc = new List<string>();
+    public static List<string> itemName = new List<string>();
+    public static List<int> itemNum = new List<int>();
+    public static List<string> itemType = new List<string>();
+    public static List<int> itemid = new List<int>();
+
+
+    public static List<int> itemequip = new List<int>();
+    public static List<int> itemequipHero = new List<int>();
+    public static List<int> itemrank = new List<int>();
+    public static List<string> itemSkillName = new List<string>();
+    public static List<int> itemSkillLv = new List<int>();
+    public static List<int> sellIds = new List<int>();
+
+    public static int max = 30;
+    [SerializeField]
+    private GameObject prefab;
+    // Use this for initialization
+    void Start()
+    {
+
+        string mae = string.Empty;
+        if (SceneChangeList.SceneChangeArray.Count == 0)
+        {
+            mae = "etc";
+        }
+        else
+        {
+            mae = SceneChangeList.SceneChangeArray[SceneChangeList.SceneChangeArray.Count - 1];
+
+        }
+
+        if (mae == "etc" || mae == "ItemList") { }
+        else
+        {
+            GameObject.Find("Canvas/Panel/btnSell_All").gameObject.SetActive(false);
+        }
+
+        LoadItem();
+        attachItem();
+
+    }
+
+
+
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    void attachItem()
+    {
+        for (int i = 0; i < max; i++)
+        {
+            GameObject newPrefab = Instantiate(prefab);
+            newPrefab.transform.SetParent(this.transform, false);
+            newPrefab.SetActive(true);
+            newPrefab.name = string.Empty + i;
+        }
+    }
+
+    public static void LoadItem()
+    {
+        int soL = General.SortIndex;
+        if (soL == 0)
+        {
+            soL = 1;
+        }
+        int paL = General.PageIndex;
+        if (paL == 0)
+        {
+            paL = 1;
+        }
+        int viL = ItemSelectPage.PageViewCount;
+
+        string orderSql = string.Empty;
+        switch (soL)
+        {
+            case 1: //レベル降順
+                orderSql = " order by lv DESC";
+                break;
+            case 2: //レベル昇順
+                orderSql = " order by lv ASC";
+                break;
+            case 3: //強さ降順
+                if (General.SelectedItemType == 7)
+                {
+                    orderSql = " order by plus+attack DESC";
+
+                }
+                else if (General.SelectedItemType == 6)
+                {
+                    orderSql = " order by skill.id DESC";
+                }
+                else
+                {
+                    orderSql = " order by plus+defence DESC";
+                }
+
+                break;
+            case 4: //強さ昇順
+                if (General.SelectedItemType == 7)
+                {
+                    orderSql = " order by plus+attack ASC";
+                }
+                else if (General.SelectedItemType == 6)
+                {
+                    orderSql = " order by skill.id ASC";
+                }
+                else
+                {
+                    orderSql = " order by plus+defence ASC";
+                }
+
+                break;
+            case 5: //レア度降順
+                orderSql = " order by rank DESC";
+                break;
+            case 6: //レア度昇順
+                orderSql = " order by rank ASC";
+                break;
+            case 7: //アイテムid降順
+                orderSql = " order by id DESC";
+                break;
+            case 8: //アイテムid昇順
+                orderSql = " order by id ASC";
+                break;
+        }
+
+        SqliteDatabase sql = new SqliteDatabase("GameMaster.db");
+        string sqlQuery = string.Empty;
+        string col = string.Empty;
+
+
+
+        if (General.SelectedItemType == 0)
+        {
+            General.SelectedItemType = (int)7;
+        }
+
+
+        switch (General.SelectedItemType)
+        {
+            case (int)1:
+                col = "helm";
+                break;
+            case (int)2:
+                col = "armor";
+                break;
+            case (int)3:
+                col = "shield";
+                break;
+            case (int)4:
+                col = "shoes";
+                break;
+            case (int)5:
+                col = "globe";
+                break;
+            case (int)6:
+                col = "accesory";
+                break;
+            case (int)7:
+                col = "weapon";
+                break;
+            default:
+                col = "weapon";
+                break;
+        }
+        itemequip.Clear();
+        itemequipHero.Clear();
+        sqlQuery = "select id, " + col + " as e from Hero where " + col + ">0";
+        DataTable dt = sql.ExecuteQuery(sqlQuery);
+        foreach (DataRow dr in dt.Rows)
+        {
+            itemequip.Add((int)dr["e"]);
+            itemequipHero.Add((int)dr["id"]);
+        }
+
+        if (General.SelectedItemType > 0)
+        {
+            if (General.SelectedItemType == (int)7)
+            {
+
+                sqlQuery = "SELECT item.id, item.type, item.typeid, item.lv, item.plus, weapon.src, weapon.name,rank, weapon.attack, weapon.wtype, wtype.typename ";
+                sqlQuery += "FROM (item INNER JOIN weapon ON item.typeid = weapon.id) INNER JOIN wtype ON weapon.wtype = wtype.id ";
+                string sqlTemp = sqlQuery;
+                sqlQuery = sqlTemp + "WHERE item.type="
+                 + General.SelectedItemType
+                 + orderSql + ",name desc limit " + viL + " offset " + ((paL - 1) * viL);
+
+
+
+            }
+            else
+            {
+                //武器以外
+                col = null;
+                switch (General.SelectedItemType)
+                {
+                    case (int)1:
+                        col = "helm";
+                        break;
+                    case (int)2:
+                        col = "armor";
+                        break;
+                    case (int)3:
+                        col = "shield";
+                        break;
+                    case (int)4:
+                        col = "shoes";
+                        break;
+                    case (int)5:
+                        col = "globe";
+                        break;
+                    case (int)6:
+                        col = "accesory";
+                        break;
+                    case (int)7:
+                        col = "weapon";
+                        break;
+                }
+                if (General.SelectedItemType == (int)6)
+                {
+                    //アクセ
+                    sqlQuery = "SELECT item.id, accesory.name,src, skill.name AS sname, item.skilllv FROM (item INNER JOIN accesory ON item.typeid = accesory.id) INNER JOIN skill ON item.skillid = skill.id " +
+                                " WHERE (((item.type)=6))" + orderSql + ",accesory.name desc limit " + viL + " offset " + ((paL - 1) * viL);
+
+
+                }
+                else
+                {
+                    sqlQuery = "SELECT item.id, name, lv, defence, plus, src,typeid,rank ";
+                    string sqlTemp = sqlQuery;
+
+                    sqlQuery = sqlTemp + "FROM " + col + " INNER JOIN item ON " + col + ".id = item.typeid ";
+
+                    sqlTemp = sqlQuery;
+                    sqlQuery = sqlTemp + "WHERE type=" + General.SelectedItemType + orderSql + ",name desc limit " + viL + " offset " + ((paL - 1) * viL);
+
+                }
+
+            }
+            itemid.Clear();
+            itemLv.Clear();
+            itemPlus.Clear();
+            itemSrc.Clear();
+            itemName.Clear();
+            itemNum.Clear();
+            itemType.Clear();
+            itemrank.Clear();
+            itemSkillLv.Clear();
+            itemSkillName.Clear();
+            dt = sql.ExecuteQuery(sqlQuery);
+
+            int val = 0;
+            foreach (DataRow dr in dt.Rows)
+            {
+                if (General.SelectedItemType == (int)6)
+                {
+                    itemName.Add((string)dr["name"]);
+                    itemSkillName.Add((string)dr["sname"]);
+                    itemSkillLv.Add((int)dr["skilllv"]);
+                    itemLv.Add((int)0);
+                    itemid.Add((int)dr["id"]);
+                    itemPlus.Add(0);
+                    col = (string)dr["src"];
+                    col = col.Replace(".png", string.Empty);
+                    itemSrc.Add(col);
+                    itemrank.Add((int)(0));
+                    itemNum.Add(0);
+                    itemType.Add(string.Empty);
+
+
+
+
+                }
+                else
+                {
+
+                    itemLv.Add((int)dr["lv"]);
+                    itemid.Add((int)dr["id"]);
+                    itemPlus.Add((int)dr["plus"]);
+                    col = (string)dr["src"];
+                    col = col.Replace(".png", string.Empty);
+                    itemSrc.Add(col);
+                    itemName.Add((string)dr["name"]);
+                    itemrank.Add((int)dr["rank"]);
+                    if (General.SelectedItemType == (int)7)
+                    {
+                        itemNum.Add((int)dr["attack"] + (int)dr["plus"]);
+                        itemType.Add((string)dr["typename"]);
+                    }
+                    else
+                    {
+                        itemNum.Add((int)dr["defence"] + (int)dr["plus"]);
+                        itemType.Add(string.Empty);
+
+                    }
+                }
+
+                val++;
+            }
+            max = val;
+
+        }
+        else
+        {
+            max = 0;
+        }
+
+    }
+
+    public static void LoadItemList2()
+    {
+        Transform t = GameObject.Find("Canvas/View/content/LvUpContents/ItemUpGrade/Content").transform;
+        
+        foreach (Transform n in t)
+        {
+            Destroy(n.gameObject);
+        }
+        itemlistcontroller.LoadItem();
+        for (int i = 0; i < itemlistcontroller.max; i++)
+        {
+
+            GameObject rm = (GameObject)Resources.Load("Prefab/ItemLevelUpNode");
+            GameObject good = GameObject.Instantiate(rm);
+            good.transform.SetParent(t, false);
+
+        }
+    }
+
+}
