@@ -64,7 +64,7 @@ public class itemLevelUp : MonoBehaviour
 		for (var i = 0; i < count; i++) {
 
 			int num = int.Parse(this.transform.parent.name);
-			int lv = ItemLevelupScrollContoroller.itemLv [num];
+			int lv = itemlistcontroller.itemLv [num];
 			if (lv >= (99 + General.Dimengeion * 10)) {
 
 				break;
@@ -101,16 +101,16 @@ public class itemLevelUp : MonoBehaviour
     {
 
         int num = int.Parse(this.transform.parent.name);
-        int lv = ItemLevelupScrollContoroller.itemLv[num];
+        int lv = itemlistcontroller.itemLv[num];
 
         lv++;
 
-        ItemLevelupScrollContoroller.itemLv[num] = lv;
-        ItemLevelupScrollContoroller.itemPlus[num] +=  ItemLevelupScrollContoroller.itemRank[num]+1;
+        itemlistcontroller.itemLv[num] = lv;
+        itemlistcontroller.itemPlus[num] +=  itemlistcontroller.itemrank[num]+1;
 
 
         SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
-        string sqlQuery = "update item set lv=" + lv + ",plus=" + ItemLevelupScrollContoroller.itemPlus[num] + " where id=" + ItemLevelupScrollContoroller.itemid[num];
+        string sqlQuery = "update item set lv=" + lv + ",plus=" + itemlistcontroller.itemPlus[num] + " where id=" + itemlistcontroller.itemid[num];
         sqlDB.ExecuteQuery(sqlQuery);
     
 
@@ -153,7 +153,7 @@ public class itemLevelUp : MonoBehaviour
 
 
 
-        BaseObj.transform.FindChild("Text").GetComponent<Text>().text = ItemLevelupScrollContoroller.itemName[num] + " Lv" + ItemLevelupScrollContoroller.itemLv[num] + " (Max:" + (99 + General.Dimengeion * 10) + ")";
+        BaseObj.transform.FindChild("Text").GetComponent<Text>().text = itemlistcontroller.itemName[num] + " Lv" + itemlistcontroller.itemLv[num] + " (Max:" + (99 + General.Dimengeion * 10) + ")";
 
 
         string text = string.Empty;
@@ -162,13 +162,13 @@ public class itemLevelUp : MonoBehaviour
         {
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
-                text = "공격력:"+(ItemLevelupScrollContoroller.itemNum[num]+ ItemLevelupScrollContoroller.itemPlus[num]);
+                text = "공격력:"+(itemlistcontroller.itemNum[num]+ itemlistcontroller.itemPlus[num]);
                
 
             }
             else
             {
-                text = "攻撃力:"+(ItemLevelupScrollContoroller.itemNum[num] + ItemLevelupScrollContoroller.itemPlus[num]);
+                text = "攻撃力:"+(itemlistcontroller.itemNum[num] + itemlistcontroller.itemPlus[num]);
             }
         }
         else if (General.SelectedItemType==6)
@@ -190,13 +190,13 @@ public class itemLevelUp : MonoBehaviour
         {
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
-                text = "방어력:" + (ItemLevelupScrollContoroller.itemNum[num] + ItemLevelupScrollContoroller.itemPlus[num]);
+                text = "방어력:" + (itemlistcontroller.itemNum[num] + itemlistcontroller.itemPlus[num]);
 
 
             }
             else
             {
-                text = "防御力:" + (ItemLevelupScrollContoroller.itemNum[num] + ItemLevelupScrollContoroller.itemPlus[num]);
+                text = "防御力:" + (itemlistcontroller.itemNum[num] + itemlistcontroller.itemPlus[num]);
             }
 
 
@@ -208,9 +208,9 @@ public class itemLevelUp : MonoBehaviour
 
 
 
-        BaseObj.transform.FindChild("LvlGold").GetComponent<Text>().text = "Gold:"+General.StringFormat(General.roop(new BigInteger("500"), ItemLevelupScrollContoroller.itemLv[num], 1.2f));
+        BaseObj.transform.FindChild("LvlGold").GetComponent<Text>().text = "Gold:"+General.StringFormat(General.roop(new BigInteger("500"), itemlistcontroller.itemLv[num], 1.2f));
 
-        BaseObj.transform.FindChild("TextGold").GetComponent<Text>().text = "" + General.roop(new BigInteger("500"), ItemLevelupScrollContoroller.itemLv[num], 1.2f);
+        BaseObj.transform.FindChild("TextGold").GetComponent<Text>().text = "" + General.roop(new BigInteger("500"), itemlistcontroller.itemLv[num], 1.2f);
 
         //ヒーローに装備してる場合HPだの何だの更新
 

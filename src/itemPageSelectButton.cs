@@ -128,7 +128,7 @@ public class itemPageSelectButton : MonoBehaviour {
         General.PageIndex = 1;
 
 
-        ItemLevelupScrollContoroller.LoadItemList2 ();
+        itemlistcontroller.LoadItemList2 ();
 	}
 	public void ListChangeShield(){
 
@@ -142,7 +142,7 @@ public class itemPageSelectButton : MonoBehaviour {
 
         General.PageIndex = 1;
 
-        ItemLevelupScrollContoroller.LoadItemList2 ();
+        itemlistcontroller.LoadItemList2 ();
 	}
 	public void ListChangeArmor(){
 
@@ -157,7 +157,7 @@ public class itemPageSelectButton : MonoBehaviour {
 		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
         General.PageIndex = 1;
 
-        ItemLevelupScrollContoroller.LoadItemList2 ();
+        itemlistcontroller.LoadItemList2 ();
 	}
 	public void ListChangeHelm(){
 
@@ -174,7 +174,7 @@ public class itemPageSelectButton : MonoBehaviour {
 
         General.PageIndex = 1;
 
-        ItemLevelupScrollContoroller.LoadItemList2 ();
+        itemlistcontroller.LoadItemList2 ();
 	}
 	public void ListChangeGlobe(){
 
@@ -187,7 +187,7 @@ public class itemPageSelectButton : MonoBehaviour {
 
         General.PageIndex = 1;
 
-        ItemLevelupScrollContoroller.LoadItemList2 ();
+        itemlistcontroller.LoadItemList2 ();
     }
 	public void ListChangeShoes(){
 
@@ -200,7 +200,7 @@ public class itemPageSelectButton : MonoBehaviour {
 
 		General.PageIndex = 1;
 
-		ItemLevelupScrollContoroller.LoadItemList2 ();
+		itemlistcontroller.LoadItemList2 ();
 	}
 	public void ListChangeAccesory(){
 
@@ -213,6 +213,6 @@ public class itemPageSelectButton : MonoBehaviour {
 
 		General.PageIndex = 1;
 
-		ItemLevelupScrollContoroller.LoadItemList2 ();
+		itemlistcontroller.LoadItemList2 ();
 	}
 }
