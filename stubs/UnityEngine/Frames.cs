@@ -36,8 +36,10 @@ namespace UnityEngine
 			for (float t = 0; t < seconds - frame / 2; t += frame) Step(frame);
 		}
 
+		// 終了した (Application.Quit) あとは何もしない
 		public static void Step(float dt)
 		{
+			if (Application.quitting) return;
 			inFrame = true;
 			Time.realtimeSinceStartup += dt;
 			Time.deltaTime = dt * Time.timeScale;

@@ -68,7 +68,7 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
 					bool engine = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					object v = f.GetValue(from);
@@ -169,7 +169,6 @@ namespace UnityEngine
 		internal static void Enter(GameObject go, SceneData scene)
 		{
 			go.MoveTo(scene);
-			if (scene != null) scene.roots.Add(go);
 			Frames.Wake(go);
 		}
 

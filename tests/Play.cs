@@ -1,0 +1,48 @@
+// The tests' side of the host: a fresh world on the engine stand-in, a save folder of its own for each test,
+// the start (Loading -> backgroundLoad -> main) and a way to reach another scene as the game does.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+	// 新しい世界と保存先 (GameMaster.db はここに新しく作られる)
+	public static void Fresh()
+	{
+		Frames.Reset();
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "idle-rpg-test", Guid.NewGuid().ToString("N"));
+		Application.systemLanguage = SystemLanguage.Japanese;
+		Application.platform = RuntimePlatform.Android;
+		UnityEngine.Random.InitState(1);
+		SceneChangeList.SceneChangeArray.Clear();
+		Scenes.Prefabs();
+		SceneManager.sceneLoaded += Scenes.Build;
+	}
+
+	public static DataTable Sql(string sql) { return new SqliteDatabase("GameMaster.db").ExecuteQuery(sql); }
+	public static int Int(string sql) { return (int)Sql(sql).Rows[0][Sql(sql).Columns[0]]; }
+
+	// 起動してメインの戦闘まで
+	public static void Start()
+	{
+		SceneManager.LoadScene("Loading");
+		Until(() => Scene() == "main");
+	}
+
+	public static string Scene() { return SceneManager.GetActiveScene().name; }
+
+	// 条件が立つまでフレームを回す (最大 seconds 秒)
+	public static void Until(Func<bool> done, float seconds = 30)
+	{
+		for (float t = 0; t < seconds && !done(); t += 1 / 30f) Frames.Step(1 / 30f);
+		Assert.True(done(), "timed out");
+	}
+
+	public static T Get<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
+	public static string Text(string path) { return Get<UnityEngine.UI.Text>(path).text; }
+}
