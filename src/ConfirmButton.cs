@@ -221,7 +221,7 @@ public class ConfirmButton : MonoBehaviour
             //勇者読込
             if (General.heros[QuestConfirm.PartyMember[j] - 1, 0] == null)
             {
-                General.HeroLoad(QuestConfirm.PartyMember[j]);
+                General.HeroLoad(QuestConfirm.PartyMember[j] - 1);
             }
 
             GameObject hero = GameObject.Find("Canvas/PartyFrame/Heros/" + QuestConfirm.PartyMember[j]);

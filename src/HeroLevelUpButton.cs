@@ -395,6 +395,6 @@ public class HeroLevelUpButton : MonoBehaviour {
 		obj.transform.FindChild("LExp").GetComponent<Text>().text = "Exp:"+ General.StringFormat(General.roop(HeroLevelUpScrollController.exp[a-1],HeroLevelUpScrollController.lv[a-1], 1.2f));
 		obj.transform.FindChild("Exp").GetComponent<Text>().text = "" + General.roop(HeroLevelUpScrollController.exp[a-1],HeroLevelUpScrollController.lv[a-1], 1.2f);
 		// ステータス更新
-		HeroStatusClass.UpdateStatus(a);
+		HeroStatusClass.UpdateStatus(HeroLevelUpScrollController.id[a - 1]);
 	}
 }

@@ -73,7 +73,7 @@ public class QuestComplete : MonoBehaviour
         //ヒーローステータスの合計……
         for (int i = 0; i < QuestActiveHeros.Count; i++)
         {
-            General.GetStatus(i);
+            General.GetStatus(QuestActiveHeros[i]);
             General.TotalAtk += General.atk;
             General.TotalDef += General.def;
             General.TotalSch += General.sch;

@@ -50,7 +50,7 @@ public class QuestMenuBase : MonoBehaviour {
             id.Add((int)row["id"]);
             nm.Add((string)row["Name"]);
             t.Add((string)row["Time"]);
-            go.Add((int)row["Go"]);
+            go.Add((int)row["Go"] == 1 && DateTime.ParseExact((string)row["Return"], "yyyy/MM/dd HH:mm", null) <= DateTime.Now ? 2 : (int)row["Go"]);
             goparty.Add((int)row["GoParty"]);
             rt.Add((string)row["Return"]);
             rank.Add((int)row["Rank"]);

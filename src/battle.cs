@@ -282,7 +282,7 @@ public class battle : MonoBehaviour {
 			battleCounter = 0;
 			General.EnemyDown[General.NowDungeon-1]= General.EnemyDown[General.NowDungeon-1]+1;
 
-			string sql = "update enemyMasterN set DOWN=DOWN+1 where id="+(General.NowDungeon-1);
+			string sql = "update enemyMasterN set DOWN=DOWN+1 where id="+General.NowDungeon;
 			SqliteDatabase sqlDB = new SqliteDatabase ("GameMaster.db");
 			sqlDB.ExecuteQuery (sql);
 

@@ -68,7 +68,7 @@ namespace UnityEngine
 			for (Type t = from.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
+					if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.IsInitOnly) continue;
 					bool engine = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					object v = f.GetValue(from);
