@@ -12,8 +12,13 @@ public class TweenAlphaSprite : MonoBehaviour
 	float timer;
 	bool play;
 
+	//再生中でなければ最初から (毎フレーム呼ばれても途中からやり直さない)
 	public void Play()
 	{
+		if (play)
+		{
+			return;
+		}
 		timer = 0f;
 		FinishFlg = 0;
 		play = true;

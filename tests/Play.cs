@@ -20,9 +20,15 @@ public static class Play
 		Application.platform = RuntimePlatform.Android;
 		UnityEngine.Random.InitState(1);
 		SceneChangeList.SceneChangeArray.Clear();
+		General.EnemyHP.Clear();
 		Scenes.Prefabs();
 		SceneManager.sceneLoaded += Scenes.Build;
+		Errors.Clear();
+		Application.logMessageReceived = (message, stack, type) => { if (type == LogType.Exception) Errors.Add(message + "\n" + stack); };
 	}
+
+	// スクリプトが投げて、エンジンが記録した例外
+	public static System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
 
 	public static DataTable Sql(string sql) { return new SqliteDatabase("GameMaster.db").ExecuteQuery(sql); }
 	public static int Int(string sql) { return (int)Sql(sql).Rows[0][Sql(sql).Columns[0]]; }
@@ -40,6 +46,7 @@ public static class Play
 	public static void Until(Func<bool> done, float seconds = 30)
 	{
 		for (float t = 0; t < seconds && !done(); t += 1 / 30f) Frames.Step(1 / 30f);
+		Assert.Empty(Errors);
 		Assert.True(done(), "timed out");
 	}
 

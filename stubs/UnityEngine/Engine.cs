@@ -14,13 +14,21 @@ namespace UnityEngine
 	public enum KeyCode { Escape }
 	public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
-	// 記録は標準エラーへ (標準出力はホスト側のもの)
+	public enum LogType { Error, Warning, Log, Exception }
+
+	// 記録は標準エラーへ (標準出力はホスト側のもの)。Application.logMessageReceived にも渡す
 	public static class Debug
 	{
-		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("warning: " + message); }
-		public static void LogError(object message) { Console.Error.WriteLine("error: " + message); }
-		public static void LogException(Exception e) { Console.Error.WriteLine("exception: " + e); }
+		public static void Log(object message) { Write("" + message, "", LogType.Log); }
+		public static void LogWarning(object message) { Write("" + message, "", LogType.Warning); }
+		public static void LogError(object message) { Write("" + message, "", LogType.Error); }
+		public static void LogException(Exception e) { Write(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception); }
+
+		static void Write(string message, string stackTrace, LogType type)
+		{
+			Console.Error.WriteLine(type == LogType.Log ? message : type + ": " + message + "\n" + stackTrace);
+			if (Application.logMessageReceived != null) Application.logMessageReceived(message, stackTrace, type);
+		}
 	}
 
 	// persistentDataPath の PlayerPrefs.json に保存する

@@ -26,6 +26,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static LogCallback logMessageReceived;
 		static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "idle-rpg");
 		internal static bool quitting;
 		public static SystemLanguage systemLanguage = SystemLanguage.Japanese;
