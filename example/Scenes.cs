@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
 	// シーン名ごとの作り手 (テストが足せる)
-	public static Dictionary<string, Action> Builders = new Dictionary<string, Action>
+	public static Dictionary<string, Action> Builders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase)
 	{
 		{ "Loading", Loading },
 		{ "backgroundLoad", Background },

@@ -346,7 +346,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             heroIDs.Add((int)row["id"]);
         }
 
-        key = "select count(id) as ct , guildid from guild_hero_master where " + ids + " group by guildid HAVING (((guild_hero_master.guildid)=2))";
+        key = "select count(id) as ct , guildid from guild_hero_master where " + ids + " group by guildid HAVING (((guild_hero_master.guildid)=" + guildid + "))";
         data = sqlDB.ExecuteQuery(key);
 
         int HeroBox = 0;

@@ -114,6 +114,7 @@ public class PartyScrollController : MonoBehaviour
                     break;
                 }
             }//foreach
+            General.partyID[id - 1] = haveParty;
 
             if (haveHerosCnt == 1)
             {

@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -11,16 +12,21 @@ using Xunit;
 
 public static class Play
 {
-	// 新しい世界と保存先 (GameMaster.db はここに新しく作られる)
+	static System.Collections.Generic.Dictionary<FieldInfo, object> initial;
+
+	// 新しい世界と保存先 (GameMaster.db はここに新しく作られる)。スクリプトの static は最初の値に戻す
 	public static void Fresh()
 	{
 		Frames.Reset();
+		if (initial == null)
+			initial = typeof(General).Assembly.GetTypes().Where(t => t.Namespace == null && !t.ContainsGenericParameters)
+				.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => Copy(f.GetValue(null)));
+		foreach (var field in initial) field.Key.SetValue(null, Copy(field.Value));
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "idle-rpg-test", Guid.NewGuid().ToString("N"));
 		Application.systemLanguage = SystemLanguage.Japanese;
 		Application.platform = RuntimePlatform.Android;
 		UnityEngine.Random.InitState(1);
-		SceneChangeList.SceneChangeArray.Clear();
-		General.EnemyHP.Clear();
 		Scenes.Prefabs();
 		SceneManager.sceneLoaded += Scenes.Build;
 		Errors.Clear();
@@ -29,6 +35,15 @@ public static class Play
 
 	// スクリプトが投げて、エンジンが記録した例外
 	public static System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+
+	static object Copy(object v)
+	{
+		if (v is Array) return ((Array)v).Clone();
+		if (!(v is System.Collections.IList)) return v;
+		var list = (System.Collections.IList)Activator.CreateInstance(v.GetType());
+		foreach (object e in (System.Collections.IList)v) list.Add(e);
+		return list;
+	}
 
 	public static DataTable Sql(string sql) { return new SqliteDatabase("GameMaster.db").ExecuteQuery(sql); }
 	public static int Int(string sql) { return (int)Sql(sql).Rows[0][Sql(sql).Columns[0]]; }
