@@ -111,4 +111,140 @@ public class PartyTests
 		Hero(3).OnPointerUp(new PointerEventData());
 		Assert.Equal("3,0,0,0,0", PartyRow(2));
 	}
+
+	// ドラッグの画面: パーティ枠 PartyCanvas/Scroll/content/<番号>、ヒーロー一覧 HeroCanvas/Scroll/content/<ID>
+	static void DragScreen()
+	{
+		Host.Make("Main Camera", typeof(Camera)).tag = "MainCamera";
+		Host.Make("Canvas");
+		Host.Make("PanelCanvas/tutorial/Text", typeof(Text));
+		Host.Make("PanelCanvas/tutorial/arrow", typeof(Image));
+		Host.Make("PanelCanvas/tutorial", typeof(Image));
+		Host.Make("tutorial_main");
+		Host.Make(Host.Prefab("Prefab/tutorial/tutorial_party"), "Text", typeof(Text));
+		GameObject tutorial = Host.Prefab("Prefab/Tutorial_Canvas", typeof(Canvas), typeof(game_tutorial));
+		Host.Make(tutorial, "Image", typeof(Image), typeof(tutorial_desc));
+		Host.Make<Game_Tutorial_Start>(null, "Tutorial").tutorialCanvas = tutorial;
+		Host.Make("PartyCanvas", typeof(PartyListCreate));
+		GameObject content = Host.Make("PartyCanvas/Scroll/content", typeof(PartyListContent));
+		for (int p = 0; p < 5; p++)
+		{
+			GameObject f = Host.Make(content, "" + p, typeof(PartyFrameContent));
+			f.transform.localPosition = new Vector3(0, 300 - 150 * p);
+			((RectTransform)f.transform).sizeDelta = new Vector2(300, 140);
+			foreach (string t in new[] { "PartyName", "MSG", "QuestGoButton/Text", "StatusInfo/Atk", "StatusInfo/def", "StatusInfo/sch" }) Host.Make(f, t, typeof(Text));
+			Host.Make(f, "QuestGoButton", typeof(Button));
+			Host.Make(f, "BG/Frame", typeof(Image));
+			Host.Make(f, "InputField", typeof(InputField)).SetActive(false);
+			Host.Make(f, "PartyNameChangeButton", typeof(Button), typeof(PartyNameChange));
+			for (int j = 1; j <= 5; j++)
+			{
+				Host.Make(f, "Heros/" + j + "/Image/id", typeof(Text));
+				Host.Make(f, "Heros/" + j + "/Image/effects");
+				Host.Make(f, "Heros/" + j + "/Image", typeof(Image), typeof(RemoveParty));
+				Host.Make(f, "Heros/" + j, typeof(PartyHeroAnimation));
+			}
+		}
+		GameObject item = Host.Prefab("Prefab/PartyHeroItem");
+		Host.Make(item, "PartyDragSprite", typeof(Image), typeof(BoxCollider2D), typeof(PartyHeroDrugDrop)).GetComponent<BoxCollider2D>().size = new Vector2(60, 60);
+		foreach (string t in new[] { "Lv", "GuildID", "StatusPanel/Atk", "StatusPanel/def", "StatusPanel/sch", "GuildNamePanel/GuildName" }) Host.Make(item, t, typeof(Text));
+		Host.Prefab("Prefab/DragHero", typeof(Image));
+		Host.Make("HeroCanvas/Scroll", typeof(ScrollRect));
+		Host.Make<PartyHeroContent>(null, "HeroCanvas/Scroll/content").Hero = item.GetComponent<RectTransform>();
+	}
+
+	// 一覧の勇者を並べ (レイアウト)、勇者をパーティ枠へドラッグする
+	static void Drag(int hero, int frame)
+	{
+		int i = 0;
+		foreach (Transform t in GameObject.Find("HeroCanvas/Scroll/content").transform) t.localPosition = new Vector3(-300 + 70 * i++, -400);
+		Input.mousePosition = GameObject.Find("HeroCanvas/Scroll/content/" + hero + "/Hero" + hero).transform.position;
+		Input.SetMouseButton(true);
+		Frames.Step(1 / 30f);
+		Input.mousePosition = GameObject.Find("PartyCanvas/Scroll/content/" + frame).transform.position;
+		Frames.Run(0.1f);
+		Input.SetMouseButton(false);
+		Frames.Run(0.1f);
+	}
+
+	const string Frame0 = "PartyCanvas/Scroll/content/0/";
+
+	[Fact]
+	public void DraggedHeroesJoinTheFrameWithTheGuildBonusAndRemovingClosesTheGap()
+	{
+		Play.Fresh();
+		Play.Sql("update Hero set Lv=1 where id in (2, 8)");
+		Play.Start();
+		Open("party", DragScreen);
+		Assert.Equal("メインパーティ", Play.Text(Frame0 + "MSG"));
+		Drag(1, 0);
+		Assert.Equal("1,0,0,0,0", PartyRow(0));
+		Assert.Equal("1", Play.Text(Frame0 + "Heros/1/Image/id"));
+		Assert.Equal("攻:13", Play.Text(Frame0 + "StatusInfo/Atk"));
+		Assert.Equal("使用中", Play.Text("HeroCanvas/Scroll/content/1/GuildID"));
+
+		// 同じギルドの2人目: +20%、ギルド名と印
+		Drag(8, 0);
+		Assert.Equal("1,8,0,0,0", PartyRow(0));
+		Assert.Equal("攻:56", Play.Text(Frame0 + "StatusInfo/Atk"));
+		Assert.Equal("防:45", Play.Text(Frame0 + "StatusInfo/def"));
+		Assert.Equal("王国騎士団", Play.Text("PanelCanvas/MsgPanel/Text"));
+		Assert.NotNull(GameObject.Find(Frame0 + "Heros/2/Image/effects/effect_up"));
+
+		// 1人目を外すと詰まる
+		Play.Get<RemoveParty>(Frame0 + "Heros/1/Image").Remove_Hero();
+		Frames.Step(1 / 30f);
+		Assert.Equal("8,0,0,0,0", PartyRow(0));
+		Assert.Equal("8", Play.Text(Frame0 + "Heros/1/Image/id"));
+		Assert.Equal("攻:34", Play.Text(Frame0 + "StatusInfo/Atk"));
+		Assert.Null(GameObject.Find(Frame0 + "Heros/2/Image/effects/effect_up"));
+		Assert.DoesNotContain(1, PartyListCreate.PartyInHeros);
+
+		// 名前を変える
+		var rename = Play.Get<PartyNameChange>("PartyCanvas/Scroll/content/1/PartyNameChangeButton");
+		rename.BeginPartyNameChange();
+		Play.Get<InputField>("PartyCanvas/Scroll/content/1/InputField").text = "精鋭隊";
+		rename.EndPartyNameChange();
+		Assert.Equal("精鋭隊", Play.Text("PartyCanvas/Scroll/content/1/PartyName"));
+		Assert.Equal("精鋭隊", (string)Play.Sql("select name from Party where id=1").Rows[0]["name"]);
+	}
+
+	[Fact]
+	public void AFullPartyOrOneOnAQuestTakesNoDrop()
+	{
+		Play.Fresh();
+		Play.Sql("update Hero set Lv=1 where id<=6");
+		Play.Sql("update Party set p1=1, p2=2, p3=3, p4=4, p5=5 where id=2");
+		Play.Sql("update Quest set Go=1, GoParty=1, Return='2999/01/01 00:00' where id=1");
+		Play.Start();
+		Open("party", DragScreen);
+		Assert.Equal("クエスト出発中", Play.Text("PartyCanvas/Scroll/content/1/MSG"));
+		Drag(6, 1);
+		Drag(6, 2);
+		Assert.Equal("0,0,0,0,0", PartyRow(1));
+		Assert.Equal("1,2,3,4,5", PartyRow(2));
+		Assert.DoesNotContain(6, PartyListCreate.PartyInHeros);
+	}
+
+	[Fact]
+	public void TheTutorialShowsOnceAndThePartyTutorialUntilTheMainPartyHasAHero()
+	{
+		Play.Fresh();
+		Play.Start();
+		Open("party", DragScreen);
+		Assert.NotNull(GameObject.Find("Tutorial_Canvas"));
+		Assert.Equal("※この画面は3秒後に消えます", Play.Text("tutorial_main/tutorial/Text"));
+		Assert.True(Play.Get<Image>("PanelCanvas/tutorial").enabled);
+		Drag(1, 0);
+		Assert.Null(GameObject.Find("Tutorial_Canvas"));
+		Assert.Equal(0, PlayerPrefs.GetInt("tutorial"));
+		Assert.False(Play.Get<Image>("PanelCanvas/tutorial").enabled);
+
+		FadeManager.Instance.ReturnLevel(0);
+		Play.Until(() => Play.Scene() == "main");
+		Open("party", DragScreen);
+		Assert.Null(GameObject.Find("Tutorial_Canvas"));
+		Assert.Null(GameObject.Find("tutorial_main/tutorial"));
+		Assert.False(Play.Get<Image>("PanelCanvas/tutorial").enabled);
+	}
 }
