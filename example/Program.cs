@@ -13,6 +13,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 30;
+		Frames.SceneNames = Scenes.InBuild;
 		Scenes.Prefabs();
 		SceneManager.sceneLoaded += Scenes.Build;
 		SceneManager.LoadScene("Loading");

@@ -9,12 +9,16 @@ using UnityEngine.UI;
 public static class Scenes
 {
 	// シーン名ごとの作り手 (テストが足せる)
-	public static Dictionary<string, Action> Builders = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase)
+	public static Dictionary<string, Action> Builders = new Dictionary<string, Action>
 	{
 		{ "Loading", Loading },
 		{ "backgroundLoad", Background },
 		{ "main", MainScene },
 	};
+
+	// ビルド設定のシーン (スクリプトが読む名前)
+	public static readonly string[] InBuild = { "Loading", "backgroundLoad", "main", "quest", "QuestConfirm", "QuestComplite", "party",
+		"hero", "HeroStatus", "ItemList", "itemLibrary", "upgrade", "ETC", "achievement", "help", "library", "option", "serial", "sell_all_dialog" };
 
 	public static void Build(Scene scene, LoadSceneMode mode)
 	{

@@ -34,7 +34,7 @@ public class itemlistcontroller : MonoBehaviour
         string mae = string.Empty;
         if (SceneChangeList.SceneChangeArray.Count == 0)
         {
-            mae = "etc";
+            mae = "ETC";
         }
         else
         {
@@ -42,7 +42,7 @@ public class itemlistcontroller : MonoBehaviour
 
         }
 
-        if (mae == "etc" || mae == "ItemList") { }
+        if (mae == "ETC" || mae == "ItemList") { }
         else
         {
             GameObject.Find("Canvas/Panel/btnSell_All").gameObject.SetActive(false);

@@ -136,7 +136,7 @@ public class itemliste_item : MonoBehaviour
         string im = string.Empty;
         if (SceneChangeList.SceneChangeArray.Count == 0)
         {
-            im = "etc";
+            im = "ETC";
         }
         else
         {
@@ -146,7 +146,7 @@ public class itemliste_item : MonoBehaviour
 
         sellMn = (System.Numerics.BigInteger)(((itemlistcontroller.itemrank[itemNumber] + 1) * 50) + (itemlistcontroller.itemLv[itemNumber] * 100));
 
-        if (im == "etc" || im == "ItemList")
+        if (im == "ETC" || im == "ItemList")
         {
 
             btn.gameObject.SetActive(false);

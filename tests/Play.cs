@@ -27,11 +27,19 @@ public static class Play
 		Application.systemLanguage = SystemLanguage.Japanese;
 		Application.platform = RuntimePlatform.Android;
 		UnityEngine.Random.InitState(1);
+		Frames.SceneNames = Scenes.InBuild;
 		Scenes.Prefabs();
 		SceneManager.sceneLoaded += Scenes.Build;
 		Errors.Clear();
-		Application.logMessageReceived = (message, stack, type) => { if (type == LogType.Exception) Errors.Add(message + "\n" + stack); };
+		Ignored.Clear();
+		Application.logMessageReceived = (message, stack, type) =>
+		{
+			if (type == LogType.Exception && !Ignored.Any(i => stack.Contains(i))) Errors.Add(message + "\n" + stack);
+		};
 	}
+
+	// 元のスクリプトがそのとおりに投げるもの (エンジンは記録して続ける)
+	public static System.Collections.Generic.List<string> Ignored = new System.Collections.Generic.List<string>();
 
 	// スクリプトが投げて、エンジンが記録した例外
 	public static System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();

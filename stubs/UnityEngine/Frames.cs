@@ -17,6 +17,9 @@ namespace UnityEngine
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		internal static bool inFrame;
 
+		// ビルドに入っているシーンの名前 (Unity のビルド設定)。別の大文字小文字で読んでも、この名前になる
+		public static string[] SceneNames = new string[0];
+
 		// 世界を空にする (シーン、アセット、時間、入力)
 		public static void Reset()
 		{

@@ -122,7 +122,7 @@ namespace UnityEngine.SceneManagement
 				loaded.Clear();
 				loaded.Add(Kept);
 			}
-			var scene = new SceneData { name = sceneName };
+			var scene = new SceneData { name = Frames.SceneNames.FirstOrDefault(n => string.Equals(n, sceneName, StringComparison.OrdinalIgnoreCase)) ?? sceneName };
 			loaded.Insert(loaded.IndexOf(Kept), scene);
 			if (mode == LoadSceneMode.Single) active = scene;
 			// ホスト側がこのシーンのオブジェクトを作る。Awake はそのあと
