@@ -11,6 +11,7 @@ public class itemLevelUp : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        Refresh();
 
 
 
@@ -78,6 +79,7 @@ public class itemLevelUp : MonoBehaviour
 				General.AddMoney (-gold);
 
 				up ();
+				Refresh ();
 				sound = true;
 			}
 		}

@@ -338,6 +338,7 @@ public class itemlistcontroller : MonoBehaviour
             GameObject rm = (GameObject)Resources.Load("Prefab/ItemLevelUpNode");
             GameObject good = GameObject.Instantiate(rm);
             good.transform.SetParent(t, false);
+            good.name = string.Empty + i;
 
         }
     }

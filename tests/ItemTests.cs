@@ -144,4 +144,102 @@ public class ItemTests
 		Play.Get<itemSellDialog>("DialogCanvas/Panel/OK").sellCancel_All();
 		Play.Until(() => GameObject.Find("DialogCanvas") == null);
 	}
+
+	[Fact]
+	public void SellAllTakesTheChosenTypeBelowTheChosenRankButNotWornItemsOrAccessories()
+	{
+		Play.Fresh();
+		Play.Sql("update Hero set Weapon=4 where id=1");
+		// 剣1 (ランク0)、剣10 (ランク3)、剣13 (ランク4)、剣2 (装備中)、兜1 (ランク0)、指輪1
+		Play.Sql("insert into item values (1, 7, 1, 1, 0, 0, 0, 0), (2, 7, 10, 1, 0, 0, 0, 0), (3, 7, 13, 1, 0, 0, 0, 0), (4, 7, 2, 1, 0, 0, 0, 1), (5, 1, 1, 1, 0, 0, 0, 0), (6, 6, 1, 1, 0, 1, 1, 0)");
+		Play.Start();
+		Scenes.Builders["sell_all_dialog"] = SellAllDialog;
+		FadeManager.Instance.LoadAddLevel("sell_all_dialog", 0);
+		Play.Until(() => GameObject.Find("DialogCanvas") != null);
+		var ok = Play.Get<itemSellDialog>("DialogCanvas/Panel/OK");
+		// 種類6 は武器、ランク3 は「4未満」
+		Play.Get<ComboBox>("DialogCanvas/Panel/TypeBox").SelectedIndex = 6;
+		Play.Get<ComboBox>("DialogCanvas/Panel/RankBox").SelectedIndex = 3;
+		ok.sellOK_All();
+		Assert.Equal("3,4,5,6", Owned());
+		Frames.Run(0.6f);
+		Assert.Equal(250 + 3 * 50 + 250, (int)General.Money);
+		// 種類0 は装飾品のほかすべて、ランク10 はすべて
+		Play.Get<ComboBox>("DialogCanvas/Panel/TypeBox").SelectedIndex = 0;
+		Play.Get<ComboBox>("DialogCanvas/Panel/RankBox").SelectedIndex = 10;
+		ok.sellOK_All();
+		Assert.Equal("4,6", Owned());
+	}
+
+	static void UpgradeScene()
+	{
+		string lv = "Canvas/View/content/LvUpContents/";
+		ToggleGroup group = Host.Make<ToggleGroup>(null, lv + "Magni/magnification/Toggle1");
+		foreach (string m in new[] { "×1", "×10", "×25", "MAX" })
+		{
+			Toggle t = Host.Make<Toggle>(group.gameObject, m);
+			t.group = group;
+			Host.Make<Text>(t.gameObject, "Label").text = m;
+		}
+		GameObject up = Host.Make(lv + "ItemUpGrade/Content").transform.parent.gameObject;
+		Host.Make(up, "PageBox/Text", typeof(Text));
+		Host.Make(up, "PageBox", typeof(ComboBox_Upgrade), typeof(ItemUpGradePageSelect));
+		Host.Make(up, "ComboBox/Text", typeof(Text));
+		Host.Make(up, "ComboBox", typeof(ItemUpGradeTypeSelect));
+		Host.Make(up, "Tabs/btnWeapon", typeof(Button), typeof(itemPageSelectButton));
+		Host.Make(up, "Tabs/btnHelm", typeof(Button), typeof(itemPageSelectButton));
+		GameObject node = Host.Prefab("Prefab/ItemLevelUpNode");
+		foreach (string t in new[] { "Text", "TextDesc", "LvlGold", "TextGold" }) Host.Make(node, t, typeof(Text));
+		Host.Make(node, "Image", typeof(Image));
+		Host.Make(node, "EquipHero", typeof(Image));
+		Host.Make(node, "btnLvUp", typeof(Button), typeof(itemLevelUp));
+	}
+
+	const string Nodes = "Canvas/View/content/LvUpContents/ItemUpGrade/";
+
+	static void Magnification(string m)
+	{
+		Play.Get<Toggle>("Canvas/View/content/LvUpContents/Magni/magnification/Toggle1/" + m).isOn = true;
+	}
+
+	[Fact]
+	public void UpgradingRaisesLevelAndPlusForGoldUpToTheCap()
+	{
+		Play.Fresh();
+		PlayerPrefs.SetString("Money", "1000000000000000");
+		PlayerPrefs.Save();
+		// 剣4 (ランク1) Lv1、剣1 (ランク0) Lv97、兜1
+		Play.Sql("insert into item values (1, 7, 4, 1, 0, 0, 0, 0), (2, 7, 1, 97, 0, 0, 0, 0), (3, 1, 1, 1, 0, 0, 0, 0)");
+		Play.Start();
+		Scenes.Builders["upgrade"] = UpgradeScene;
+		FadeManager.Instance.LoadLevel("upgrade", 0);
+		Play.Until(() => Play.Scene() == "upgrade");
+		Play.Get<itemPageSelectButton>(Nodes + "Tabs/btnWeapon").ListChangeWeapon();
+		Frames.Step(1 / 30f);
+		Assert.Equal("武器", Play.Text(Nodes + "ComboBox/Text"));
+		Assert.Equal("1/1", Play.Text(Nodes + "PageBox/Text"));
+		Assert.Equal("剣1 Lv97 (Max:99)", Play.Text(Nodes + "Content/0/Text"));
+		Assert.Equal("剣4 Lv1 (Max:99)", Play.Text(Nodes + "Content/1/Text"));
+		Assert.Equal("500", Play.Text(Nodes + "Content/1/TextGold"));
+
+		// x10: 1回ごとに 500, 600, 720, ... (General.roop)、plus はランク+1 ずつ
+		Magnification("×10");
+		Play.Get<itemLevelUp>(Nodes + "Content/1/btnLvUp").itemUp10();
+		DataRow item = Play.Sql("select * from item where id=1").Rows[0];
+		Assert.Equal(11, (int)item["lv"]);
+		Assert.Equal(20, (int)item["plus"]);
+		Assert.Equal(1000000000000000 - 12964, General.Money);
+		Assert.Equal("攻撃力:37", Play.Text(Nodes + "Content/1/TextDesc"));
+
+		// Lv99 で止まる
+		Play.Get<itemLevelUp>(Nodes + "Content/0/btnLvUp").itemUp();
+		Assert.Equal(99, Play.Int("select lv from item where id=2"));
+
+		// 種類を変えると一覧が変わる
+		Play.Get<itemPageSelectButton>(Nodes + "Tabs/btnHelm").ListChangeHelm();
+		Frames.Step(1 / 30f);
+		Assert.Equal("頭", Play.Text(Nodes + "ComboBox/Text"));
+		Assert.Equal("兜1 Lv1 (Max:99)", Play.Text(Nodes + "Content/0/Text"));
+		Assert.Null(GameObject.Find(Nodes + "Content/1"));
+	}
 }
