@@ -71,6 +71,8 @@ public static class Scenes
 		// 画面をタップすると進む
 		Host.Make<Button>(battleCanvas, "TapArea").onClick.AddListener(() => heros.GetComponent<HeroMoving>().Move());
 
+		// 終了とホームボタンで保存、戻るキーで終了を聞く
+		Host.Make("destroy", typeof(destroy));
 		GameObject score = Host.Make("Score", typeof(Score));
 		Host.Make(score, "txtGold", typeof(Text));
 		Host.Make(score, "txtExp", typeof(Text));
