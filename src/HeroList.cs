@@ -13,6 +13,7 @@ public class HeroList : MonoBehaviour {
 	}
 	// 強化
 	public void HeroClick () {
+		General.SelectedHero = int.Parse (transform.parent.name);
 		FadeManager.Instance.LoadLevel ("HeroStatus", 0.1f);
 	}
 }

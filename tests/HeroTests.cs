@@ -142,6 +142,97 @@ public class HeroTests
 		Assert.Equal("" + (1000000000000 - spent), "" + General.Exp);
 	}
 
+	const string Status = "Canvas/View/content/StatusContents/";
+
+	// 剣 (攻撃+plus): 1 は勇者5の 17、2 は 9+10、3 は 15、4 は勇者1の 95。兜 5、指輪 6 (スキルLv3) と 7 (Lv5)
+	static void Items()
+	{
+		Play.Sql("insert into item values (1,7,4,1,0,0,0,5), (2,7,2,1,10,0,0,0), (3,7,6,1,0,0,0,0), (4,7,30,1,0,0,0,1),"
+			+ " (5,1,1,1,0,0,0,0), (6,6,1,1,0,1,3,0), (7,6,2,1,0,2,5,0)");
+		Play.Sql("update Hero set Weapon=1 where id=5");
+		Play.Sql("update Hero set Weapon=4 where id=1");
+		Scenes.Builders["ItemList"] = () =>
+		{
+			Host.Make<Text>(null, "Canvas/List/3/id").text = "3";
+			Host.Make<Text>(null, "Canvas/List/3/equipid").text = "0";
+			Host.Make("Canvas/List/3/Equip", typeof(Button), typeof(ItemEquip));
+		};
+	}
+
+	static int Equipped(string slot, int hero) { return Play.Int("select " + slot + " from Hero where id=" + hero); }
+	static int Wearer(int item) { return Play.Int("select equip from item where id=" + item); }
+
+	static void OpenStatus(int hero)
+	{
+		Play.Get<HeroList>(List + hero + "/Status").HeroClick();
+		Go("HeroStatus");
+	}
+
+	[Fact]
+	public void TheStatusPanelOpensRenamesReplacesAndReleasesASlot()
+	{
+		Save("0");
+		Items();
+		Heroes();
+		OpenStatus(5);
+		Assert.Equal(5, General.SelectedHero);
+		Assert.NotNull(GameObject.Find(Status + "Weapon"));
+
+		var change = Play.Get<HeroNameChange>(Status + "Name/Change");
+		change.btnHeroNameChange_Click();
+		Assert.NotNull(GameObject.Find(Status + "Name/InputField"));
+		Play.Get<InputField>(Status + "Name/InputField").text = "アル'ス";
+		change.btnHeroNameChange_Finish();
+		Assert.Null(GameObject.Find(Status + "Name/InputField"));
+		Assert.Equal("アル'ス", Play.Text(Status + "Name/HeroName"));
+		Assert.Equal("アル'ス", (string)Play.Sql("select heroName from Hero where id=5").Rows[0]["heroName"]);
+
+		// 武器の枠から一覧へ、剣3を選ぶと入れ替わって戻る
+		Play.Get<HeroStatus>(Status + "Weapon").ChangeWeapon();
+		Go("ItemList");
+		Assert.Equal(7, General.SelectedItemType);
+		Play.Get<ItemEquip>("Canvas/List/3/Equip").Equip();
+		Go("HeroStatus");
+		Assert.Equal(3, Equipped("Weapon", 5));
+		Assert.Equal(new[] { 0, 5 }, new[] { Wearer(1), Wearer(3) });
+
+		Play.Get<HeroStatus>(Status + "Weapon").ReleaseWeapon(0);
+		Go("hero");
+		Assert.Equal(0, Equipped("Weapon", 5));
+		Assert.Equal(0, Wearer(3));
+		Assert.Equal(1, General.ItemListViewType);
+		Assert.Equal(0, General.ReturnView);
+
+		OpenStatus(5);
+		Play.Get<HeroStatus>(Status + "Return").Return();
+		Go("hero");
+		GameObject content = GameObject.Find("Canvas/View/content");
+		content.transform.position = new Vector3(-800, 0);
+		Play.Get<HeroSelect>("Canvas/View/content").HeroReturn();
+		Frames.Run(0.5f);
+		Assert.Equal(0, content.transform.position.x);
+	}
+
+	[Fact]
+	public void TheStrongestFreeItemsAreEquippedAndAllCanBeReleased()
+	{
+		Save("0");
+		Items();
+		Heroes();
+		OpenStatus(5);
+		Play.Get<equip_all>(Status + "EquipAll").Equip_Strongest();
+		Go("hero");
+		// 剣は 9+10 (勇者1の 95 は取らない)、兜 5、指輪はスキルLvの高い 7
+		Assert.Equal(new[] { 2, 5, 7, 0, 0 }, new[] { "Weapon", "Helm", "Accesory", "Armor", "Shoes" }.Select(s => Equipped(s, 5)));
+		Assert.Equal(new[] { 0, 5, 0, 1, 5, 0, 5 }, Enumerable.Range(1, 7).Select(Wearer));
+
+		OpenStatus(5);
+		Play.Get<equip_all>(Status + "EquipAll").PressEquipReleaseButton();
+		Go("hero");
+		Assert.Equal(new[] { 0, 0, 0 }, new[] { "Weapon", "Helm", "Accesory" }.Select(s => Equipped(s, 5)));
+		Assert.Equal(new[] { 0, 0, 0, 1, 0, 0, 0 }, Enumerable.Range(1, 7).Select(Wearer));
+	}
+
 	[Fact]
 	public void ARecruitPaysItsPriceAndCountsTheHeroes()
 	{
