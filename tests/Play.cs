@@ -28,6 +28,7 @@ public static class Play
 		Application.platform = RuntimePlatform.Android;
 		UnityEngine.Random.InitState(1);
 		Frames.SceneNames = Scenes.InBuild;
+		foreach (string s in Scenes.Builders.Keys.Except(new[] { "Loading", "backgroundLoad", "main" }).ToList()) Scenes.Builders.Remove(s);
 		Scenes.Prefabs();
 		SceneManager.sceneLoaded += Scenes.Build;
 		Errors.Clear();
