@@ -142,6 +142,8 @@ namespace UnityEngine.SceneManagement
 
 		internal static void Clear()
 		{
+			// 前の世界のオブジェクトは壊れたものに (残ったシングルトンが null と比べられるように)
+			foreach (SceneData s in loaded) foreach (GameObject go in s.roots.ToList()) Object.DestroyNow(go);
 			loaded.Clear();
 			Kept.roots.Clear();
 			loaded.Add(Kept);
