@@ -261,7 +261,7 @@ public class ConfirmButton : MonoBehaviour
     public void Return()
     {
         Party.ReturnFlg = 1;
-        PartyListCreate.FromQuest = true;
+        General.QuestToParty = true;
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_yes");
         FadeManager.Instance.ReturnLevel(0.1f);
     }
