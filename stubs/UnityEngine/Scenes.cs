@@ -140,8 +140,11 @@ namespace UnityEngine.SceneManagement
 			foreach (GameObject go in scene.roots.ToList()) Frames.Wake(go);
 		}
 
+		// 前の世界のオブジェクトは壊す (シングルトンが古いものを掴んだままにならないように)
 		internal static void Clear()
 		{
+			foreach (SceneData s in loaded)
+				foreach (GameObject go in s.roots.ToList()) Object.DestroyNow(go);
 			loaded.Clear();
 			Kept.roots.Clear();
 			loaded.Add(Kept);
