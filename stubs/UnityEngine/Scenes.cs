@@ -140,6 +140,7 @@ namespace UnityEngine.SceneManagement
 			foreach (GameObject go in scene.roots.ToList()) Frames.Wake(go);
 		}
 
+		// 前の世界のオブジェクトは壊す (シングルトンが古いものを掴んだままにならないように)
 		internal static void Clear()
 		{
 			foreach (SceneData s in loaded)
