@@ -143,8 +143,6 @@ public class ETCMenu : MonoBehaviour
         PlayerPrefs.SetString("Money", "" + Mon);
         PlayerPrefs.SetString("Exp", "" + Ex);
         General.NowDungeon = 1;
-        General.Dimengeion = 0;
-        General._EventScene = 0;
         TrainChange.TrainHero = 1;
         PlayerPrefs.SetInt("NowDungeon", 1);
         PlayerPrefs.SetInt("TrainHero", 1);

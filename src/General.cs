@@ -7,7 +7,7 @@ using System.Numerics;
 //ゲーム全体で共有する状態と決まりごと
 public static class General
 {
-	//保存するもの (SavePrefs / LoadPrefs)
+	//保存するもの (SavePrefs / LoadPrefs。物語と次元は変わったところで保存される)
 	public static BigInteger Money = 0;
 	public static BigInteger Exp = 0;
 	public static int NowDungeon = 1;
@@ -94,8 +94,6 @@ public static class General
 		PlayerPrefs.SetString("Exp", "" + Exp);
 		PlayerPrefs.SetInt("NowDungeon", NowDungeon);
 		PlayerPrefs.SetInt("TrainHero", TrainChange.TrainHero);
-		PlayerPrefs.SetInt("Event", _EventScene);
-		PlayerPrefs.SetInt("Dimengeion", Dimengeion);
 		PlayerPrefs.SetInt("BGM", BGM);
 		PlayerPrefs.SetInt("SE", SE);
 		PlayerPrefs.SetInt("Push", Push);

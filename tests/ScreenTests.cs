@@ -207,7 +207,7 @@ public class ScreenTests
 		Assert.Equal(0, (int)General.Money);
 		Assert.Equal(1, General.NowDungeon);
 		Assert.Equal("0", PlayerPrefs.GetString("Money"));
-		// 動いているゲームの次元と物語も戻る (終了時の保存 destroy → General.SavePrefs で書き戻さない)
+		// 終了時の保存 (General.SavePrefs) が次元と物語を書き戻さない
 		General.SavePrefs();
 		Assert.Equal("0,0,1", string.Join(",", PlayerPrefs.GetInt("Dimengeion"), PlayerPrefs.GetInt("Event"), PlayerPrefs.GetInt("NowDungeon")));
 		Assert.Equal("0,0,0", hero2());
