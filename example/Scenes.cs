@@ -81,8 +81,9 @@ public static class Scenes
 	// Resources/Prefab の中身
 	public static void Prefabs()
 	{
-		foreach (string e in new[] { "HeroAttack_Normal", "HeroAttack_SP", "EnemyAttack", "effect_LvUP" })
+		foreach (string e in new[] { "HeroAttack_Normal", "HeroAttack_SP", "EnemyAttack" })
 			Host.Clips(Host.Prefab("Prefab/" + e, typeof(Image), typeof(SpriteAnimation)), 3, false);
+		Host.Clips(Host.Prefab("Prefab/effect_LvUP", typeof(Image), typeof(SpriteAnimation), typeof(LvUpAnimation)), 3, false);
 		Host.Prefab("Prefab/getText", typeof(Text));
 		Host.Prefab("Prefab/DeadText", typeof(Text));
 		Host.Prefab("Prefab/effect_up", typeof(Image));

@@ -152,6 +152,15 @@ public class QuestTests
 		Assert.Equal("クエスト出発中", Play.Text(Frame + "2/MSG"));
 		Play.Get<PartyQuestGoButton>(Frame + "1/QuestGoButton").GoQuest();
 		Play.Until(() => Play.Scene() == "QuestConfirm");
+		// 戻るキーでパーティ画面へ
+		Input.SetKey(KeyCode.Escape, true);
+		Frames.Step(1 / 30f);
+		Input.SetKey(KeyCode.Escape, false);
+		Play.Until(() => Play.Scene() == "party");
+		Go("quest");
+		Choose(4, "party");
+		Play.Get<PartyQuestGoButton>(Frame + "1/QuestGoButton").GoQuest();
+		Play.Until(() => Play.Scene() == "QuestConfirm");
 
 		// 戻るとパーティ画面 (出発ボタンはそのまま)、もう一度出発へ
 		Play.Get<ConfirmButton>("Canvas/btnConfirm").Return();
