@@ -25,7 +25,7 @@ public class ItemTests
 		Host.Set(node, "uiIcon", Host.Make<Image>(item, "icon"));
 		Host.Set(node, "EquipHero", Host.Make<Image>(item, "EquipHero"));
 		Toggle sell = Host.Make<Toggle>(item, "ToggleSell");
-		sell.tag = "ItemListSellToggle";
+		sell.gameObject.tag = "ItemListSellToggle";
 		Host.Set(node, "tglSell", sell);
 		Host.Set(Host.Make<itemlistcontroller>(null, List.TrimEnd('/')), "prefab", item);
 

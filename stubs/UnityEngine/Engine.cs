@@ -9,8 +9,8 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum SystemLanguage { Japanese, Korean, English }
-	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
+	public enum SystemLanguage { Japanese, Korean }
+	public enum RuntimePlatform { Android, WindowsEditor }
 	public enum KeyCode { Escape }
 	public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 

@@ -144,7 +144,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public bool activeSelf { get; internal set; } = true;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, null)
 		{
 			Enter(this, SceneManager.Building);
@@ -207,12 +206,11 @@ namespace UnityEngine
 			foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T[] GetComponentsInChildren<T>()
 		{
 			var list = new List<T>();
 			foreach (Transform t in trans.Walk())
-				if (includeInactive || t.gameObject.activeInHierarchy)
+				if (t.gameObject.activeInHierarchy)
 					foreach (Component c in t.gameObject.components) if (c is T) list.Add((T)(object)c);
 			return list.ToArray();
 		}
@@ -261,7 +259,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } internal set { owner = value; } }
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
@@ -295,7 +292,6 @@ namespace UnityEngine
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		// 親の位置に自分の位置を足したもの (回転と拡大は持たない)

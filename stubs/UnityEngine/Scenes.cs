@@ -32,7 +32,6 @@ namespace UnityEngine
 		internal static bool quitting;
 		public static SystemLanguage systemLanguage = SystemLanguage.Japanese;
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
 		// 保存先 (テストごとに変えられる)。変えると PlayerPrefs はそこから読み直す
 		public static string persistentDataPath
