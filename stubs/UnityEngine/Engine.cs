@@ -101,7 +101,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public Vector2 offset;
 		internal virtual bool Contains(Vector2 p) { return false; }
 		internal virtual float Enter(Vector2 origin, Vector2 direction) { return -1; }
 	}
@@ -110,8 +109,8 @@ namespace UnityEngine
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = new Vector2(1, 1);
-		Vector2 Min { get { return (Vector2)transform.position + offset - size * 0.5f; } }
-		Vector2 Max { get { return (Vector2)transform.position + offset + size * 0.5f; } }
+		Vector2 Min { get { return (Vector2)transform.position - size * 0.5f; } }
+		Vector2 Max { get { return (Vector2)transform.position + size * 0.5f; } }
 
 		internal override bool Contains(Vector2 p)
 		{

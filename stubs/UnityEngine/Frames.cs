@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal static List<Object> destroyQueue = new List<Object>();
 		static List<Routine> routines = new List<Routine>();
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-		internal static bool inFrame;
 
 		// ビルドに入っているシーンの名前 (Unity のビルド設定)。別の大文字小文字で読んでも、この名前になる
 		public static string[] SceneNames = new string[0];
@@ -43,7 +42,6 @@ namespace UnityEngine
 		public static void Step(float dt)
 		{
 			if (Application.quitting) return;
-			inFrame = true;
 			Time.realtimeSinceStartup += dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -63,7 +61,6 @@ namespace UnityEngine
 			foreach (Object o in destroyQueue.ToList()) Object.DestroyNow(o);
 			destroyQueue.Clear();
 			Input.EndFrame();
-			inFrame = false;
 		}
 
 		// OnApplicationPause をすべてに送る (端末のホームボタン)
@@ -99,7 +96,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static MethodInfo Method(Type type, string name, object value)
+		internal static MethodInfo Method(Type type, string name)
 		{
 			string key = type.FullName + "." + name;
 			MethodInfo m;
@@ -116,7 +113,7 @@ namespace UnityEngine
 		// スクリプトのメソッドを名前で呼ぶ (引数は 0 か 1 個)
 		internal static bool Call(Component c, string name, object value)
 		{
-			MethodInfo m = Method(c.GetType(), name, value);
+			MethodInfo m = Method(c.GetType(), name);
 			if (m == null) return false;
 			object result;
 			try

@@ -277,7 +277,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			MethodInfo m = Frames.Method(GetType(), methodName, value);
+			MethodInfo m = Frames.Method(GetType(), methodName);
 			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
 		}
 	}
