@@ -67,14 +67,7 @@ public class HeroTests
 	static void Heroes()
 	{
 		Play.Start();
-		FadeManager.Instance.LoadLevel("hero", 0);
-		Go("hero");
-	}
-
-	static void Go(string scene)
-	{
-		Play.Until(() => Play.Scene() == scene);
-		Frames.Step(1 / 30f);
+		Play.Open("hero");
 	}
 
 	static void Magnify(int toggle) { Play.Get<Toggle>("Canvas/View/content/LvUpContents/Magni/magnification/Toggle" + toggle).isOn = true; }
@@ -165,7 +158,7 @@ public class HeroTests
 	static void OpenStatus(int hero)
 	{
 		Play.Get<HeroList>(List + hero + "/Status").HeroClick();
-		Go("HeroStatus");
+		Play.Arrive("HeroStatus");
 	}
 
 	[Fact]
@@ -189,15 +182,15 @@ public class HeroTests
 
 		// 武器の枠から一覧へ、剣3を選ぶと入れ替わって戻る
 		Play.Get<HeroStatus>(Status + "Weapon").ChangeWeapon();
-		Go("ItemList");
+		Play.Arrive("ItemList");
 		Assert.Equal(7, General.SelectedItemType);
 		Play.Get<ItemEquip>("Canvas/List/3/Equip").Equip();
-		Go("HeroStatus");
+		Play.Arrive("HeroStatus");
 		Assert.Equal(3, Equipped("Weapon", 5));
 		Assert.Equal(new[] { 0, 5 }, new[] { Wearer(1), Wearer(3) });
 
 		Play.Get<HeroStatus>(Status + "Weapon").ReleaseWeapon(0);
-		Go("hero");
+		Play.Arrive("hero");
 		Assert.Equal(0, Equipped("Weapon", 5));
 		Assert.Equal(0, Wearer(3));
 		Assert.Equal(1, General.ItemListViewType);
@@ -205,7 +198,7 @@ public class HeroTests
 
 		OpenStatus(5);
 		Play.Get<HeroStatus>(Status + "Return").Return();
-		Go("hero");
+		Play.Arrive("hero");
 		GameObject content = GameObject.Find("Canvas/View/content");
 		content.transform.position = new Vector3(-800, 0);
 		Play.Get<HeroSelect>("Canvas/View/content").HeroReturn();
@@ -221,14 +214,14 @@ public class HeroTests
 		Heroes();
 		OpenStatus(5);
 		Play.Get<equip_all>(Status + "EquipAll").Equip_Strongest();
-		Go("hero");
+		Play.Arrive("hero");
 		// 剣は 9+10 (勇者1の 95 は取らない)、兜 5、指輪はスキルLvの高い 7
 		Assert.Equal(new[] { 2, 5, 7, 0, 0 }, new[] { "Weapon", "Helm", "Accesory", "Armor", "Shoes" }.Select(s => Equipped(s, 5)));
 		Assert.Equal(new[] { 0, 5, 0, 1, 5, 0, 5 }, Enumerable.Range(1, 7).Select(Wearer));
 
 		OpenStatus(5);
 		Play.Get<equip_all>(Status + "EquipAll").PressEquipReleaseButton();
-		Go("hero");
+		Play.Arrive("hero");
 		Assert.Equal(new[] { 0, 0, 0 }, new[] { "Weapon", "Helm", "Accesory" }.Select(s => Equipped(s, 5)));
 		Assert.Equal(new[] { 0, 0, 0, 1, 0, 0, 0 }, Enumerable.Range(1, 7).Select(Wearer));
 	}

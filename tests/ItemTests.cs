@@ -49,9 +49,7 @@ public class ItemTests
 		Scenes.Builders["HeroStatus"] = () => { };
 		Scenes.Builders["ItemList"] = ListScene;
 		Scenes.Builders["sell_all_dialog"] = SellAllDialog;
-		FadeManager.Instance.LoadLevel(scene, 0);
-		Play.Until(() => Play.Scene() == scene);
-		Frames.Step(1 / 30f);
+		Play.Open(scene);
 	}
 
 	// 持ち物: 武器 剣4 (ランク1 攻17)、剣1 (ランク0 攻7)、剣31 (ランク10 攻105、勇者2が装備)、兜5 (ランク1)
@@ -104,20 +102,18 @@ public class ItemTests
 		Items();
 		Open("ETC");
 		Play.Get<ETCMenu>("Canvas/GameObject").ETC_ItemList();
-		Play.Until(() => Play.Scene() == "ItemList");
-		Frames.Step(1 / 30f);
+		Play.Arrive("ItemList");
 		// 1本売る: (ランク+1)x50 + Lvx100
 		Assert.Equal("200", Play.Text(List + "0/sellMoney"));
 		Play.Get<ItemEquip>(List + "0/btnSell").ItemSell();
 		Frames.Step(1 / 30f);
 		Assert.Equal("200G\nで売却します。よろしいですか？", Play.Text("Canvas/sellDialog/Text"));
 		Play.Get<itemSellDialog>("Canvas/sellDialog/OK").sellOK();
-		Play.Until(() => Play.Scene() == "ItemList");
-		Frames.Step(1 / 30f);
+		Play.Arrive("ItemList");
 		Assert.Equal("2,3,4", Owned());
 		Assert.Equal(200, (int)General.Money);
 
-		// 印を付けたものをまとめて: 剣31 (装備中は印が出ない) と 剣1
+		// 印を付けたものをまとめて (装備中の剣31 には印がない): 剣1
 		Assert.False(GameObject.Find(List + "0/ToggleSell") != null);
 		Play.Get<Toggle>(List + "1/ToggleSell").isOn = true;
 		Frames.Step(1 / 30f);
@@ -126,8 +122,7 @@ public class ItemTests
 		Frames.Step(1 / 30f);
 		Assert.Equal("1 個のアイテムを選択", Play.Text("Canvas/sellDialog/sellName"));
 		Play.Get<itemSellDialog>("Canvas/sellDialog/OK").sellOK();
-		Play.Until(() => Play.Scene() == "ItemList");
-		Frames.Step(1 / 30f);
+		Play.Arrive("ItemList");
 		Assert.Equal("3,4", Owned());
 		Assert.Equal(350, (int)General.Money);
 
@@ -211,9 +206,7 @@ public class ItemTests
 		// 剣4 (ランク1) Lv1、剣1 (ランク0) Lv97、兜1
 		Play.Sql("insert into item values (1, 7, 4, 1, 0, 0, 0, 0), (2, 7, 1, 97, 0, 0, 0, 0), (3, 1, 1, 1, 0, 0, 0, 0)");
 		Play.Start();
-		Scenes.Builders["upgrade"] = UpgradeScene;
-		FadeManager.Instance.LoadLevel("upgrade", 0);
-		Play.Until(() => Play.Scene() == "upgrade");
+		Play.Open("upgrade", UpgradeScene);
 		Play.Get<itemPageSelectButton>(Nodes + "Tabs/btnWeapon").ListChangeWeapon();
 		Frames.Step(1 / 30f);
 		Assert.Equal("武器", Play.Text(Nodes + "ComboBox/Text"));

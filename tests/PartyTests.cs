@@ -46,21 +46,13 @@ public class PartyTests
 		return string.Join(",", Enumerable.Range(1, 5).Select(i => r["p" + i]));
 	}
 
-	static void Open(string scene, System.Action builder)
-	{
-		Scenes.Builders[scene] = builder;
-		FadeManager.Instance.LoadLevel(scene, 0);
-		Play.Until(() => Play.Scene() == scene);
-		Frames.Step(1 / 30f);
-	}
-
 	[Fact]
 	public void TappingAHeroAddsItToThePartyPageAndTappingAgainTakesItOut()
 	{
 		Play.Fresh();
 		Play.Sql("update Hero set Lv=1 where id in (2, 8, 9)");
 		Play.Start();
-		Open("party", TapScreen);
+		Play.Open("party", TapScreen);
 		Assert.Equal("王国騎士団", Play.Text("Canvas 1/ScrollView/Content/8/GuildNamePanel/GuildName"));
 		Tap(1);
 		Tap(8);
@@ -99,7 +91,7 @@ public class PartyTests
 		Play.Sql("update Hero set Lv=1 where id<=7");
 		Play.Sql("update Party set p1=3 where id=2");
 		Play.Start();
-		Open("party", TapScreen);
+		Play.Open("party", TapScreen);
 		foreach (int id in new[] { 1, 2, 4, 5, 6, 7 }) Tap(id);
 		Assert.Equal("1,2,4,5,6", PartyRow(0));
 		Assert.Equal("", Play.Text("Canvas 1/ScrollView/Content/7/Pt"));
@@ -175,7 +167,7 @@ public class PartyTests
 		Play.Fresh();
 		Play.Sql("update Hero set Lv=1 where id in (2, 8)");
 		Play.Start();
-		Open("party", DragScreen);
+		Play.Open("party", DragScreen);
 		Assert.Equal("メインパーティ", Play.Text(Frame0 + "MSG"));
 		Drag(1, 0);
 		Assert.Equal("1,0,0,0,0", PartyRow(0));
@@ -217,7 +209,7 @@ public class PartyTests
 		Play.Sql("update Party set p1=1, p2=2, p3=3, p4=4, p5=5 where id=2");
 		Play.Sql("update Quest set Go=1, GoParty=1, Return='2999/01/01 00:00' where id=1");
 		Play.Start();
-		Open("party", DragScreen);
+		Play.Open("party", DragScreen);
 		Assert.Equal("クエスト出発中", Play.Text("PartyCanvas/Scroll/content/1/MSG"));
 		Drag(6, 1);
 		Drag(6, 2);
@@ -231,7 +223,7 @@ public class PartyTests
 	{
 		Play.Fresh();
 		Play.Start();
-		Open("party", DragScreen);
+		Play.Open("party", DragScreen);
 		Assert.NotNull(GameObject.Find("Tutorial_Canvas"));
 		Assert.Equal("※この画面は3秒後に消えます", Play.Text("tutorial_main/tutorial/Text"));
 		Assert.True(Play.Get<Image>("PanelCanvas/tutorial").enabled);
@@ -242,7 +234,7 @@ public class PartyTests
 
 		FadeManager.Instance.ReturnLevel(0);
 		Play.Until(() => Play.Scene() == "main");
-		Open("party", DragScreen);
+		Play.Open("party", DragScreen);
 		Assert.Null(GameObject.Find("Tutorial_Canvas"));
 		Assert.Null(GameObject.Find("tutorial_main/tutorial"));
 		Assert.False(Play.Get<Image>("PanelCanvas/tutorial").enabled);

@@ -66,6 +66,21 @@ public static class Play
 
 	public static string Scene() { return SceneManager.GetActiveScene().name; }
 
+	// ゲームと同じく FadeManager で scene へ (build があればそれがそのシーンを作る)
+	public static void Open(string scene, Action build = null)
+	{
+		if (build != null) Scenes.Builders[scene] = build;
+		FadeManager.Instance.LoadLevel(scene, 0);
+		Arrive(scene);
+	}
+
+	// scene に着いて、その Start が済むまで
+	public static void Arrive(string scene)
+	{
+		Until(() => Scene() == scene);
+		Frames.Step(1 / 30f);
+	}
+
 	// 条件が立つまでフレームを回す (最大 seconds 秒)
 	public static void Until(Func<bool> done, float seconds = 30)
 	{

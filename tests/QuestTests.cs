@@ -77,18 +77,10 @@ public class QuestTests
 		};
 	}
 
-	static void Go(string scene)
-	{
-		FadeManager.Instance.LoadLevel(scene, 0);
-		Play.Until(() => Play.Scene() == scene);
-		Frames.Step(1 / 30f);
-	}
-
 	static void Choose(int quest, string scene)
 	{
 		Play.Get<QuestMenu>(List + quest).QuestMenu1();
-		Play.Until(() => Play.Scene() == scene);
-		Frames.Step(1 / 30f);
+		Play.Arrive(scene);
 	}
 
 	// 15件: 空いているものは所要時間、出発中は帰還時刻と勇者、戻る時刻を過ぎたものは完了
@@ -99,7 +91,7 @@ public class QuestTests
 		Play.Sql("update Party set p1=3 where id=2");
 		Play.Sql("update Quest set Go=1, GoParty=2, Return='" + At(-1) + "' where id=5");
 		Scenes();
-		Go("quest");
+		Play.Open("quest");
 		Assert.Equal(15, GameObject.Find("Canvas/Scroll/content").transform.childCount);
 		string[] first = { "Quest:1", "薬草あつめ", "所要時間:00:03:00", "QUEST RANK ☆0", "" };
 		string[] last = { "Quest:15", "世界の果て", "所要時間:24:00:00", "QUEST RANK ☆14", "" };
@@ -144,7 +136,7 @@ public class QuestTests
 		Play.Sql("update Hero set Sch=100000 where id=8");
 		AndroidJavaObject.calls.Clear();
 		Scenes();
-		Go("quest");
+		Play.Open("quest");
 		Choose(4, "party");
 		const string Frame = "PartyCanvas/Scroll/content/";
 		Assert.Null(GameObject.Find(Frame + "0/QuestGoButton"));
@@ -157,7 +149,7 @@ public class QuestTests
 		Frames.Step(1 / 30f);
 		Input.SetKey(KeyCode.Escape, false);
 		Play.Until(() => Play.Scene() == "party");
-		Go("quest");
+		Play.Open("quest");
 		Choose(4, "party");
 		Play.Get<PartyQuestGoButton>(Frame + "1/QuestGoButton").GoQuest();
 		Play.Until(() => Play.Scene() == "QuestConfirm");
@@ -201,7 +193,7 @@ public class QuestTests
 		Scenes();
 		QuestMenuBase.Quest = 1;
 		Party.PageCnt = 1;
-		Go("QuestConfirm");
+		Play.Open("QuestConfirm");
 		Assert.Equal("180", Play.Text("Canvas/returnSec"));
 		Array.Clear(General.heros);
 		Play.Get<ConfirmButton>("Canvas/btnConfirmAds").ShowAdColony();
@@ -222,7 +214,7 @@ public class QuestTests
 		Save(3, -1);
 		Play.Sql("update Hero set Atk=100000, Def=50000, Sch=1000000 where id=8");
 		Scenes();
-		Go("quest");
+		Play.Open("quest");
 		var money = General.Money;
 		var exp = General.Exp;
 		Choose(3, "QuestComplite");
@@ -264,7 +256,7 @@ public class QuestTests
 	{
 		Save(15, -1);
 		Scenes();
-		Go("quest");
+		Play.Open("quest");
 		var money = General.Money;
 		UnityEngine.Random.InitState(3);
 		Choose(15, "QuestComplite");

@@ -49,12 +49,10 @@ public class QuitTests
 		Scenes.Builders["option"] = () => Host.Make("Return", typeof(returnbutton_etc));
 		Scenes.Builders["ETC"] = () => Host.Make("Canvas/GameObject/btnAllHeroEquipRelease").transform.parent.gameObject.AddComponent<ETCMenu>();
 		Scenes.Builders["HeroStatus"] = () => Host.Make("Canvas/View/content", typeof(HeroStatus));
-		FadeManager.Instance.LoadLevel("option", 0);
-		Play.Until(() => Play.Scene() == "option");
+		Play.Open("option");
 		Back();
 		Play.Until(() => Play.Scene() == "ETC");
-		FadeManager.Instance.LoadLevel("HeroStatus", 0);
-		Play.Until(() => Play.Scene() == "HeroStatus");
+		Play.Open("HeroStatus");
 		Back();
 		Play.Until(() => Play.Scene() == "ETC");
 		Assert.Equal(new[] { "main", "option" }, SceneChangeList.SceneChangeArray);

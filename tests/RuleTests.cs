@@ -50,8 +50,7 @@ public class RuleTests
 		Play.Until(() => Play.Scene() == "ETC");
 		FadeManager.Instance.LoadLevel_nonAdd("option", 0);
 		Play.Until(() => Play.Scene() == "option");
-		FadeManager.Instance.LoadLevel("help", 0);
-		Play.Until(() => Play.Scene() == "help");
+		Play.Open("help");
 		Assert.Equal(new[] { "main", "option" }, SceneChangeList.SceneChangeArray);
 		FadeManager.Instance.ReturnLevel(0);
 		Play.Until(() => Play.Scene() == "option");

@@ -9,14 +9,6 @@ using Xunit;
 // 8 モンスター図鑑、10 スキル一覧、20 アイテム図鑑、21 その他メニュー、22 オプション、23 ヘルプ、26 小さな動き
 public class ScreenTests
 {
-	// main からシーンへ (ゲームと同じく FadeManager で)
-	static void Go(string scene, Action build)
-	{
-		Scenes.Builders[scene] = build;
-		FadeManager.Instance.LoadLevel(scene, 0);
-		Play.Until(() => Play.Scene() == scene);
-	}
-
 	[Fact]
 	public void EnemyLibraryShowsOpenedFieldsAndHidesLockedOnes()
 	{
@@ -24,7 +16,7 @@ public class ScreenTests
 		Play.Sql("update enemyMasterN set DOWN=4 where id=1");
 		Play.Sql("update enemyMasterN set OPEN=1, DOWN=3 where id=12");
 		Play.Start();
-		Go("library", () =>
+		Play.Open("library", () =>
 		{
 			GameObject g = Host.Make("Canvas/GameObject");
 			Slider s = Host.Make<Slider>(g, "Slider");
@@ -67,7 +59,7 @@ public class ScreenTests
 		PlayerPrefs.Save();
 		Play.Start();
 		// スキル画面はメニューが "upgrade" と呼ぶシーン
-		Go("upgrade", () =>
+		Play.Open("upgrade", () =>
 		{
 			GameObject node = Host.Prefab("Prefab/SkillNode");
 			foreach (string t in new[] { "TextName", "TextDesc", "LvlGold" }) Host.Make(node, t, typeof(Text));
@@ -131,7 +123,7 @@ public class ScreenTests
 
 	static ETCMenu Etc()
 	{
-		if (Play.Scene() != "ETC") Go("ETC", () => Host.Make("Canvas/GameObject/btnAllHeroEquipRelease", typeof(Button)).transform.parent.gameObject.AddComponent<ETCMenu>());
+		if (Play.Scene() != "ETC") Play.Open("ETC", () => Host.Make("Canvas/GameObject/btnAllHeroEquipRelease", typeof(Button)).transform.parent.gameObject.AddComponent<ETCMenu>());
 		return Play.Get<ETCMenu>("Canvas/GameObject");
 	}
 
@@ -316,7 +308,7 @@ public class ScreenTests
 		Assert.Equal(0, General.TweetDeadCount);
 
 		// メニューは今のシーンの印を大きく
-		Go("upgrade", () => Host.Make<menu>(null, "Menu").icon = Enumerable.Range(0, 6).Select(i => (RectTransform)Host.Make("Menu/" + i).transform).ToArray());
+		Play.Open("upgrade", () => Host.Make<menu>(null, "Menu").icon = Enumerable.Range(0, 6).Select(i => (RectTransform)Host.Make("Menu/" + i).transform).ToArray());
 		Assert.Equal("30,30,30,30,56.6,30", string.Join(",", Play.Get<menu>("Menu").icon.Select(r => r.sizeDelta.y)));
 		// 縦長なら 603.5、そうでなければ 640
 		CanvasScaler tall = Host.Make("Tall", typeof(CanvasScaler), typeof(canvasscaler)).GetComponent<CanvasScaler>();
