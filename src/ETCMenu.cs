@@ -149,6 +149,8 @@ public class ETCMenu : MonoBehaviour
         PlayerPrefs.SetInt("Event", 0);
         PlayerPrefs.SetInt("PartyDescription", 1);
         PlayerPrefs.SetInt("Dimengeion", 0);
+        General.LoadPrefs();
+        General.LoadMaster();
         General.BGM = 1;
         General.SE = 1;
         General.Push = 1;

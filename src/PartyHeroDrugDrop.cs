@@ -183,8 +183,8 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 						PartyFrameContent party = GameObject.Find ("PartyCanvas/Scroll/content/" + PartyFrameContent.DragFrameId).GetComponent <PartyFrameContent> ();
 						party.PartyMemberLoad ();
 						PartyListCreate.PartyInHeros.Add (PartyFrameContent.DragHeroId);
+						Lists.Add (PartyFrameContent.DragHeroId);
 					}
-					Lists.Add (PartyFrameContent.DragHeroId);
 					GuildCheck (1);
 					if (GuildNames.Count > 0) {
 						ViewGuildName ();

@@ -34,12 +34,12 @@ public class QuestMenu : MonoBehaviour {
         }
         else
         {
-			General.QuestToParty = true;
 
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
                 if (transform.gameObject.transform.FindChild("QuestAction").GetComponent<Text>().text != "퀘스트 실행중")
                 {
+                    General.QuestToParty = true;
                     FadeManager.Instance.LoadLevel("party", 0.1f);
                 }
             }
@@ -47,6 +47,7 @@ public class QuestMenu : MonoBehaviour {
             {
                 if (transform.gameObject.transform.FindChild("QuestAction").GetComponent<Text>().text != "クエスト実行中")
                 {
+                    General.QuestToParty = true;
                     FadeManager.Instance.LoadLevel("party", 0.1f);
                 }
             }

@@ -26,12 +26,16 @@ public class destroy : MonoBehaviour {
 		if (Application.systemLanguage == SystemLanguage.Korean) {
 			DialogManager.Instance.SetLabel ("예", "아니오", "닫기");		
 			DialogManager.Instance.ShowSelectDialog ("게임을 종료 하시겠습니까？\n(홈 버튼을 눌러도 방치 보너스 계산됩니다)", (bool result) => {		
-				Application.Quit();
+				if (result) {
+					Application.Quit();
+				}
 			});
 		} else {
 			DialogManager.Instance.SetLabel ("はい", "いいえ", "閉じる");		
 			DialogManager.Instance.ShowSelectDialog ("ゲームを終了しますか？\n(ホームボタンを押しても放置ボーナスはカウントされます)", (bool result) => {		
-				Application.Quit();
+				if (result) {
+					Application.Quit();
+				}
 			});
 		}
 	}

@@ -109,6 +109,7 @@ public class itemLevelUp : MonoBehaviour
 
         itemlistcontroller.itemLv[num] = lv;
         itemlistcontroller.itemPlus[num] +=  itemlistcontroller.itemrank[num]+1;
+        itemlistcontroller.itemNum[num] += itemlistcontroller.itemrank[num] + 1;
 
 
         SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
@@ -164,13 +165,13 @@ public class itemLevelUp : MonoBehaviour
         {
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
-                text = "공격력:"+(itemlistcontroller.itemNum[num]+ itemlistcontroller.itemPlus[num]);
+                text = "공격력:"+itemlistcontroller.itemNum[num];
                
 
             }
             else
             {
-                text = "攻撃力:"+(itemlistcontroller.itemNum[num] + itemlistcontroller.itemPlus[num]);
+                text = "攻撃力:"+itemlistcontroller.itemNum[num];
             }
         }
         else if (General.SelectedItemType==6)
@@ -192,13 +193,13 @@ public class itemLevelUp : MonoBehaviour
         {
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
-                text = "방어력:" + (itemlistcontroller.itemNum[num] + itemlistcontroller.itemPlus[num]);
+                text = "방어력:" + itemlistcontroller.itemNum[num];
 
 
             }
             else
             {
-                text = "防御力:" + (itemlistcontroller.itemNum[num] + itemlistcontroller.itemPlus[num]);
+                text = "防御力:" + itemlistcontroller.itemNum[num];
             }
 
 

@@ -203,8 +203,8 @@ public class ItemTests
 		Play.Fresh();
 		PlayerPrefs.SetString("Money", "1000000000000000");
 		PlayerPrefs.Save();
-		// 剣4 (ランク1) Lv1、剣1 (ランク0) Lv97、兜1
-		Play.Sql("insert into item values (1, 7, 4, 1, 0, 0, 0, 0), (2, 7, 1, 97, 0, 0, 0, 0), (3, 1, 1, 1, 0, 0, 0, 0)");
+		// 剣4 (ランク1、攻17) Lv1、剣1 (ランク0、攻7) Lv97 plus 5、兜1
+		Play.Sql("insert into item values (1, 7, 4, 1, 0, 0, 0, 0), (2, 7, 1, 97, 5, 0, 0, 0), (3, 1, 1, 1, 0, 0, 0, 0)");
 		Play.Start();
 		Play.Open("upgrade", UpgradeScene);
 		Play.Get<itemPageSelectButton>(Nodes + "Tabs/btnWeapon").ListChangeWeapon();
@@ -214,6 +214,7 @@ public class ItemTests
 		Assert.Equal("剣1 Lv97 (Max:99)", Play.Text(Nodes + "Content/0/Text"));
 		Assert.Equal("剣4 Lv1 (Max:99)", Play.Text(Nodes + "Content/1/Text"));
 		Assert.Equal("500", Play.Text(Nodes + "Content/1/TextGold"));
+		Assert.Equal("攻撃力:12", Play.Text(Nodes + "Content/0/TextDesc"));
 
 		// x10: 1回ごとに 500, 600, 720, ... (General.roop)、plus はランク+1 ずつ
 		Magnification("×10");
@@ -227,6 +228,7 @@ public class ItemTests
 		// Lv99 で止まる
 		Play.Get<itemLevelUp>(Nodes + "Content/0/btnLvUp").itemUp();
 		Assert.Equal(99, Play.Int("select lv from item where id=2"));
+		Assert.Equal("攻撃力:14", Play.Text(Nodes + "Content/0/TextDesc"));
 
 		// 種類を変えると一覧が変わる
 		Play.Get<itemPageSelectButton>(Nodes + "Tabs/btnHelm").ListChangeHelm();

@@ -215,6 +215,8 @@ public class PartyTests
 		Drag(6, 2);
 		Assert.Equal("0,0,0,0,0", PartyRow(1));
 		Assert.Equal("1,2,3,4,5", PartyRow(2));
+		// 断られた勇者 (攻28) は合計に入らない: 13+16+19+22+25
+		Assert.Equal("攻:95", Play.Text("PartyCanvas/Scroll/content/2/StatusInfo/Atk"));
 		Assert.DoesNotContain(6, PartyListCreate.PartyInHeros);
 	}
 

@@ -111,6 +111,7 @@ public class QuestTests
 		Play.Get<QuestMenu>(List + "2").QuestMenu1();
 		Frames.Run(0.5f);
 		Assert.Equal("quest", Play.Scene());
+		Assert.False(General.QuestToParty);
 		Choose(1, "party");
 		Assert.Equal(1, QuestMenuBase.Quest);
 		Assert.Equal("クエスト\n出発", Play.Text("PartyCanvas/Scroll/content/3/QuestGoButton/Text"));

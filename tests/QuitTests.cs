@@ -36,7 +36,12 @@ public class QuitTests
 		Assert.StartsWith("ゲームを終了しますか？", Play.Text("DialogManager/SelectDialog/Message"));
 		Assert.Equal("はい", Play.Text("DialogManager/SelectDialog/Yes/Text"));
 		General.AddMoney(100);
+		// いいえ では終わらない、はい で終わって保存する
 		Play.Get<UnityEngine.UI.Button>("DialogManager/SelectDialog/No").onClick.Invoke();
+		Assert.Equal("500", Saved("Money"));
+		Assert.True(GameObject.Find("AudioManager").GetComponent<AudioSource>().isPlaying);
+		Back();
+		Play.Get<UnityEngine.UI.Button>("DialogManager/SelectDialog/Yes").onClick.Invoke();
 		Assert.Equal("600", Saved("Money"));
 		Assert.False(GameObject.Find("AudioManager").GetComponent<AudioSource>().isPlaying);
 	}

@@ -198,6 +198,8 @@ public class ScreenTests
 		Answer("Yes");
 		Assert.Equal(0, (int)General.Money);
 		Assert.Equal(1, General.NowDungeon);
+		// 動いているゲームも消したセーブを読み直す (次元、物語、閉じたフィールド)
+		Assert.Equal("0,0,0", string.Join(",", General.Dimengeion, General._EventScene, General.EnemyOpen[1]));
 		Assert.Equal("0", PlayerPrefs.GetString("Money"));
 		// 終了時の保存 (General.SavePrefs) が次元と物語を書き戻さない
 		General.SavePrefs();
