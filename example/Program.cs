@@ -1,6 +1,7 @@
 // The example: starts the game on the engine stand-in as Unity would (scene Loading, then backgroundLoad,
 // then main), runs frames for the seconds given on the command line and prints what the game computes:
-// the loading percent, then the field, the enemy's HP, Gold and Exp.
+// the loading percent, then the field, the enemy's HP, Gold and Exp. It ends as the player closes the game
+// (Application.Quit), so the game saves and the next run goes on from there.
 //   dotnet run --project example -- 60
 using System;
 using System.Globalization;
@@ -27,6 +28,8 @@ public static class Program
 			if (line != null && line != last) Console.WriteLine(t.ToString("F1", CultureInfo.InvariantCulture) + "s  " + line);
 			last = line ?? last;
 		}
+		// プレイヤーが閉じたときと同じく終わる (destroy.OnApplicationQuit が保存する)
+		Application.Quit();
 	}
 
 	static string Status()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -81,11 +82,23 @@ public static class General
 	public static void AddMoney(BigInteger value)
 	{
 		Money += value;
+		ShowScore("Score/txtGold", Money);
 	}
 
 	public static void AddExp(BigInteger value)
 	{
 		Exp += value;
+		ShowScore("Score/txtExp", Exp);
+	}
+
+	//画面に Score があれば今の額を出す (Score.Start と同じ形)
+	static void ShowScore(string path, BigInteger value)
+	{
+		GameObject score = GameObject.Find(path);
+		if (score != null)
+		{
+			score.GetComponent<Text>().text = "" + StringFormat(value);
+		}
 	}
 
 	public static void SavePrefs()

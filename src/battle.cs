@@ -56,6 +56,22 @@ public class battle : MonoBehaviour {
 		turn = 0;
 		BattleFlg = false;
 		atkflg = false;
+
+		//物語のはじまり (一度だけ。読み終わるとメインを読み直す)
+		if (General._EventScene == 0) {
+			Object mae = Resources.Load ("Prefab/Event");
+			GameObject e = Instantiate (mae) as GameObject;
+			e.name = "Event";
+			e.transform.SetParent (GameObject.Find ("BattleCanvas/BattleScroll/content").gameObject.transform, false);
+
+			Object ms = Resources.Load ("Prefab/MsgWindow");
+			GameObject m = Instantiate (ms) as GameObject;
+			m.name = "MsgWindow";
+			m.transform.SetParent (GameObject.Find ("Canvas").gameObject.transform, false);
+			General._EventScene = 1;
+			PlayerPrefs.SetInt ("Event", General._EventScene);
+			PlayerPrefs.Save ();
+		}
 	}
 
 	private void spa_test(int spc){

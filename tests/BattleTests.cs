@@ -8,10 +8,11 @@ public class BattleTests
 {
 	const string Field = "BattleCanvas/BattleScroll/content/0";
 
-	// 勇者1 (攻13 防12) がメインパーティで自動前進する
+	// 勇者1 (攻13 防12) がメインパーティで自動前進する。物語のはじまりは読んだあと
 	static void Party(int specialLv = 0)
 	{
 		Play.Fresh();
+		PlayerPrefs.SetInt("Event", 1);
 		Play.Sql("update Party set p1=1 where id=0");
 		Play.Sql("update hero_skill set lv=1 where sid=51");
 		Play.Sql("update hero_skill set lv=" + specialLv + " where sid=50");
@@ -37,6 +38,8 @@ public class BattleTests
 		Assert.Equal(1, General.EnemyDown[0]);
 		Assert.Equal(1, Play.Int("select DOWN from enemyMasterN where id=1"));
 		Assert.Equal("+11 Gold\n+3 Exp", Play.Text(Field + "/getText(Clone)"));
+		Assert.Equal("11", Play.Text("Score/txtGold"));
+		Assert.Equal("3", Play.Text("Score/txtExp"));
 		// 次の敵がフェードインする
 		Play.Until(() => Enemy().dflg == 3);
 		Assert.Equal(30, (int)Enemy().hp);
@@ -279,11 +282,24 @@ public class BattleTests
 		Party();
 		Play.Sql("update enemyMasterN set HP='10', ATTACK='1' where id>=560");
 		Play.Sql("update enemyMasterN set OPEN=1 where id=560");
-		PlayerPrefs.SetInt("Event", 1);
+		PlayerPrefs.SetInt("Event", 0);
 		PlayerPrefs.SetInt("NowDungeon", 560);
 		PlayerPrefs.SetString("Money", "9999999999999999999999");
 		PlayerPrefs.Save();
 		Play.Start();
+
+		// 新しいセーブ: 物語のはじまりを一度だけ読み、メインを読み直す
+		Play.Until(() => GameObject.Find("Canvas/MsgWindow") != null);
+		Frames.Step(1 / 30f);
+		Assert.Equal("勇者よ、よくぞ来た！", Play.Text("Canvas/MsgWindow/Text"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Event"));
+		battle first = Play.Get<battle>(Field);
+		Assert.Equal(6, Read());
+		Play.Until(() => GameObject.Find(Field) != null && Play.Get<battle>(Field) != first);
+		Frames.Step(1 / 30f);
+		Assert.Null(GameObject.Find("Canvas/MsgWindow"));
+		Assert.Equal(1, General._EventScene);
+
 		Play.Get<Toggle>("BattleCanvas/BattleScroll/Toggle").isOn = true;
 		Play.Until(() => General.NowDungeon == 561);
 		Play.Until(() => GameObject.Find("Canvas/MsgWindow") != null);

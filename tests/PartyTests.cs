@@ -13,7 +13,7 @@ public class PartyTests
 		Host.Make("Main Camera", typeof(Camera)).tag = "MainCamera";
 		for (int p = 0; p < 5; p++)
 		{
-			GameObject frame = Host.Make("Canvas/ScrollView/content/" + p);
+			GameObject frame = Host.Make(Host.Make("Canvas/ScrollView/content", typeof(Party)), "" + p);
 			frame.transform.localPosition = new Vector3(340 * p, 0);
 			Host.Make(frame, "MSG", typeof(Text));
 			Host.Make(frame, "Heros");
@@ -84,14 +84,21 @@ public class PartyTests
 		Assert.Equal("8,9,0,0,0", PartyRow(0));
 	}
 
+	// ページ p が見えるところへ content を動かす (長押しと同じ x)
+	static void Scroll(int p) { GameObject.Find("Canvas/ScrollView/content").transform.position = new Vector3(-340 * (p + 0.5f), 0); Frames.Step(1 / 30f); }
+
 	[Fact]
 	public void AFullPartyTakesNoMoreAndALongPressMovesToTheHerosParty()
 	{
 		Play.Fresh();
-		Play.Sql("update Hero set Lv=1 where id<=7");
+		Play.Sql("update Hero set Lv=1 where id<=9");
 		Play.Sql("update Party set p1=3 where id=2");
+		Play.Sql("update Quest set Go=1, GoParty=3, Return='2999/01/01 00:00' where id=1");
 		Play.Start();
 		Play.Open("party", TapScreen);
+		// 保存したメンバーと、クエストに出ているパーティ
+		Assert.NotNull(GameObject.Find("Canvas/ScrollView/content/2/Heros/3"));
+		Assert.Equal("クエスト出発中", Play.Text("Canvas/ScrollView/content/3/MSG"));
 		foreach (int id in new[] { 1, 2, 4, 5, 6, 7 }) Tap(id);
 		Assert.Equal("1,2,4,5,6", PartyRow(0));
 		Assert.Equal("", Play.Text("Canvas 1/ScrollView/Content/7/Pt"));
@@ -101,7 +108,21 @@ public class PartyTests
 		Play.Until(() => Party.PageCnt == 2);
 		Assert.Equal("所属ギルド [盗賊ギルド]", Play.Text("Canvas 1/HeroDesc/Text"));
 		Hero(3).OnPointerUp(new PointerEventData());
+		Frames.Run(1);
+		Assert.Equal(2, Party.PageCnt);
 		Assert.Equal("3,0,0,0,0", PartyRow(2));
+		// 保存したメンバーの後ろに入る
+		Tap(7);
+		Assert.Equal("3,7,0,0,0", PartyRow(2));
+
+		// スクロールしたページに入る。クエストに出ているパーティには入らない
+		Scroll(1);
+		Tap(8);
+		Assert.Equal("8,0,0,0,0", PartyRow(1));
+		Scroll(3);
+		Tap(9);
+		Assert.Equal("0,0,0,0,0", PartyRow(3));
+		Assert.Equal("", Play.Text("Canvas 1/ScrollView/Content/9/Pt"));
 	}
 
 	// ドラッグの画面: パーティ枠 PartyCanvas/Scroll/content/<番号>、ヒーロー一覧 HeroCanvas/Scroll/content/<ID>
