@@ -7,7 +7,6 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>
 {
 	//暗さ (0:透明 1:真っ暗)
 	public float fadeAlpha = 0;
-	public bool isFading = false;
 
 	new void Awake()
 	{
@@ -47,7 +46,6 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>
 
 	IEnumerator TransScene(string scene, float interval)
 	{
-		isFading = true;
 		float time = 0;
 		while (time < interval)
 		{
@@ -65,6 +63,5 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>
 			yield return null;
 		}
 		fadeAlpha = 0;
-		isFading = false;
 	}
 }
