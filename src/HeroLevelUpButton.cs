@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 
 
 public class HeroLevelUpButton : MonoBehaviour {

@@ -2,7 +2,7 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 public class HeroMoving : MonoBehaviour
 {
     public enum Hero_State

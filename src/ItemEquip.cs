@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Data;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 
 public class ItemEquip : MonoBehaviour
 {

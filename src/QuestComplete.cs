@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 
 public class QuestComplete : MonoBehaviour
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 public class QuestConfirm : MonoBehaviour
 {
     private int PageCnt;

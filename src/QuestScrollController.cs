@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using System.Linq;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 
 public class QuestScrollController : MonoBehaviour {
 

@@ -4,7 +4,7 @@ using UnityEngine.Networking;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 
 public class RemoveParty : MonoBehaviour {
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 
 public class battle : MonoBehaviour {
 

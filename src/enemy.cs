@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 
 public class enemy : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Linq;
-using System.Numerics;
+using BigInteger = System.Numerics.BigInteger;
 using UnityEngine.UI;
 
 //btnレベルアップで呼び出し
