@@ -244,7 +244,7 @@ public class ConfirmButton : MonoBehaviour
             //引数3:メッセージが表示される時間
             if (jc != null)
             {
-                int tint = int.Parse(GameObject.Find("Canvas/returnSec").GetComponent<UnityEngine.UI.Text>().text);
+                int tint = int.Parse(GameObject.Find("Canvas/returnSec").GetComponent<UnityEngine.UI.Text>().text) * 1000;
                 int ramCount = UnityEngine.Random.Range(0, 500);
                 ramCount += tint;
                 if (Application.systemLanguage == SystemLanguage.Korean)

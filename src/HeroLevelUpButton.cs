@@ -27,19 +27,19 @@ public class HeroLevelUpButton : MonoBehaviour {
 		//Atkプラス修正
 		int n = Random.Range(0, 10); //乱抽出
 		if (n <= HeroLevelUpScrollController.atkup[id]) {
-			int plus = Random.Range(1,HeroLevelUpScrollController.rank[id]);//1からランク上限値
+			int plus = Random.Range(1,HeroLevelUpScrollController.rank[id] + 1);//1からランク上限値
 			HeroLevelUpScrollController.atk[id] += plus;
 		}
 		//Def修正
 		n = Random.Range(0, 10); //乱抽出
 		if (n <= HeroLevelUpScrollController.defup[id]) {
-			int plus = Random.Range(1,HeroLevelUpScrollController.rank[id]);//1からランク上限値
+			int plus = Random.Range(1,HeroLevelUpScrollController.rank[id] + 1);//1からランク上限値
 			HeroLevelUpScrollController.def[id] += plus;
 		}
 		//Sch修正
 		n = Random.Range(0, 10); //乱抽出
 		if (n <= HeroLevelUpScrollController.schup[id]) {
-			int plus = Random.Range(1,HeroLevelUpScrollController.rank[id]);//1からランク上限値
+			int plus = Random.Range(1,HeroLevelUpScrollController.rank[id] + 1);//1からランク上限値
 			HeroLevelUpScrollController.sch[id] += plus;
 		}
 
@@ -83,7 +83,8 @@ public class HeroLevelUpButton : MonoBehaviour {
 			}
 		}
 		if(HeroLevelUpScrollController.lv[id] == 99){
-			sql = "SELECT Count(Hero.Lv) AS ct FROM Hero WHERE Hero.Lv=99";
+			//このレベルはまだDBにないので、この勇者も数える
+			sql = "SELECT Count(Hero.Lv) + 1 AS ct FROM Hero WHERE Hero.Lv=99";
 			DataTable dataTable = data.ExecuteQuery(sql);
 			int get = 0;
 			int count = 0;
@@ -158,7 +159,7 @@ public class HeroLevelUpButton : MonoBehaviour {
 			if((nowLv) >= (99 + General.Dimengeion * 10)){
 				break;
 			}
-			if(tmp+tmpHero >= General.Exp){
+			if(tmp+tmpHero > General.Exp){
 				break;
 			}
 			lvup_rank++;
@@ -175,19 +176,19 @@ public class HeroLevelUpButton : MonoBehaviour {
 			//攻撃
 			int n = Random.Range(0, 10); //乱抽出
 			if (n <= HeroLevelUpScrollController.atkup[a]) {
-				int plus = Random.Range(1,r);//1からランク上限値
+				int plus = Random.Range(1,r + 1);//1からランク上限値
 				lvup_a+=plus;
 			}
 			//防御
 			n = Random.Range(0, 10); //乱抽出
 			if (n <= HeroLevelUpScrollController.defup[a]) {
-				int plus = Random.Range(1,r);//1からランク上限値
+				int plus = Random.Range(1,r + 1);//1からランク上限値
 				lvup_d+=plus;
 			}
 			//知略
 			n = Random.Range(0, 10); //乱抽出
 			if (n <= HeroLevelUpScrollController.schup[a]) {
-				int plus = Random.Range(1,r);//1からランク上限値
+				int plus = Random.Range(1,r + 1);//1からランク上限値
 				lvup_s+=plus;
 			}
 
@@ -262,7 +263,8 @@ public class HeroLevelUpButton : MonoBehaviour {
 			}
 		}
 		if(lv == 99){
-			sql = "SELECT Count(Hero.Lv) AS ct FROM Hero WHERE Hero.Lv=99";
+			//このレベルはまだDBにないので、この勇者も数える
+			sql = "SELECT Count(Hero.Lv) + 1 AS ct FROM Hero WHERE Hero.Lv=99";
 			DataTable dataTable = data.ExecuteQuery(sql);
 			int get = 0;
 			int count = 0;

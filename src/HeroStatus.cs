@@ -10,7 +10,7 @@ public class HeroStatus : MonoBehaviour
 
     void Update()
     {
-        if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
         {
             Return();
         }
@@ -24,7 +24,7 @@ public class HeroStatus : MonoBehaviour
             General.PartyToHeroStatus = 0;
             FadeManager.Instance.LoadLevel("party", 0.1f);
         }
-        if (SceneManager.GetActiveScene().name == "hero" && General.PartyToHeroStatus == 0)
+        else if (SceneManager.GetActiveScene().name == "hero" && General.PartyToHeroStatus == 0)
         {
             GameObject.Find("tutorial_main").GetComponent<tutorialButtonShowHide>().showStatus = 0;
             //内部表示のステータスの場合は表示を初期状態に戻して削除

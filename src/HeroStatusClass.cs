@@ -38,7 +38,7 @@ public class HeroStatusClass : MonoBehaviour
         General.GetStatus(id);
         id--;
         int p = Heros[id].PartyID;
-        Heros[id] = new HeroStatus(id, General.atk, General.def, General.sch, p);
+        Heros[id] = new HeroStatus(id + 1, General.atk, General.def, General.sch, p);
     }
 
     public static void GetStatus()

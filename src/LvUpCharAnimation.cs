@@ -29,8 +29,9 @@ public class LvUpCharAnimation : MonoBehaviour
 	{
 		AnimTimer += Time.deltaTime;
 
-		if (LvUp != 0) {
+		if (LvUp != 0 && sw == 0) {
 			sw = 1;
+			ct = 0;
 		}
 		if (AnimTimer >= 0.3f) {
 			AnimTimer = 0f;

@@ -35,10 +35,14 @@ public class PartyFrameContent : MonoBehaviour
 		{
 			transform.FindChild("BG/Frame").GetComponent<Image>().color = new Color(255f, 255f, 0f);
 		}
-		else if (DragFrameId == id)
+		else
 		{
-			DragFrameId = -1;
-			DragHeroId = -1;
+			//重なっていない枠は白に戻す (共有の ID はこの枠のものだけ消す)
+			if (DragFrameId == id)
+			{
+				DragFrameId = -1;
+				DragHeroId = -1;
+			}
 			transform.FindChild("BG/Frame").GetComponent<Image>().color = new Color(255f, 255f, 255f);
 		}
 	}

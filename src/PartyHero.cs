@@ -14,6 +14,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     private List<int> GuildCount = new List<int>();
 
     private float _nextTime;
+    private float _pressTime;
     private float LongTouchTime = 5.0f;
     private RectTransform prefab;
     private int GuildNumCount;
@@ -30,7 +31,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         if (LongTouchFlg == 0 && _pressed)
         {
-            if (_nextTime < Time.realtimeSinceStartup)
+            if (_nextTime < Time.realtimeSinceStartup - _pressTime)
             {
                 _onLongPress.Invoke();
                 _nextTime += _intervalAction;
@@ -48,7 +49,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             int id = int.Parse(name);
 
             GameObject goHeroDesc = GameObject.Find("Canvas 1/HeroDesc");
-            goHeroDesc.GetComponent<Image>().color = new Color(231f, 255f, 255f, 240f);
+            goHeroDesc.GetComponent<Image>().color = new Color(231f / 255f, 1f, 1f, 240f / 255f);
             goHeroDesc.transform.FindChild("Text").GetComponent<Text>().text = "所属ギルド [" + General.guildName[id-1] + "]";
             goHeroDesc.transform.FindChild("Text").GetComponent<Text>().color = new Color(0f, 0f, 0f, 255f);
 
@@ -81,6 +82,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         if(Party.onCondition == 0)
         {
             _pressed = true;
+            _pressTime = Time.realtimeSinceStartup;
 
             if (_callEventFirstPress)
             {
@@ -91,6 +93,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     
     public void OnPointerUp(PointerEventData _eventData)
     {
+        if (!_pressed) return;
         _pressed = false;
         _chargePower = 0;
         LongTouchFlg = 0;
@@ -102,7 +105,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
         Text comment = GameObject.Find("Canvas/ScrollView/content/" + Party.PageCnt + "/MSG").GetComponent<Text>();
 
-        if (comment.text == "クエスト出発中")
+        if (comment.text == "クエスト出発中" || comment.text == "퀘스트진행중")
         {
             QuestFlg = 1;
         }
@@ -439,7 +442,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             {
                 int HeroBox = (int)row["cnt"];
 
-                if (HeroBox > 1 && arg == 1)
+                if (HeroBox > 1 && arg == 1 && (string)row["name"] == AddGuildName)
                     GuildNames.Add((string)row["name"]);
             }
             

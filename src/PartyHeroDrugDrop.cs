@@ -272,7 +272,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 			dataTable = sqlDB.ExecuteQuery (sql);
 			foreach (DataRow dr in dataTable.Rows) {
 				int cnt = (int)dr ["cnt"];
-				if (cnt > 1 && arg == 1) {
+				if (cnt > 1 && arg == 1 && (string)dr ["name"] == guildName) {
 					GuildNames.Add ((string)dr ["name"]);
 				}
 			}

@@ -17,7 +17,7 @@ public class PartyHeroOut : MonoBehaviour {
 			if (coll != null) {
 				Text msg = GameObject.Find ("Canvas/ScrollView/content/" + Party.PageCnt + "/MSG").GetComponent<Text> ();
 				Debug.Log ("" + msg.text);
-				if (msg.text != "クエスト出発中") {
+				if (msg.text != "クエスト出発中" && msg.text != "퀘스트진행중") {
 					// ① ヒットしたオブジェクトを取得
 					GameObject hitObject = coll.transform.gameObject;
 					// ② ヒットしたオブジェクトの名前を表示

@@ -43,10 +43,10 @@ public class PartyListCreate : MonoBehaviour
 
         foreach (DataRow r in dt.Rows)
         {
+            PartyName.Add((string)r["name"]);
+
             for (int i = 1; i <= 5; i++)
             {
-                PartyName.Add((string)r["name"]);
-
                 int pt = (int)r["p" + i];
 
                 if (pt > 0)

@@ -20,11 +20,13 @@ public class PartyMsgPanel : MonoBehaviour
         if (flg == 1)
         {
 			iTween.MoveTo(gameObject, iTween.Hash("x", 0, "time", 0.8f, "oncomplete", "CompleteHandler", "oncompleteparams", "1"));
+            flg = 0;
         }
 
         if (flg == 2)
         {
             iTween.MoveTo(gameObject, iTween.Hash("x", 340f, "time", 0.7f, "delay", 1.0f, "oncomplete", "CompleteHandler", "oncompleteparams", "2"));
+            flg = 0;
         }
 	}
 

@@ -15,7 +15,7 @@ public class PartyQuestGoButton : MonoBehaviour
         sw = false;
 
         //出発中判定
-        if (this.gameObject.transform.parent.transform.FindChild("MSG").GetComponent<Text>().text == "クエスト出発中")
+        if (this.gameObject.transform.parent.transform.FindChild("MSG").GetComponent<Text>().text == "クエスト出発中" || this.gameObject.transform.parent.transform.FindChild("MSG").GetComponent<Text>().text == "퀘스트진행중")
         {
             sw = true;
         }

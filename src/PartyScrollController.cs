@@ -34,6 +34,7 @@ public class PartyScrollController : MonoBehaviour
             if (HeroStatusClass.Heros.Count == 0)
             {
                 UnityEngine.SceneManagement.SceneManager.LoadScene("loading");
+                return;
             }
 
             HeroStatusClass.HeroStatus h = HeroStatusClass.Heros[id - 1];

@@ -225,7 +225,7 @@ public class QuestConfirm : MonoBehaviour
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            if (Input.GetKey(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 if (SceneChangeList.SceneChangeArray[SceneChangeList.SceneChangeArray.Count - 1] == "party")
                 {

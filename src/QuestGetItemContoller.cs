@@ -299,6 +299,9 @@ public class QuestGetItemContoller : MonoBehaviour {
             catch (Exception)
             {
                 UnityEngine.Debug.Log("error :select id from " + wpn + " where rank = " + itemRank);
+                //該当装備がなければ引き直す
+                instanceID--;
+                continue;
             }
             var itemSkillLv = 0;
             var itemSkillId = 0;
@@ -342,7 +345,7 @@ public class QuestGetItemContoller : MonoBehaviour {
                         n = 5;
                         break;
                 }
-                var n2 = UnityEngine.Random.Range(1, 12);
+                var n2 = UnityEngine.Random.Range(1, 13);
                 if (n2 >= 10) { n = 1; }
                 if (n2 >= 10)
                 {

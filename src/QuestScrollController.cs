@@ -125,8 +125,8 @@ public class QuestScrollController : MonoBehaviour {
 		GameObject res = (GameObject)Resources.Load("Prefab/QuestMoveHero");
 		Vector3 pos = new Vector3(0,0);
 		
-		res.transform.localScale = new Vector3(-1.2f, 1.2f);
 		GameObject canvas = Instantiate (res, pos, Quaternion.identity) as GameObject;
+		canvas.transform.localScale = new Vector3(-1.2f, 1.2f);
 		canvas.name = string.Empty + (id - 1);
 		Transform parentTransform = item.transform.FindChild ("HeroArray");
 		canvas.transform.SetParent (parentTransform.transform, false);

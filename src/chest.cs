@@ -265,7 +265,7 @@ public class chest : MonoBehaviour {
 					pp=5;
 					break;
 				}
-				int a=Random.Range(1, 12);
+				int a=Random.Range(1, 13);
 				if(a>=10){
 					pp=1;
 				}

@@ -12,7 +12,7 @@ public class destroy : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (Application.platform == RuntimePlatform.Android){
-			if (Input.GetKey(KeyCode.Escape)) { 
+			if (Input.GetKeyDown(KeyCode.Escape)) { 
 				//終了ダイアログ表示
 				if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name=="main"){
 					DialogQuit ();

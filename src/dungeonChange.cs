@@ -43,6 +43,7 @@ public class dungeonChange : MonoBehaviour {
 	// インスペクタを離した瞬間のMousePositionを取得
 	void OnMouseUp(){
 		touch = false;
+		Move = 0;
 	}
 
 	public void Slider_Change(){
@@ -86,6 +87,10 @@ public class dungeonChange : MonoBehaviour {
 	}
 
 	public void DungeonDOWN10(){
+		battle battle = GameObject.Find("BattleCanvas/BattleScroll/content/0").GetComponent<battle>();
+		if(battle.dead!=0 || battle.BattleFlg){
+			return;
+		}
 		int nok=0;
 		for(int i=1;i<=10;i++){
 			nok=i;
@@ -131,6 +136,10 @@ public class dungeonChange : MonoBehaviour {
 		dungeondown.interactable=true;
 		dungeondown10.interactable=true;
 		Move=0;
+		GameObject fieldlock=GameObject.Find("BattleCanvas/BattleScroll/Lock");
+		if(fieldlock!=null){
+			Destroy(fieldlock.gameObject);
+		}
 		RectTransform rect = GameObject.Find("BattleCanvas/BattleScroll/content/0").GetComponent<RectTransform>();
 		battle battle = rect.GetComponent<battle>();
 		string dim="";

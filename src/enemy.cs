@@ -217,7 +217,7 @@ public class enemy : MonoBehaviour
 
 	BigInteger enemy_pow(BigInteger _x, BigInteger _n)
 	{
-		BigInteger ret = new BigInteger("" + _x);
+		BigInteger ret = new BigInteger("1");
 		for (; 0 < _n; _n--)
 		{
 			ret *= _x;
@@ -343,7 +343,7 @@ public class enemy : MonoBehaviour
 		{
 			totalsch = 40;
 		}
-		else if (General.TotalSch <= 1000000000000)
+		else
 		{
 			totalsch = 60;
 		}
@@ -361,6 +361,12 @@ public class enemy : MonoBehaviour
 		{
 			rare = 0;
 			hpMax = General.EnemyHP[fieldid];
+			hp = hpMax;
+		}
+		//ボスチェック
+		if (fieldid % 10 == 0 && fieldid > 0)
+		{
+			hpMax *= 5;
 			hp = hpMax;
 		}
 

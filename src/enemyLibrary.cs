@@ -55,7 +55,7 @@ public class enemyLibrary : MonoBehaviour
 			SqliteDatabase sqliteDB = new SqliteDatabase("GameMaster.db");
 
 			//データーベースからデータを読み来る。
-			StrS = "select * from enemyMasterN";
+			StrS = "select * from enemyMasterN where id=" + (n + 1);
 
 			//テーブルに読み込み
 			DataTable dataTable = sqliteDB.ExecuteQuery(StrS);
@@ -73,7 +73,7 @@ public class enemyLibrary : MonoBehaviour
 				bigi = new BigInteger((string)rows["PAY"]);
 				General.EnemyPay[n] = bigi;
 				bigi = new BigInteger((string)rows["ATTACK"]);
-				General.EnemyAttack.Add(bigi);
+				General.EnemyAttack[n] = bigi;
 
 				General.EnemyDown[n] = (int)rows["DOWN"];
 				General.EnemyOpen[n] = (int)rows["OPEN"];

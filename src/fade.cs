@@ -53,6 +53,7 @@ public class fade : MonoBehaviour
 			currentTime += Time.deltaTime;
 			if ( currentTime > waittime ) 
 			{
+				currentTime -= waittime;
 				fadeState = FADE_STATE.FADE_OUT;
 			}
 			break;

@@ -73,7 +73,6 @@ public class itemLevelUp : MonoBehaviour
   
 
 			BigInteger gold = new BigInteger (BaseObj.transform.FindChild ("TextGold").GetComponent<Text> ().text);
-			SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se_equip");
 			if (General.Money >= gold) {
 
 				General.AddMoney (-gold);
@@ -86,6 +85,7 @@ public class itemLevelUp : MonoBehaviour
       
         if (sound)
         {
+            SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se_equip");
             Effect();
             Refresh();
 

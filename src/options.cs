@@ -17,7 +17,7 @@ public class options : MonoBehaviour
         System.TimeSpan ts = System.DateTime.Now - General.GameStart;
         if (Application.systemLanguage == SystemLanguage.Korean)
         {
-            GameObject.Find("startdate").GetComponent<Text>().text = "" + ts.Days + "일 " + ts.Hours + " " + ts.Minutes + "분 " + ts.Seconds + "초";
+            GameObject.Find("startdate").GetComponent<Text>().text = "" + ts.Days + "일 " + ts.Hours + "시간 " + ts.Minutes + "분 " + ts.Seconds + "초";
         }
         else
         {

@@ -14,7 +14,7 @@ public class returnbutton_etc : MonoBehaviour
     void Update()
     {
 
-        if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
         {
             FadeManager.Instance.LoadLevel("ETC", 0.2F);
         }

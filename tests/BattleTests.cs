@@ -70,15 +70,23 @@ public class BattleTests
 		Enemy().LoadEnemy();
 		Assert.Equal(General.EnemyHP[10] * 5, Enemy().hpMax);
 		Assert.Equal("BOSS", Play.Text(Field + "/BOSS"));
+		// 次に出るボスも5倍 (レアならさらに3倍)
+		Enemy().SendMessage("newEnemy");
+		Assert.Equal(General.EnemyHP[10] * 5 * (Enemy().rare == 1 ? 3 : 1), Enemy().hpMax);
 		General.NowDungeon = 12;
 		Enemy().LoadEnemy();
 		Assert.Equal(General.EnemyHP[11], Enemy().hpMax);
 		Assert.Equal("", Play.Text(Field + "/BOSS"));
 
-		// 探索力が1兆を超えると必ずレア (HP3倍、印が付く)
+		// 探索力が1兆を超えても、レアは千に61 (HP3倍、印が付く)
 		General.TotalSch = 10000000000000;
-		Enemy().SendMessage("newEnemy");
-		Assert.Equal(1, Enemy().rare);
+		int plain = 0;
+		for (Enemy().SendMessage("newEnemy"); Enemy().rare == 0 && plain < 200; Enemy().SendMessage("newEnemy"))
+		{
+			Assert.Equal(General.EnemyHP[11], Enemy().hpMax);
+			plain++;
+		}
+		Assert.InRange(plain, 1, 199);
 		Assert.Equal(General.EnemyHP[11] * 3, Enemy().hpMax);
 		Frames.Step(0.1f);
 		Assert.NotNull(GameObject.Find(Field + "/Enemy/rare"));
@@ -294,7 +302,7 @@ public class BattleTests
 		Assert.Equal("勇者よ、よくぞ来た！", Play.Text("Canvas/MsgWindow/Text"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Event"));
 		battle first = Play.Get<battle>(Field);
-		Assert.Equal(6, Read());
+		Assert.Equal(7, Read());
 		Play.Until(() => GameObject.Find(Field) != null && Play.Get<battle>(Field) != first);
 		Frames.Step(1 / 30f);
 		Assert.Null(GameObject.Find("Canvas/MsgWindow"));
@@ -307,7 +315,7 @@ public class BattleTests
 		Assert.Equal(2, General._EventScene);
 		Assert.StartsWith("なーにー？", Play.Text("Canvas/MsgWindow/Text"));
 		Assert.False(Play.Get<Canvas>("MenuIcons").enabled);
-		Assert.Equal(6, Read());
+		Assert.Equal(7, Read());
 
 		// 勝つと続き、そして王様
 		Play.Until(() => General._EventScene == 3);

@@ -118,8 +118,9 @@ public class HeroTests
 		Assert.Equal(1, Stats(5)[0]);
 		Assert.Equal(49, (int)General.Exp);
 
-		// MAX: 次元1の上限 109 まで。Lv 30 と 99 の実績
+		// MAX: 次元1の上限 109 まで。Lv 30 と 99 の実績、Lv99 の10人目 (ほかに9人)
 		General.Exp = 1000000000000;
+		Play.Sql("update Hero set Lv=99 where id between 10 and 18");
 		Magnify(4);
 		button.LvUp10();
 		long cost = 50, spent = 0;
@@ -129,10 +130,16 @@ public class HeroTests
 		Assert.Equal("" + General.Exp, PlayerPrefs.GetString("Exp"));
 		Assert.Equal("Level:109 (Max:109)", Play.Text(List + "5/Text"));
 		Assert.Equal(3, Play.Int("select count(id) from achievement where id in (37, 38, 39) and get=1"));
+		Assert.Equal(1, Play.Int("select get from achievement where id=40"));
 		button.LvUp10();
 		button.LvUp();
 		Assert.Equal(109, Stats(5)[0]);
 		Assert.Equal("" + (1000000000000 - spent), "" + General.Exp);
+
+		// LvUp でも: 勇者1が Lv99 の30人目 (勇者5は 109)
+		Play.Sql("update Hero set Lv=99 where id between 19 and 38");
+		Play.Get<HeroLevelUpButton>(List + "1/Button").LvUp();
+		Assert.Equal(1, Play.Int("select get from achievement where id=41"));
 	}
 
 	const string Status = "Canvas/View/content/StatusContents/";
@@ -204,6 +211,14 @@ public class HeroTests
 		Play.Get<HeroSelect>("Canvas/View/content").HeroReturn();
 		Frames.Run(0.5f);
 		Assert.Equal(0, content.transform.position.x);
+
+		// パーティ画面から開いたときは、パーティ画面へだけ戻る
+		OpenStatus(5);
+		General.PartyToHeroStatus = 1;
+		Play.Get<HeroStatus>(Status + "Return").Return();
+		Play.Arrive("party");
+		Frames.Run(0.5f);
+		Assert.Equal("party", Play.Scene());
 	}
 
 	[Fact]

@@ -32,10 +32,10 @@ public class PartyTests
 
 	static PartyHero Hero(int id) { return Play.Get<PartyHero>("Canvas 1/ScrollView/Content/" + id + "/HeroImg"); }
 
-	static void Tap(int id)
+	static void Tap(int id, float hold = 1 / 30f)
 	{
 		Hero(id).OnPointerDown(new PointerEventData());
-		Frames.Step(1 / 30f);
+		Frames.Run(hold);
 		Hero(id).OnPointerUp(new PointerEventData());
 		Frames.Step(1 / 30f);
 	}
@@ -54,7 +54,13 @@ public class PartyTests
 		Play.Start();
 		Play.Open("party", TapScreen);
 		Assert.Equal("王国騎士団", Play.Text("Canvas 1/ScrollView/Content/8/GuildNamePanel/GuildName"));
-		Tap(1);
+		// (起動から5秒より後でも) 1秒押してもタップのうち。押せない間は何もしない
+		Frames.Run(5);
+		Tap(1, 1);
+		Party.onCondition = 1;
+		Tap(8);
+		Assert.Equal("1,0,0,0,0", PartyRow(0));
+		Party.onCondition = 0;
 		Tap(8);
 		Assert.Equal("1,8,0,0,0", PartyRow(0));
 		Assert.Equal("使用中", Play.Text("Canvas 1/ScrollView/Content/8/Pt"));
@@ -75,13 +81,19 @@ public class PartyTests
 		Assert.NotNull(GameObject.Find("Canvas/ScrollView/content/0/Heros/9/effect_up"));
 
 		// パーティの勇者をタップしても抜ける
-		GameObject.Find("Canvas/ScrollView/content/0/Heros/2").transform.position = new Vector3(500, 500);
+		TapInParty(0, 2);
+		Assert.Equal("8,9,0,0,0", PartyRow(0));
+	}
+
+	// パーティのページ page の勇者 id をタップする (PartyHeroOut)
+	static void TapInParty(int page, int id)
+	{
+		GameObject.Find("Canvas/ScrollView/content/" + page + "/Heros/" + id).transform.position = new Vector3(500, 500);
 		Input.mousePosition = new Vector3(500, 500);
 		Input.SetMouseButton(true);
 		Frames.Step(1 / 30f);
 		Input.SetMouseButton(false);
 		Frames.Step(1 / 30f);
-		Assert.Equal("8,9,0,0,0", PartyRow(0));
 	}
 
 	// ページ p が見えるところへ content を動かす (長押しと同じ x)
@@ -91,8 +103,9 @@ public class PartyTests
 	public void AFullPartyTakesNoMoreAndALongPressMovesToTheHerosParty()
 	{
 		Play.Fresh();
-		Play.Sql("update Hero set Lv=1 where id<=9");
+		Play.Sql("update Hero set Lv=1 where id<=10");
 		Play.Sql("update Party set p1=3 where id=2");
+		Play.Sql("update Party set p1=10 where id=3");
 		Play.Sql("update Quest set Go=1, GoParty=3, Return='2999/01/01 00:00' where id=1");
 		Play.Start();
 		Play.Open("party", TapScreen);
@@ -121,8 +134,16 @@ public class PartyTests
 		Assert.Equal("8,0,0,0,0", PartyRow(1));
 		Scroll(3);
 		Tap(9);
-		Assert.Equal("0,0,0,0,0", PartyRow(3));
+		Assert.Equal("10,0,0,0,0", PartyRow(3));
 		Assert.Equal("", Play.Text("Canvas 1/ScrollView/Content/9/Pt"));
+
+		// 韓国語でも、クエストに出ているパーティからは抜けない
+		Application.systemLanguage = SystemLanguage.Korean;
+		Play.Open("party", TapScreen);
+		Scroll(3);
+		Tap(10);
+		TapInParty(3, 10);
+		Assert.Equal("10,0,0,0,0", PartyRow(3));
 	}
 
 	// ドラッグの画面: パーティ枠 PartyCanvas/Scroll/content/<番号>、ヒーロー一覧 HeroCanvas/Scroll/content/<ID>
@@ -167,13 +188,18 @@ public class PartyTests
 	}
 
 	// 一覧の勇者を並べ (レイアウト)、勇者をパーティ枠へドラッグする
-	static void Drag(int hero, int frame)
+	static void Drag(int hero, int frame, int via = -1)
 	{
 		int i = 0;
 		foreach (Transform t in GameObject.Find("HeroCanvas/Scroll/content").transform) t.localPosition = new Vector3(-300 + 70 * i++, -400);
 		Input.mousePosition = GameObject.Find("HeroCanvas/Scroll/content/" + hero + "/Hero" + hero).transform.position;
 		Input.SetMouseButton(true);
 		Frames.Step(1 / 30f);
+		if (via >= 0)
+		{
+			Input.mousePosition = GameObject.Find("PartyCanvas/Scroll/content/" + via).transform.position;
+			Frames.Run(0.1f);
+		}
 		Input.mousePosition = GameObject.Find("PartyCanvas/Scroll/content/" + frame).transform.position;
 		Frames.Run(0.1f);
 		Input.SetMouseButton(false);
@@ -232,7 +258,9 @@ public class PartyTests
 		Play.Start();
 		Play.Open("party", DragScreen);
 		Assert.Equal("クエスト出発中", Play.Text("PartyCanvas/Scroll/content/1/MSG"));
-		Drag(6, 1);
+		// 枠2を通って枠1へ: 通った枠は黄色から戻る
+		Drag(6, 1, 2);
+		Assert.NotEqual(0, Play.Get<Image>("PartyCanvas/Scroll/content/2/BG/Frame").color.b);
 		Drag(6, 2);
 		Assert.Equal("0,0,0,0,0", PartyRow(1));
 		Assert.Equal("1,2,3,4,5", PartyRow(2));

@@ -165,7 +165,7 @@ public class QuestTests
 		Assert.Equal("Quest4\n 【洞窟の探検】", Play.Text("Canvas/QuestName/Text"));
 		// (13 + 34) x 120%、(12 + 26) x 120%、(6 + 100000) x 120%
 		Assert.Equal(new[] { "攻撃力：56", "防御力：45", "探索力：120007" }, new[] { "Atk", "Def", "Sch" }.Select(t => Play.Text("Canvas/" + t)));
-		// 17分 x 0.9、広告なら さらに x 0.7
+		// 17分 x 0.9、広告なら さらに x 0.7 (通知はミリ秒で)
 		Assert.Equal("918", Play.Text("Canvas/returnSec"));
 		Returns(Play.Text("Canvas/Time"), 918);
 		Returns(Play.Text("Canvas/QuestAds"), 642);
@@ -175,8 +175,8 @@ public class QuestTests
 		DataRow quest = Play.Sql("select * from Quest where id=4").Rows[0];
 		Assert.Equal(new object[] { 1, 1, Play.Text("Canvas/Time").Substring(10) }, new[] { quest["Go"], quest["GoParty"], quest["Return"] });
 		string call = AndroidJavaObject.calls.Single();
-		Assert.StartsWith("com.raltedex_ind.localnotifyplugin.localNotification.sendNotification(勇者たちがクエストから帰還しました, 918, ", call);
-		Assert.InRange(int.Parse(call.Split(", ")[2].TrimEnd(')')), 918, 918 + 499);
+		Assert.StartsWith("com.raltedex_ind.localnotifyplugin.localNotification.sendNotification(勇者たちがクエストから帰還しました, 918000, ", call);
+		Assert.InRange(int.Parse(call.Split(", ")[2].TrimEnd(')')), 918000, 918000 + 499);
 		Assert.Equal("1_9,1_10,1_11,1_11,1_11", Clips("1"));
 		Assert.Equal("8_9,8_10,8_11,8_11,8_11", Clips("8"));
 		// 勝利のポーズのあと、一覧へ
@@ -201,7 +201,7 @@ public class QuestTests
 		Assert.Empty(Play.Errors);
 		Assert.Equal("125", Play.Text("Canvas/returnSec"));
 		Returns(Play.Sql("select Return from Quest where id=1").Rows[0]["Return"] + "", 125);
-		Assert.Contains("帰還しました, 125, ", AndroidJavaObject.calls.Single());
+		Assert.Contains("帰還しました, 125000, ", AndroidJavaObject.calls.Single());
 		Assert.Equal("1_9,1_10,1_11,1_11,1_11", Clips("1"));
 		Assert.Equal("8_9,8_10,8_11,8_11,8_11", Clips("8"));
 	}
@@ -290,6 +290,14 @@ public class QuestTests
 			Assert.Equal(!accessory, QuestGetItemContoller.itemName[0].EndsWith("(売却)"));
 			if (accessory) count++;
 			Assert.Equal(count, Play.Int("select count(id) from item"));
+		}
+
+		// 武器が一つもなければ、ほかの種類を引き直す
+		Play.Sql("delete from weapon");
+		for (int n = 0; n < 20; n++)
+		{
+			list.LoadItemList(2);
+			Assert.NotEqual(7, QuestGetItemContoller.itemTypeNum.Single());
 		}
 		Frames.Step(1 / 30f);
 		Assert.Empty(Play.Errors);

@@ -5,10 +5,10 @@ using Xunit;
 // 25 終了と戻るキー
 public class QuitTests
 {
-	static void Back()
+	static void Back(float hold = 1 / 30f)
 	{
 		Input.SetKey(KeyCode.Escape, true);
-		Frames.Step(1 / 30f);
+		Frames.Run(hold);
 		Input.SetKey(KeyCode.Escape, false);
 		Frames.Step(1 / 30f);
 	}
@@ -54,11 +54,12 @@ public class QuitTests
 		Scenes.Builders["option"] = () => Host.Make("Return", typeof(returnbutton_etc));
 		Scenes.Builders["ETC"] = () => Host.Make("Canvas/GameObject/btnAllHeroEquipRelease").transform.parent.gameObject.AddComponent<ETCMenu>();
 		Scenes.Builders["HeroStatus"] = () => Host.Make("Canvas/View/content", typeof(HeroStatus));
+		// 押し続けても一度だけ
 		Play.Open("option");
-		Back();
+		Back(0.3f);
 		Play.Until(() => Play.Scene() == "ETC");
 		Play.Open("HeroStatus");
-		Back();
+		Back(0.3f);
 		Play.Until(() => Play.Scene() == "ETC");
 		Assert.Equal(new[] { "main", "option" }, SceneChangeList.SceneChangeArray);
 	}

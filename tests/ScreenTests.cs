@@ -46,6 +46,13 @@ public class ScreenTests
 		lib.monChangeR();
 		Assert.Equal("Floor:561", texts()[0]);
 		Assert.Equal("mon_272", img.sprite.name);
+		// まだ読んでいない敵は、その敵の行だけを読む
+		Play.Sql("update enemyMasterN set OPEN=1 where id=5");
+		General.EnemySpriteSrc[4] = "";
+		Play.Get<Slider>("Canvas/GameObject/Slider").value = 5;
+		lib.SliderValueChange();
+		Assert.Equal(new[] { "Floor:5", "基本HP:" + Play.Sql("select HP from enemyMasterN where id=5").Rows[0]["HP"] }, texts().Take(2));
+		Assert.Equal(561, General.EnemyAttack.Count);
 	}
 
 	[Fact]
@@ -349,8 +356,8 @@ public class ScreenTests
 			see("rare", rare.transform.localPosition.x >= -16 && rare.transform.localPosition.x < 29 && rare.transform.localPosition.y >= -1 && rare.transform.localPosition.y < 40);
 		}
 		Assert.StartsWith(" 0.97 0.96 0.94 0.93 0.92 0.91 0.9 0.93 0.94 0.96 0.97 0.98 0.99 1 0.97", seen["scale"]);
-		// 0.5秒で現れ、0.5秒表示、0.5秒待って一度に消え、0.5秒で終わる
-		Assert.StartsWith(" 0.1 0.2 0.3 0.4 0.5 0.6 0.7 0.8 0.9 1 0.9 0 0!", seen["alpha"]);
+		// 0.5秒で現れ、0.5秒表示、0.5秒待って0.5秒で消え、0.5秒で終わる
+		Assert.StartsWith(" 0.1 0.2 0.3 0.4 0.5 0.6 0.7 0.8 0.9 1 0.9 0.8 0.7 0.6 0.5 0.4 0.3 0.2 0.1 0 0.1!", seen["alpha"]);
 		Assert.StartsWith("  a b c a b c", seen["loading"]);
 		Assert.StartsWith(" 5_10 5_3 5_4 5_5 5_0 5_1 5_2", seen["hero"]);
 		Assert.Equal(0, hero.LvUp);

@@ -61,7 +61,7 @@ namespace UnityEngine
 	{
 		public static Vector3 mousePosition;
 		static bool held, was;
-		static HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		static HashSet<KeyCode> keys = new HashSet<KeyCode>(), wasKeys = new HashSet<KeyCode>();
 
 		public static void SetMouseButton(bool down) { held = down; }
 		public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
@@ -69,10 +69,10 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && held && !was; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !held && was; }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !wasKeys.Contains(key); }
 
-		internal static void EndFrame() { was = held; }
-		internal static void Clear() { held = was = false; keys.Clear(); mousePosition = new Vector3(); }
+		internal static void EndFrame() { was = held; wasKeys = new HashSet<KeyCode>(keys); }
+		internal static void Clear() { held = was = false; keys.Clear(); wasKeys.Clear(); mousePosition = new Vector3(); }
 	}
 
 	public static class Screen
