@@ -256,6 +256,7 @@ public class ConfirmButton : MonoBehaviour
                     jc.Call("sendNotification", new object[] { @"勇者たちがクエストから帰還しました", tint, ramCount });
                 }
             }
+            jc.Dispose();
         }
     }
     public void Return()

@@ -108,6 +108,10 @@ public class RemoveParty : MonoBehaviour {
 								Def = Def + General.def;
 								Sch = Sch + General.sch;
 							}
+							int bonus = General.GuildBonus (pid);//落とした時と同じくギルドボーナス込み
+							Atk = Atk * bonus / 100;
+							Def = Def * bonus / 100;
+							Sch = Sch * bonus / 100;
 						
 							
 							if (Application.systemLanguage == SystemLanguage.Korean) {
@@ -125,7 +129,7 @@ public class RemoveParty : MonoBehaviour {
 							}
 							
 							GameObject.Find ("PartyCanvas/Scroll/content/" + pid + "/BG/Frame").GetComponent<Image> ().color = new Color (255, 255, 255);
-							if (PartyListCreate.FromQuest && pt.Count == 0) {
+							if (PartyListCreate.FromQuest && pt [0] == 0) {//詰めた後の先頭が0なら誰もいない
 								if (GameObject.Find ("PartyCanvas/Scroll/content/" + pid + "/QuestGoButton") != null) {
 									GameObject.Find ("PartyCanvas/Scroll/content/" + pid + "/QuestGoButton").GetComponent<Button> ().interactable = true;
 								}

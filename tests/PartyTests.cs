@@ -238,6 +238,11 @@ public class PartyTests
 		Assert.Equal("攻:34", Play.Text(Frame0 + "StatusInfo/Atk"));
 		Assert.Null(GameObject.Find(Frame0 + "Heros/2/Image/effects/effect_up"));
 		Assert.DoesNotContain(1, PartyListCreate.PartyInHeros);
+		// 外した後の合計もギルドボーナス込み: 8,1,2 から 2 を外すと (34+13)x120%
+		Drag(1, 0);
+		Drag(2, 0);
+		Play.Get<RemoveParty>(Frame0 + "Heros/3/Image").Remove_Hero();
+		Assert.Equal("攻:56", Play.Text(Frame0 + "StatusInfo/Atk"));
 
 		// 名前を変える
 		var rename = Play.Get<PartyNameChange>("PartyCanvas/Scroll/content/1/PartyNameChangeButton");

@@ -223,7 +223,7 @@ namespace UnityEngine
 	}
 
 	// 端末の Java を呼ぶ橋: ここでは呼んだことを記録するだけ
-	public class AndroidJavaObject
+	public class AndroidJavaObject : IDisposable
 	{
 		readonly string className;
 		public static List<string> calls = new List<string>();
@@ -234,5 +234,7 @@ namespace UnityEngine
 			calls.Add(call);
 			Debug.Log("AndroidJavaObject " + call);
 		}
+		// 端末の Java の参照を手放す (ここには手放す参照がない)
+		public void Dispose() { }
 	}
 }
