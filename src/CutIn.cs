@@ -222,7 +222,7 @@ public class CutIn : MonoBehaviour
     }
     private void OnCompleteHandler1()
     {
-        t.transform.localPosition = new Vector3((float)340, (float)145);
+        t.transform.localPosition = new Vector3(340f, 145f);
         tf.fadeState = fade.FADE_STATE.FADE_IN;
         tflg = 1;
     }

@@ -126,7 +126,7 @@ public class Event : MonoBehaviour {
 			int k = 0;
 			if (overlappedCols.Length > 0) {
 				foreach (Collider2D overlappedCol in overlappedCols) {
-					if (overlappedCol.name.ToString () == "bg" || overlappedCol.name.ToString () == "bg3") {
+					if (overlappedCol.name == "bg" || overlappedCol.name == "bg3") {
 						k = 1;
 					}
 				}

@@ -38,7 +38,7 @@ public class Game_Tutorial_Start : MonoBehaviour {
 			}
 			if (tutorialModalWindow == null) {
 				General.tutorial_style = scene;
-				GameObject gobj = Instantiate (tutorialCanvas) as GameObject;
+				GameObject gobj = Instantiate (tutorialCanvas);
 				gobj.name = "Tutorial_Canvas";
 			}
 			break;

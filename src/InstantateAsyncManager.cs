@@ -21,7 +21,7 @@ public class InstantateAsyncManager : MonoBehaviour
         self.gameObject.SetActive(false);
         foreach (GameObject obj in objects)
         {
-            GameObject item = Instantiate(obj) as GameObject;
+            GameObject item = Instantiate(obj);
             item.transform.parent = self;
             yield return null;
         }

@@ -225,7 +225,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             
             goBox = GameObject.Find("Canvas/ScrollView/content/" + Party.PageCnt + "/Heros").gameObject;
             
-            RectTransform rt = Instantiate(RectPrefab) as RectTransform;
+            RectTransform rt = Instantiate(RectPrefab);
             rt.transform.localScale = new Vector3(-103f,103f);
             
             rt.name = "" + id;
@@ -467,7 +467,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
         RectTransform RectPrefab = prefabPanel.GetComponent<RectTransform>();
 
-        RectTransform PanelInstance = Instantiate(RectPrefab) as RectTransform;
+        RectTransform PanelInstance = Instantiate(RectPrefab);
         PanelInstance.name = "MsgPanel";
         PanelInstance.transform.localPosition = new Vector3(0, 480);
         PanelInstance.transform.SetParent(PanelCanvas.transform, false);

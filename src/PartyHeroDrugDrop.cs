@@ -63,7 +63,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 		currentPoint = new Vector2( posWorld.x, posWorld.y ) ;//当たった最初の位置情報を保存しておく
 		isClicked = true;//objectがクリックされたのを保存しておく
 
-		DragObject.transform.position = (Vector2)currentPoint;
+		DragObject.transform.position = currentPoint;
 
 		GameObject.Find ("HeroCanvas/Scroll").GetComponent<ScrollRect> ().enabled = false;
 		BasePoint = gameObject.transform.position;
@@ -104,7 +104,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 					currentPoint = new Vector2( posWorld.x, posWorld.y ) ;//当たった最初の位置情報を保存しておく
 					isClicked = true;//objectがクリックされたのを保存しておく
 
-					DragObject.transform.position = (Vector2)currentPoint;
+					DragObject.transform.position = currentPoint;
 					GameObject.Find ("HeroCanvas/Scroll").GetComponent<ScrollRect> ().enabled = false;
 					BasePoint = gameObject.transform.position;
 				}
@@ -128,7 +128,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 		Vector2 posWorld = new Vector2( DragPosition.x, DragPosition.y );
 
 		//現在位置から前回にDragした位置を引いた位置にオブジェクトを移動させる（マウスオーバーしてクリックした位置を維持する）
-		DragObject.transform.position = (Vector2)new Vector2( DragObject.transform.position.x + ( posWorld.x - currentPoint.x ), DragObject.transform.position.y + ( posWorld.y - currentPoint.y ) ) ;
+		DragObject.transform.position = new Vector2( DragObject.transform.position.x + ( posWorld.x - currentPoint.x ), DragObject.transform.position.y + ( posWorld.y - currentPoint.y ) ) ;
 
 		//移動を終えたらマウスの座標を保存
 		currentPoint = posWorld;
@@ -292,7 +292,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 		GameObject parent = GameObject.Find ("PanelCanvas");
 		RectTransform panelT = panel.GetComponent<RectTransform> ();
 		float y = GameObject.Find ("PartyCanvas/Scroll/content/" + PartyFrameContent.DragFrameId).GetComponent<RectTransform> ().position.y;
-		RectTransform panelR = (RectTransform)Instantiate (panelT);
+		RectTransform panelR = Instantiate (panelT);
 		panelR.name = "MsgPanel";
 		panelR.transform.localPosition = new Vector3 (0, 300);
 		panelR.SetParent (parent.transform, false);

@@ -15,7 +15,7 @@ public class QuestScrollController : MonoBehaviour {
 	void Start () {
 		for (int i = 1; i <= QuestMenuBase.QuestNum; i++) {
 			// オブジェクトの生成
-			RectTransform item = GameObject.Instantiate (prefab) as RectTransform;			
+			RectTransform item = GameObject.Instantiate (prefab);			
 			// 親
 			item.SetParent (transform, false);
 			

@@ -86,7 +86,7 @@ public class ScrollController : MonoBehaviour {
 		BigInteger count = 0;
 		for (int i = 0; i < HeroIds.Count; i++) {
 			// オブジェクトの生成
-			RectTransform item = GameObject.Instantiate (prefab) as RectTransform;
+			RectTransform item = GameObject.Instantiate (prefab);
 			
 			// 親
 			item.SetParent (transform, false);

@@ -77,7 +77,7 @@ public class battle : MonoBehaviour {
 	private void spa_test(int spc){
 		GameObject spamae = (GameObject)Resources.Load ("Prefab/CutIn");
 		General.SPAchar = spc;
-		GameObject spa = GameObject.Instantiate (spamae) as GameObject;
+		GameObject spa = GameObject.Instantiate (spamae);
 		spa.name = "CutIn";
 		spa.transform.SetParent (GameObject.Find ("BattleCanvas").transform, false);
 	}
@@ -266,7 +266,7 @@ public class battle : MonoBehaviour {
 		General.SPAchar = spachar;
 		if (General.Spattack_Skip == 0) {
 			GameObject spamae = (GameObject)Resources.Load ("Prefab/CutIn");
-			GameObject spa = GameObject.Instantiate (spamae) as GameObject;
+			GameObject spa = GameObject.Instantiate (spamae);
 			spa.name = "CutIn";
 			spa.transform.SetParent (GameObject.Find ("BattleCanvas").transform, false);
 			yield return new WaitForSeconds (2.5f);

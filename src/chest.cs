@@ -82,7 +82,7 @@ public class chest : MonoBehaviour {
 		GameObject msg = (GameObject)Resources.Load("Prefab/MsgPanel");
 		GameObject objHome = GameObject.Find ("Canvas");
 		RectTransform panel  = msg.GetComponent<RectTransform>();
-		RectTransform msgpanel = Instantiate(panel) as RectTransform;
+		RectTransform msgpanel = Instantiate(panel);
 		msgpanel.name = "MsgPanel";
 		msgpanel.SetParent(objHome.transform, false);
 		msgpanel.transform.localPosition = new UnityEngine.Vector3(-200f, -0.5f);

@@ -152,7 +152,7 @@ public class itemSellDialog : MonoBehaviour {
 
         RectTransform pref = prefabs.GetComponent<RectTransform>();
 
-        RectTransform panel = (RectTransform)Instantiate(pref);
+        RectTransform panel = Instantiate(pref);
 
         panel.name = "MsgPanel";
 

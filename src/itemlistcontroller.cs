@@ -148,31 +148,31 @@ public class itemlistcontroller : MonoBehaviour
 
         if (General.SelectedItemType == 0)
         {
-            General.SelectedItemType = (int)7;
+            General.SelectedItemType = 7;
         }
 
 
         switch (General.SelectedItemType)
         {
-            case (int)1:
+            case 1:
                 col = "helm";
                 break;
-            case (int)2:
+            case 2:
                 col = "armor";
                 break;
-            case (int)3:
+            case 3:
                 col = "shield";
                 break;
-            case (int)4:
+            case 4:
                 col = "shoes";
                 break;
-            case (int)5:
+            case 5:
                 col = "globe";
                 break;
-            case (int)6:
+            case 6:
                 col = "accesory";
                 break;
-            case (int)7:
+            case 7:
                 col = "weapon";
                 break;
             default:
@@ -191,7 +191,7 @@ public class itemlistcontroller : MonoBehaviour
 
         if (General.SelectedItemType > 0)
         {
-            if (General.SelectedItemType == (int)7)
+            if (General.SelectedItemType == 7)
             {
 
                 sqlQuery = "SELECT item.id, item.type, item.typeid, item.lv, item.plus, weapon.src, weapon.name,rank, weapon.attack, weapon.wtype, wtype.typename ";
@@ -210,29 +210,29 @@ public class itemlistcontroller : MonoBehaviour
                 col = null;
                 switch (General.SelectedItemType)
                 {
-                    case (int)1:
+                    case 1:
                         col = "helm";
                         break;
-                    case (int)2:
+                    case 2:
                         col = "armor";
                         break;
-                    case (int)3:
+                    case 3:
                         col = "shield";
                         break;
-                    case (int)4:
+                    case 4:
                         col = "shoes";
                         break;
-                    case (int)5:
+                    case 5:
                         col = "globe";
                         break;
-                    case (int)6:
+                    case 6:
                         col = "accesory";
                         break;
-                    case (int)7:
+                    case 7:
                         col = "weapon";
                         break;
                 }
-                if (General.SelectedItemType == (int)6)
+                if (General.SelectedItemType == 6)
                 {
                     //アクセ
                     sqlQuery = "SELECT item.id, accesory.name,src, skill.name AS sname, item.skilllv FROM (item INNER JOIN accesory ON item.typeid = accesory.id) INNER JOIN skill ON item.skillid = skill.id " +
@@ -268,18 +268,18 @@ public class itemlistcontroller : MonoBehaviour
             int val = 0;
             foreach (DataRow dr in dt.Rows)
             {
-                if (General.SelectedItemType == (int)6)
+                if (General.SelectedItemType == 6)
                 {
                     itemName.Add((string)dr["name"]);
                     itemSkillName.Add((string)dr["sname"]);
                     itemSkillLv.Add((int)dr["skilllv"]);
-                    itemLv.Add((int)0);
+                    itemLv.Add(0);
                     itemid.Add((int)dr["id"]);
                     itemPlus.Add(0);
                     col = (string)dr["src"];
                     col = col.Replace(".png", string.Empty);
                     itemSrc.Add(col);
-                    itemrank.Add((int)(0));
+                    itemrank.Add(0);
                     itemNum.Add(0);
                     itemType.Add(string.Empty);
 
@@ -298,7 +298,7 @@ public class itemlistcontroller : MonoBehaviour
                     itemSrc.Add(col);
                     itemName.Add((string)dr["name"]);
                     itemrank.Add((int)dr["rank"]);
-                    if (General.SelectedItemType == (int)7)
+                    if (General.SelectedItemType == 7)
                     {
                         itemNum.Add((int)dr["attack"] + (int)dr["plus"]);
                         itemType.Add((string)dr["typename"]);

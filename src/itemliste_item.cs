@@ -108,25 +108,25 @@ public class itemliste_item : MonoBehaviour
         string atype = null;
         switch (General.SelectedItemType)
         {
-            case (int)1:
+            case 1:
                 atype = "helm";
                 break;
-            case (int)2:
+            case 2:
                 atype = "armor";
                 break;
-            case (int)3:
+            case 3:
                 atype = "shield";
                 break;
-            case (int)4:
+            case 4:
                 atype = "shoes";
                 break;
-            case (int)5:
+            case 5:
                 atype = "globe";
                 break;
-            case (int)6:
+            case 6:
                 atype = "accesory";
                 break;
-            case (int)7:
+            case 7:
                 atype = "weapon";
                 break;
         }
@@ -144,7 +144,7 @@ public class itemliste_item : MonoBehaviour
         }
         System.Numerics.BigInteger sellMn = new System.Numerics.BigInteger("0");
 
-        sellMn = (System.Numerics.BigInteger)(((itemlistcontroller.itemrank[itemNumber] + 1) * 50) + (itemlistcontroller.itemLv[itemNumber] * 100));
+        sellMn = (((itemlistcontroller.itemrank[itemNumber] + 1) * 50) + (itemlistcontroller.itemLv[itemNumber] * 100));
 
         if (im == "ETC" || im == "ItemList")
         {
