@@ -178,7 +178,7 @@ public static class General
 		SPAid.Clear();
 		foreach (DataRow dr in sqlDB.ExecuteQuery("select * from Party where id=0").Rows)
 		{
-			for (int i = 1; i <= 5; i++)
+			for (int i = 1; i <= Party.PartyNumMax; i++)
 			{
 				int hid = (int)dr["p" + i];
 				if (hid > 0)
@@ -241,7 +241,7 @@ public static class General
 	public static int GuildBonus(int partyId)
 	{
 		string party = "select p1 from Party where id=" + partyId;
-		for (int i = 2; i <= 5; i++)
+		for (int i = 2; i <= Party.PartyNumMax; i++)
 		{
 			party += " union all select p" + i + " from Party where id=" + partyId;
 		}

@@ -52,7 +52,7 @@ public class HeroStatusClass : MonoBehaviour
         DataTable dataTable = sqlDB.ExecuteQuery(sql);
         foreach (DataRow dr in dataTable.Rows)
         {
-            for (int i = 1; i <= 5; i++)
+            for (int i = 1; i <= Party.PartyNumMax; i++)
             {
                 if ((int)dr["p" + i] > 0)
                 {

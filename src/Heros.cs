@@ -175,7 +175,7 @@ public class Heros : MonoBehaviour
         {
             heroAnim.clips.Clear();
             heroAnim.clips = new List<Sprite>();//Sprite張替え
-            if (state == 1)
+            if (state == sDamage)
             {
                 heroAnim.clips.Add(General.heros[hn, 13]);
                 heroAnim.clips.Add(General.heros[hn, 14]);

@@ -60,7 +60,7 @@ public class PartyFrameContent : MonoBehaviour
 		DataTable dataTable = sqlDB.ExecuteQuery("select * from Party where id=" + name);
 		foreach (DataRow dr in dataTable.Rows)
 		{
-			for (int i = 1; i <= 5; i++)
+			for (int i = 1; i <= Party.PartyNumMax; i++)
 			{
 				int hid = (int)dr["p" + i];
 				Transform img = transform.FindChild("Heros/" + i + "/Image");

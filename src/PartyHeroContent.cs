@@ -16,7 +16,7 @@ public class PartyHeroContent : MonoBehaviour {
 
         foreach (DataRow row in data.Rows)
         {
-            for (int _i = 1; _i <= 5; _i++)
+            for (int _i = 1; _i <= Party.PartyNumMax; _i++)
             {
                 int cnt = (int)row["p" + _i];
 

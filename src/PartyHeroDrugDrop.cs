@@ -164,7 +164,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 					List<int> Lists = new List<int> ();
 					Lists.Clear ();
 					foreach (DataRow dr in dataTable.Rows) {
-						for (int i = 1; i <= 5; i++) {
+						for (int i = 1; i <= Party.PartyNumMax; i++) {
 							int hero = (int)dr ["p" + i];
 							if (hero > 0) {
 								Lists.Add (hero);
@@ -172,7 +172,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 						}
 					}
 					dataTable = null;
-					if (Lists.Count + 1 > 5) {
+					if (Lists.Count + 1 > Party.PartyNumMax) {
 						//もしすでに５人いたら処理をしない
 					} else {
 						int cnt = 0;
@@ -305,7 +305,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 
 	void GuildCheck() {
 		//エフェクトをすべて削除する
-		for (int i = 1; i <= 5; i++) {
+		for (int i = 1; i <= Party.PartyNumMax; i++) {
 			GameObject heroObj = GameObject.Find ("PartyCanvas/Scroll/content/" + PartyFrameContent.DragFrameId + "/Heros/" + i + "/Image/effects").gameObject;
 			foreach (Transform child in heroObj.transform) {
 				Destroy (child.gameObject);
@@ -354,7 +354,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 		for (int i = 0; i < id2.Count; i++) {
 			GameObject heroChara = null;
 			int pos_cnt = 0;
-			for (int j = 1; j <= 5; j++) {
+			for (int j = 1; j <= Party.PartyNumMax; j++) {
 				int id = int.Parse (GameObject.Find ("PartyCanvas/Scroll/content/" + PartyFrameContent.DragFrameId + "/Heros/" + j + "/Image/id").GetComponent<Text> ().text);
 				if (id == id2 [i]) {
 					heroChara = GameObject.Find ("PartyCanvas/Scroll/content/" + PartyFrameContent.DragFrameId + "/Heros/" + j + "/Image/effects");

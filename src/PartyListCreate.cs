@@ -45,7 +45,7 @@ public class PartyListCreate : MonoBehaviour
         {
             PartyName.Add((string)r["name"]);
 
-            for (int i = 1; i <= 5; i++)
+            for (int i = 1; i <= Party.PartyNumMax; i++)
             {
                 int pt = (int)r["p" + i];
 

@@ -46,7 +46,7 @@ public class RemoveParty : MonoBehaviour {
 						DataTable ds = sqlDB.ExecuteQuery (sqlQuery);
 						int ct = 0;
 						foreach (DataRow dr in ds.Rows) {
-							for (int i = 1; i <= 5; i++) {
+							for (int i = 1; i <= Party.PartyNumMax; i++) {
 								if ((int)dr ["p" + i] == hid) {
 									ct = i;
 									break;
@@ -64,13 +64,13 @@ public class RemoveParty : MonoBehaviour {
 							foreach (DataRow dr in ds.Rows) {
 								
 								
-								for (int i = 1; i <= 5; i++) {
+								for (int i = 1; i <= Party.PartyNumMax; i++) {
 									if ((int)dr ["p" + i] > 0) {
 										pt.Add ((int)dr ["p" + i]);
 									}
 								}
 							}
-							for (int i = pt.Count + 1; i <= 5; i++) {
+							for (int i = pt.Count + 1; i <= Party.PartyNumMax; i++) {
 								pt.Add (0);
 							}
 							sqlQuery = "update party set p1=" + pt [0] + ",p2=" + pt [1] + ",p3=" + pt [2] + ",p4=" + pt [3] + ",p5=" + pt [4] + " where id=" + pid;
@@ -87,7 +87,7 @@ public class RemoveParty : MonoBehaviour {
 							ds = sqlDB.ExecuteQuery (sqlQuery);
 							List<int> echo = new List<int> ();
 							foreach (DataRow dr in ds.Rows) {
-								for (int i = 1; i <= 5; i++) {
+								for (int i = 1; i <= Party.PartyNumMax; i++) {
 									int tmp = (int)dr ["p" + i];
 									if (tmp > 0) {
 										echo.Add ((int)dr ["p" + i]);
@@ -154,7 +154,7 @@ public class RemoveParty : MonoBehaviour {
 
 	void GuildCheck (int Frameid, GameObject P) {
 
-		for (int i = 1; i <= 5; i++) {
+		for (int i = 1; i <= Party.PartyNumMax; i++) {
 			GameObject heroframe = P.gameObject.transform.FindChild ("Heros/" + i + "/Image/effects").gameObject;
 			foreach (Transform eff in heroframe.transform) {
 				Destroy (eff.gameObject);
@@ -223,7 +223,7 @@ public class RemoveParty : MonoBehaviour {
 		for (int i = 0; i < GuildInHeros.Count; i++) {
 			GameObject opCanvas = null;
 			int heroi = 0;
-			for (int j = 1; j <= 5; j++) {
+			for (int j = 1; j <= Party.PartyNumMax; j++) {
 				int tmp = int.Parse (P.gameObject.transform.FindChild ("Heros/" + j + "/Image/id").GetComponent<Text> ().text);
 				Debug.Log ("id:" + tmp + " <-> GuildInHero:" + GuildInHeros [i]);
 				if (tmp == GuildInHeros [i]) {

@@ -94,7 +94,7 @@ public class dungeonChange : MonoBehaviour {
 		int nok=0;
 		for(int i=1;i<=10;i++){
 			nok=i;
-			if(General.NowDungeon+i<561 && General.EnemyOpen[General.NowDungeon-1+i]==0){
+			if(General.NowDungeon+i<General.DungeonMax && General.EnemyOpen[General.NowDungeon-1+i]==0){
 				//表示OK
 				break;
 			}
@@ -154,7 +154,7 @@ public class dungeonChange : MonoBehaviour {
 
 		battle.BattleFlg=false;
 		battle.turn=0;
-		if(General.NowDungeon==561){
+		if(General.NowDungeon==General.DungeonMax){
 			Button dungeonup0 = GameObject.Find("BattleCanvas/DungeonChangeUP").GetComponent<Button>();
 			Button dungeonup100 = GameObject.Find("BattleCanvas/DungeonChangeUP10").GetComponent<Button>();
 			dungeonup0.interactable=false;

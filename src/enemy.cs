@@ -231,9 +231,9 @@ public class enemy : MonoBehaviour
 		if (GameObject.Find("BattleCanvas/BattleScroll/Toggle").GetComponent<Toggle>().isOn)
 		{
 			General.NowDungeon++;
-            if (General.NowDungeon >= 561)
+            if (General.NowDungeon >= General.DungeonMax)
             {
-                General.NowDungeon = 561;
+                General.NowDungeon = General.DungeonMax;
             }
 			fieldid++;
             if(fieldid >= 561)
@@ -261,7 +261,7 @@ public class enemy : MonoBehaviour
 				}
 			}
 			//次元へ・・・☆
-			if (General._EventScene == 1 && General.NowDungeon == 561)
+			if (General._EventScene == 1 && General.NowDungeon == General.DungeonMax)
 			{
 				GameObject.Find("BattleCanvas/MoveHero").GetComponent<HeroMoving>().state = HeroMoving.Hero_State.Wait;
 				GameObject.Find("BattleCanvas/DungeonChangeUP").GetComponent<Button>().interactable = false;
@@ -297,7 +297,7 @@ public class enemy : MonoBehaviour
 					file = " 次元." + General.Dimengeion;
 				}
 			}
-			if (General.NowDungeon == 561)
+			if (General.NowDungeon == General.DungeonMax)
 			{
 				GameObject.Find("BattleCanvas/BattleScroll/content/0/Text").GetComponent<Text>().text = "Field Final";
 			}

@@ -33,9 +33,9 @@ public class enemyLibrary : MonoBehaviour
 	{
 		float now = GameObject.Find("Canvas/GameObject/Slider").GetComponent<Slider>().value;
 		now++;
-		if (now > 561)
+		if (now > General.DungeonMax)
 		{
-			now = 561;
+			now = General.DungeonMax;
 		}
 		GameObject.Find("Canvas/GameObject/Slider").GetComponent<Slider>().value = now;
 		SliderValueChange();
