@@ -131,9 +131,9 @@ public class Event : MonoBehaviour {
 					}
 				}
 			}
-			Collider2D aa = Physics2D.OverlapPoint (v);
-			if (aa != null) {
-				GameObject gobj = aa.transform.gameObject;
+			Collider2D hit = Physics2D.OverlapPoint (v);
+			if (hit != null) {
+				GameObject gobj = hit.transform.gameObject;
 				if (gobj.name == "MsgWindow") {
 					ct++;
 					if (msg [General._EventScene - 1, ct] == "end") {
@@ -157,9 +157,9 @@ public class Event : MonoBehaviour {
 			Destroy (GameObject.Find ("BattleCanvas/BattleScroll/content/Event").gameObject);
 		Destroy (GameObject.Find ("Canvas/MsgWindow").gameObject);
 		RectTransform heroMoving =GameObject.Find ("BattleCanvas/MoveHero").GetComponent<RectTransform> ();
-		float i= heroMoving.transform.localPosition.y;
+		float y= heroMoving.transform.localPosition.y;
 		heroMoving.GetComponent<HeroMoving>().state=HeroMoving.Hero_State.Move;
-		heroMoving.transform.localPosition = new Vector3 (-300,i);
+		heroMoving.transform.localPosition = new Vector3 (-300,y);
 		General.Event_Run = false;
 
 		if (General._EventScene == 1) {

@@ -23,13 +23,13 @@ public class HeroLevelUpScrollController : MonoBehaviour {
 	void Start () {
 
 		// ちょっと冗長だが・・・。
-		SqliteDatabase data2 = new SqliteDatabase("GameMaster.db");		
+		SqliteDatabase data = new SqliteDatabase("GameMaster.db");		
 		// 主人公ステータスのセレクト文
 		string sql = "SELECT Hero.id, Hero.Lv, Hero.Exp, Hero.Atk, Hero.Def, Hero.Sch,Hero.Rank, ";
 		sql += " HeroLvUp.atk AS atkUp,HeroLvUp.def AS defup, HeroLvUp.sch AS schUp ";
 		sql += "FROM Hero INNER JOIN HeroLvUp ON Hero.id = HeroLvUp.id where Hero.Lv>0;";
 		//DataTableにデータを格納する
-		DataTable table = data2.ExecuteQuery(sql);
+		DataTable table = data.ExecuteQuery(sql);
 		
 		id.Clear();
 		lv.Clear();

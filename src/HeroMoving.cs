@@ -147,9 +147,9 @@ public class HeroMoving : MonoBehaviour
         {
             if (state == Hero_State.Move)
             {
-                float my = mh.transform.position.x;
-                my += 5;
-                mh.transform.position = new Vector3(my, mh.transform.position.y);
+                float mx = mh.transform.position.x;
+                mx += 5;
+                mh.transform.position = new Vector3(mx, mh.transform.position.y);
             }
         }else
         {

@@ -234,11 +234,11 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             Text goPt = GameObject.Find("Canvas 1/ScrollView/Content/" + name + "/Pt").GetComponent<Text>();
             goPt.text = "使用中";
 
-            Transform[] hs2 = goBox.transform.GetComponentsInChildren<Transform>();
+            Transform[] children = goBox.transform.GetComponentsInChildren<Transform>();
 
             List<int> heroIDs = new List<int>();
             int CuIDCount = 0;
-            foreach (Transform hero in hs2)
+            foreach (Transform hero in children)
             {
                 try
                 {

@@ -18,11 +18,11 @@ public class PartyHeroContent : MonoBehaviour {
         {
             for (int _i = 1; _i <= Party.PartyNumMax; _i++)
             {
-                int cnt = (int)row["p" + _i];
+                int hid = (int)row["p" + _i];
 
-                if(cnt > 0)
+                if(hid > 0)
                 {
-                    PartyListCreate.PartyInHeros.Add(cnt);
+                    PartyListCreate.PartyInHeros.Add(hid);
                 }
             }
         }

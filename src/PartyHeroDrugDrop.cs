@@ -81,14 +81,14 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 		if( collider2D && isClicked == false){
 			RaycastHit2D hit2d = Physics2D.Raycast(posWorld, -Vector2.up );
 			if(hit2d && hit2d.collider.gameObject.name == gameObject.name && DragObject == null) {
-				int id = 0;
+				int inParty = 0;
 				for(int i = 0; i < PartyListCreate.PartyInHeros.Count; i++){
 					if(int.Parse(gameObject.transform.parent.name) == PartyListCreate.PartyInHeros[i]){
-						id = 1;
+						inParty = 1;
 						break;
 					}
 				}
-				if(id == 0){
+				if(inParty == 0){
 					//効果音の再生
 					SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("poyo");
 
@@ -336,27 +336,27 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 		}
 		sql = "SELECT guild_Name_master.name, guild_hero_master.guildid, Count(guild_Name_master.name) AS cnt FROM guild_Name_master INNER JOIN guild_hero_master ON guild_Name_master.id = guild_hero_master.guildid WHERE " + w + " GROUP BY guild_Name_master.name, guild_hero_master.guildid HAVING (((Count(guild_Name_master.name))>1))";
 		dataTable = General.sqlDB.ExecuteQuery(sql);
-		List<int> id1 = new List<int> ();
+		List<int> guildids = new List<int> ();
 		foreach (DataRow dr in dataTable.Rows) {
-			id1.Add((int)dr["guildid"]);
+			guildids.Add((int)dr["guildid"]);
 		}
-		List<int> id2 = new List<int> ();
-		for (int i = 0; i < id1.Count; i++) {
-			sql = "select * from guild_hero_master where guildid=" + id1 [i];
+		List<int> GuildInHeros = new List<int> ();
+		for (int i = 0; i < guildids.Count; i++) {
+			sql = "select * from guild_hero_master where guildid=" + guildids [i];
 			dataTable = General.sqlDB.ExecuteQuery (sql);
 			foreach (DataRow dr in dataTable.Rows) {
-				id2.Add((int)dr["id"]);
+				GuildInHeros.Add((int)dr["id"]);
 			}
 		}
 		Vector3 pos = new Vector3 (-0.05f, -0.08f);
 		Vector3 scl = new Vector3 (1.0f, 1.0f);
 			
-		for (int i = 0; i < id2.Count; i++) {
+		for (int i = 0; i < GuildInHeros.Count; i++) {
 			GameObject heroChara = null;
 			int pos_cnt = 0;
 			for (int j = 1; j <= Party.PartyNumMax; j++) {
 				int id = int.Parse (GameObject.Find ("PartyCanvas/Scroll/content/" + PartyFrameContent.DragFrameId + "/Heros/" + j + "/Image/id").GetComponent<Text> ().text);
-				if (id == id2 [i]) {
+				if (id == GuildInHeros [i]) {
 					heroChara = GameObject.Find ("PartyCanvas/Scroll/content/" + PartyFrameContent.DragFrameId + "/Heros/" + j + "/Image/effects");
 					pos_cnt = j;
 					break;

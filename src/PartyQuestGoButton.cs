@@ -4,13 +4,13 @@ using UnityEngine.SceneManagement;
 
 public class PartyQuestGoButton : MonoBehaviour
 {
-    GameObject i;
+    GameObject firstHeroId;
     bool sw;
 
     // Use this for initialization
     void Start()
     {
-        i = this.gameObject.transform.parent.transform.FindChild("Heros/1/Image/id").gameObject;
+        firstHeroId = this.gameObject.transform.parent.transform.FindChild("Heros/1/Image/id").gameObject;
 
         sw = false;
 
@@ -25,7 +25,7 @@ public class PartyQuestGoButton : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (int.Parse(i.GetComponent<Text>().text) == 0)
+        if (int.Parse(firstHeroId.GetComponent<Text>().text) == 0)
         {//ヒーローがいないパーティなら
             GetComponent<Button>().interactable = false;
         }
@@ -46,9 +46,9 @@ public class PartyQuestGoButton : MonoBehaviour
         //クエストを出発するパーティ番号を保存
         GameObject parent = this.gameObject.transform.parent.gameObject;
 
-        int GepnowQuest = int.Parse(parent.name);
+        int partyId = int.Parse(parent.name);
 
-        Party.PageCnt = GepnowQuest;
+        Party.PageCnt = partyId;
 
         FadeManager.Instance.LoadLevel("QuestConfirm", 0.2f);
     }

@@ -106,16 +106,16 @@ public class QuestComplete : MonoBehaviour
         H = H / 100;
 
         int Judgment = Random.Range(0, 100);
-        int start = 0;
+        int success = 0;
         if (H >= Judgment)
         {
-            start = 1;
+            success = 1;
 
             SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("bgm_quest_comp");
         }
         else
         {
-            start = 0;
+            success = 0;
 
             SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("bgm_quest_faild");
         }
@@ -151,7 +151,7 @@ public class QuestComplete : MonoBehaviour
         getExp = gold[quest - 1] + General.TotalDef;
         getExp = getExp * ExpUpDn / 100;
 
-        if (start == 1)
+        if (success == 1)
         {
             GameObject.Find("Canvas/Image/Gold").GetComponent<Text>().text = string.Empty + General.StringFormat(getGold) + " Gold";
             GameObject.Find("Canvas/Image/Exp").GetComponent<Text>().text = string.Empty + General.StringFormat(getExp) + " Exp";
@@ -231,7 +231,7 @@ public class QuestComplete : MonoBehaviour
             }
         }
 
-        if (start == 0)
+        if (success == 0)
         {//失敗の場合
             GameObject.Find("Canvas/QuestMes").gameObject.SetActive(false);
             num = 0;
@@ -249,13 +249,13 @@ public class QuestComplete : MonoBehaviour
         {
             float nowpos = heroPos - 1.0f / 4 * i;
 
-            GameObject a = (GameObject)Resources.Load("Prefab/AnimHero");
-            RectTransform b = a.GetComponent<RectTransform>();
-            Image c = b.GetComponent<Image>();
+            GameObject prefabAnimHero = (GameObject)Resources.Load("Prefab/AnimHero");
+            RectTransform prefabRect = prefabAnimHero.GetComponent<RectTransform>();
+            Image img = prefabRect.GetComponent<Image>();
 
             int hid = QuestActiveHeros[i];
 
-            SpriteAnimation spa = b.GetComponent<SpriteAnimation>();
+            SpriteAnimation spa = prefabRect.GetComponent<SpriteAnimation>();
             spa.clips.Clear();
 
             spa.clips = new List<Sprite>();
@@ -266,7 +266,7 @@ public class QuestComplete : MonoBehaviour
             }
 
 
-            if (start == 1)
+            if (success == 1)
             {
                 //Image画像ロード
                 spa.clips.Add(General.heros[(QuestActiveHeros[i] - 1), 9]);
@@ -288,7 +288,7 @@ public class QuestComplete : MonoBehaviour
             GameObject UIroot = GameObject.Find("Canvas/Heros").gameObject;
 
             //クエストに出発したパーティがUIRootの子になるように指定
-            RectTransform rt = Instantiate<RectTransform>(b);
+            RectTransform rt = Instantiate<RectTransform>(prefabRect);
 
             rt.transform.localScale = new Vector3(-1f, 1f);
 

@@ -17,66 +17,65 @@ public class QuestGetItem : MonoBehaviour {
     private Image uiIcon;
 
     void Start () {
-        var Text = int.Parse(transform.name);
+        var itemNumber = int.Parse(transform.name);
 
         string wpn;
-        string ebe;
+        string slotName;
 
-        switch (QuestGetItemContoller.itemTypeNum[Text])
+        switch (QuestGetItemContoller.itemTypeNum[itemNumber])
         {
             case 1:
                 wpn = "helm";
-                ebe = "頭";
+                slotName = "頭";
                 break;
             case 2:
                 wpn = "armor";
-                ebe = "鎧";
+                slotName = "鎧";
                 break;
             case 3:
                 wpn = "shield";
-                ebe = "盾";
+                slotName = "盾";
                 break;
             case 4:
                 wpn = "shoes";
-                ebe = "足";
+                slotName = "足";
                 break;
             case 5:
                 wpn = "globe";
-                ebe = "手";
+                slotName = "手";
                 break;
             case 6:
                 wpn = "accesory";
-                ebe = "装飾";
+                slotName = "装飾";
                 break;
             case 7:
                 wpn = "weapon";
-                ebe = "武器";
+                slotName = "武器";
                 break;
             default:
                 wpn = null;
-                ebe = null;
+                slotName = null;
                 break;
                 
         }
         var panel = GameObject.Find("Canvas/Panel/Panel/Scroll Content/Item/Button");
 
-        var txt = "【" + ebe + "】" + QuestGetItemContoller.itemName[Text] + "Lv:1";
-        ItemName.text = txt;
-        var txt2 = string.Empty;
-        if (QuestGetItemContoller.itemTypeNum[Text] == 7)
+        ItemName.text = "【" + slotName + "】" + QuestGetItemContoller.itemName[itemNumber] + "Lv:1";
+        var itemNumStr = string.Empty;
+        if (QuestGetItemContoller.itemTypeNum[itemNumber] == 7)
         {
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
-                txt2 = "공격력:" + QuestGetItemContoller.itemNum[Text];
+                itemNumStr = "공격력:" + QuestGetItemContoller.itemNum[itemNumber];
             }
             else
             {
-                txt2 = "攻撃力:" + QuestGetItemContoller.itemNum[Text];
+                itemNumStr = "攻撃力:" + QuestGetItemContoller.itemNum[itemNumber];
             }
         }
-        else if (QuestGetItemContoller.itemTypeNum[Text] == 6)
+        else if (QuestGetItemContoller.itemTypeNum[itemNumber] == 6)
         {
-            var sql = "select * from skill where id=" + QuestGetItemContoller.itemSkillID[Text];
+            var sql = "select * from skill where id=" + QuestGetItemContoller.itemSkillID[itemNumber];
             var dataBaseITEM = new SqliteDatabase("GameMaster.db");
             var dataTableITEM = dataBaseITEM.ExecuteQuery(sql);
 
@@ -89,32 +88,30 @@ public class QuestGetItem : MonoBehaviour {
 
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
-                txt2 = "스킬:" + SkillName + " Lv:" + QuestGetItemContoller.itemSkillLV[Text];
+                itemNumStr = "스킬:" + SkillName + " Lv:" + QuestGetItemContoller.itemSkillLV[itemNumber];
             }
             else
             {
-                txt2 = "スキル:" + SkillName + " Lv:" + QuestGetItemContoller.itemSkillLV[Text];
+                itemNumStr = "スキル:" + SkillName + " Lv:" + QuestGetItemContoller.itemSkillLV[itemNumber];
             }
         }
         else
         {
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
-                txt2 = "방어력:" + QuestGetItemContoller.itemNum[Text];
+                itemNumStr = "방어력:" + QuestGetItemContoller.itemNum[itemNumber];
             }
             else
             {
-                txt2 = "防御力:" + QuestGetItemContoller.itemNum[Text];
+                itemNumStr = "防御力:" + QuestGetItemContoller.itemNum[itemNumber];
             }
         }
 
-        var txtrank = "★" + QuestGetItemContoller.itemRank[Text];
-        rank.text = txtrank;
+        rank.text = "★" + QuestGetItemContoller.itemRank[itemNumber];
 
-        ItemNum.text = txt2;
-        var txt3 = string.Empty + QuestGetItemContoller.itemid[Text];
-        id.text = txt3;
-        var ImageSource = "sprite/item/" + wpn + "/" + QuestGetItemContoller.itemSrc[Text];
+        ItemNum.text = itemNumStr;
+        id.text = string.Empty + QuestGetItemContoller.itemid[itemNumber];
+        var ImageSource = "sprite/item/" + wpn + "/" + QuestGetItemContoller.itemSrc[itemNumber];
 
 		uiIcon.sprite = Resources.Load<Sprite>(ImageSource);
 	}

@@ -367,80 +367,80 @@ public class QuestGetItemContoller : MonoBehaviour {
                     itemSkillId = n2 * n;
                 }
                 //レベル設定
-                var itemLv = UnityEngine.Random.Range(0, 30000);
-                if (itemLv < 10)
+                var skillLvRoll = UnityEngine.Random.Range(0, 30000);
+                if (skillLvRoll < 10)
                 {
                     itemSkillLv = 20;
                 }
-                else if (itemLv < 30)
+                else if (skillLvRoll < 30)
                 {
                     itemSkillLv = 19;
                 }
-                else if (itemLv < 70)
+                else if (skillLvRoll < 70)
                 {
                     itemSkillLv = 18;
                 }
-                else if (itemLv < 160)
+                else if (skillLvRoll < 160)
                 {
                     itemSkillLv = 17;
                 }
-                else if (itemLv < 300)
+                else if (skillLvRoll < 300)
                 {
                     itemSkillLv = 16;
                 }
-                else if (itemLv < 500)
+                else if (skillLvRoll < 500)
                 {
                     itemSkillLv = 15;
                 }
-                else if (itemLv < 750)
+                else if (skillLvRoll < 750)
                 {
                     itemSkillLv = 14;
                 }
-                else if (itemLv < 1050)
+                else if (skillLvRoll < 1050)
                 {
                     itemSkillLv = 13;
                 }
-                else if (itemLv < 1500)
+                else if (skillLvRoll < 1500)
                 {
                     itemSkillLv = 12;
                 }
-                else if (itemLv < 2000)
+                else if (skillLvRoll < 2000)
                 {
                     itemSkillLv = 11;
                 }
-                else if (itemLv < 2600)
+                else if (skillLvRoll < 2600)
                 {
                     itemSkillLv = 10;
                 }
-                else if (itemLv < 3300)
+                else if (skillLvRoll < 3300)
                 {
                     itemSkillLv = 9;
                 }
-                else if (itemLv < 4000)
+                else if (skillLvRoll < 4000)
                 {
                     itemSkillLv = 8;
                 }
-                else if (itemLv < 4800)
+                else if (skillLvRoll < 4800)
                 {
                     itemSkillLv = 7;
                 }
-                else if (itemLv < 5800)
+                else if (skillLvRoll < 5800)
                 {
                     itemSkillLv = 6;
                 }
-                else if (itemLv < 7400)
+                else if (skillLvRoll < 7400)
                 {
                     itemSkillLv = 5;
                 }
-                else if (itemLv < 9200)
+                else if (skillLvRoll < 9200)
                 {
                     itemSkillLv = 4;
                 }
-                else if (itemLv < 11200)
+                else if (skillLvRoll < 11200)
                 {
                     itemSkillLv = 3;
                 }
-                else if (itemLv < 15000)
+                else if (skillLvRoll < 15000)
                 {
                     itemSkillLv = 2;
                 }

@@ -79,8 +79,8 @@ public class RemoveParty : MonoBehaviour {
 							this.gameObject.GetComponent<Image> ().enabled = false;
 							this.gameObject.transform.FindChild ("id").GetComponent<Text> ().text = "0";
 							
-							PartyFrameContent hps = GameObject.Find("PartyCanvas/Scroll/content/" + pid).GetComponent<PartyFrameContent> ();
-							hps.PartyMemberLoad ();
+							PartyFrameContent frameContent = GameObject.Find("PartyCanvas/Scroll/content/" + pid).GetComponent<PartyFrameContent> ();
+							frameContent.PartyMemberLoad ();
 							sqlQuery = "select * from party";
 							ds = null;
 							PartyListCreate.PartyInHeros.Clear ();
@@ -135,8 +135,8 @@ public class RemoveParty : MonoBehaviour {
 								}
 							}
 
-							GameObject hp = GameObject.Find ("PartyCanvas/Scroll/content/" + pid).gameObject;
-							GuildCheck (pid, hp);
+							GameObject partyFrame = GameObject.Find ("PartyCanvas/Scroll/content/" + pid).gameObject;
+							GuildCheck (pid, partyFrame);
 						}
 					}
 				}

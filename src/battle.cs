@@ -42,10 +42,10 @@ public class battle : MonoBehaviour {
 			}
 		}
 		Text txt = GameObject.Find ("BattleCanvas/BattleScroll/content/0/Text").GetComponent<Text> ();
-		string txt2 = "Field " + General.NowDungeon + JD;
-		g.transform.FindChild ("Text").GetComponent<Text> ().text = txt2;
-		txt.text = txt2;
-		if (General.NowDungeon == 561) {
+		string fieldText = "Field " + General.NowDungeon + JD;
+		g.transform.FindChild ("Text").GetComponent<Text> ().text = fieldText;
+		txt.text = fieldText;
+		if (General.NowDungeon == General.DungeonMax) {
 			GameObject.Find ("BattleCanvas/DungeonChangeUP").GetComponent<Button> ().interactable = false;
 			GameObject.Find ("BattleCanvas/DungeonChangeUP10").GetComponent<Button> ().interactable = false;
 			GameObject.Find ("BattleCanvas/BattleScroll/content/0/Text").GetComponent<Text> ().text = "Field FINAL" + JD;

@@ -166,8 +166,8 @@ public class dungeonChange : MonoBehaviour {
 		enemy enemy = rt.GetComponent<enemy>();
 		enemy.LoadEnemy();
 		heros = GameObject.Find("MoveHero").GetComponent<RectTransform>();
-		float x = heros.transform.localPosition.y;
-		heros.transform.localPosition  = new Vector3(-300,x);
+		float y = heros.transform.localPosition.y;
+		heros.transform.localPosition  = new Vector3(-300,y);
 		HeroMoving Hmove=heros.GetComponent<HeroMoving>();
 		if(General.EnemyOpen[General.NowDungeon-1]==1){
 			Hmove.state = HeroMoving.Hero_State.MoveFromout;

@@ -201,14 +201,14 @@ public class enemy : MonoBehaviour
 			GameObject.Find("BattleCanvas/DungeonChangeDOWN").gameObject.transform.position = new Vector3(300, 0);
 
 			UnityEngine.Object obj1 = Resources.Load("Prefab/Event");
-			GameObject test1 = (GameObject)Instantiate(obj1);
-			test1.name = "Event";
-			test1.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").gameObject.transform, false);
+			GameObject eventObj = (GameObject)Instantiate(obj1);
+			eventObj.name = "Event";
+			eventObj.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").gameObject.transform, false);
 
 			UnityEngine.Object obj2 = Resources.Load("Prefab/MsgWindow");
-			GameObject test2 = (GameObject)Instantiate(obj2);
-			test2.name = "MsgWindow";
-			test2.transform.SetParent(GameObject.Find("Canvas").gameObject.transform, false);
+			GameObject msgWindow = (GameObject)Instantiate(obj2);
+			msgWindow.name = "MsgWindow";
+			msgWindow.transform.SetParent(GameObject.Find("Canvas").gameObject.transform, false);
 			General._EventScene = 3;
 			PlayerPrefs.SetInt("Event", General._EventScene);
 			PlayerPrefs.Save();
@@ -270,14 +270,14 @@ public class enemy : MonoBehaviour
 				GameObject.Find("BattleCanvas/DungeonChangeDOWN10").GetComponent<Button>().interactable = false;
 
 				UnityEngine.Object obj1 = Resources.Load("Prefab/Event");
-				GameObject test1 = (GameObject)Instantiate(obj1);
-				test1.name = "Event";
-				test1.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").gameObject.transform, false);
+				GameObject eventObj = (GameObject)Instantiate(obj1);
+				eventObj.name = "Event";
+				eventObj.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").gameObject.transform, false);
 
 				UnityEngine.Object obj2 = Resources.Load("Prefab/MsgWindow");
-				GameObject test2 = (GameObject)Instantiate(obj2);
-				test2.name = "MsgWindow";
-				test2.transform.SetParent(GameObject.Find("Canvas").gameObject.transform, false);
+				GameObject msgWindow = (GameObject)Instantiate(obj2);
+				msgWindow.name = "MsgWindow";
+				msgWindow.transform.SetParent(GameObject.Find("Canvas").gameObject.transform, false);
 				General._EventScene = 2;
 				PlayerPrefs.SetInt("Event", General._EventScene);
 				PlayerPrefs.Save();
@@ -285,16 +285,16 @@ public class enemy : MonoBehaviour
 
 			LoadEnemy();
 
-			string file = string.Empty;
+			string dim = string.Empty;
 			if (General.Dimengeion > 0)
 			{
 				if (Application.systemLanguage == SystemLanguage.Korean)
 				{
-					file = " 차원." + General.Dimengeion;
+					dim = " 차원." + General.Dimengeion;
 				}
 				else
 				{
-					file = " 次元." + General.Dimengeion;
+					dim = " 次元." + General.Dimengeion;
 				}
 			}
 			if (General.NowDungeon == General.DungeonMax)
@@ -303,7 +303,7 @@ public class enemy : MonoBehaviour
 			}
 			else
 			{
-				GameObject.Find("BattleCanvas/BattleScroll/content/0/Text").GetComponent<Text>().text = "Field " + General.NowDungeon + file;
+				GameObject.Find("BattleCanvas/BattleScroll/content/0/Text").GetComponent<Text>().text = "Field " + General.NowDungeon + dim;
 			}
 		}
 		dflg = 2;

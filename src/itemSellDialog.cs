@@ -48,51 +48,51 @@ public class itemSellDialog : MonoBehaviour {
 		if (type == 6) {
 			type = 7;
 		}
-		string str1 = string.Empty;
+		string typeWhere = string.Empty;
 		if (type == 0) {
-			str1 = string.Empty;
+			typeWhere = string.Empty;
 		} else {
-			str1 = " item.type="+type;
+			typeWhere = " item.type="+type;
 		}
 
 
 
 		Debug.Log ("rank;"+rank+" type;"+type);
 
-		string str2=string.Empty;
+		string rankWhere=string.Empty;
 		switch (rank) {
 		case 0:
-			str2 = " and rank<1";
+			rankWhere = " and rank<1";
 			break;
 		case 1:
-			str2 = " and rank<2";
+			rankWhere = " and rank<2";
 			break;
 		case 2:
-			str2 = " and rank<3";
+			rankWhere = " and rank<3";
 			break;
 		case 3:
-			str2 = " and rank<4";
+			rankWhere = " and rank<4";
 			break;
 		case 4:
-			str2 = " and rank<5";
+			rankWhere = " and rank<5";
 			break;
 		case 5:
-			str2 = " and rank<6";
+			rankWhere = " and rank<6";
 			break;
 		case 6:
-			str2 = " and rank<7";
+			rankWhere = " and rank<7";
 			break;
 		case 7:
-			str2 = " and rank<8";
+			rankWhere = " and rank<8";
 			break;
 		case 8:
-			str2 = " and rank<9";
+			rankWhere = " and rank<9";
 			break;
 		case 9:
-			str2 = " and rank<10";
+			rankWhere = " and rank<10";
 			break;
 		case 10:
-			str2 = string.Empty;
+			rankWhere = string.Empty;
 			break;
 
 
@@ -106,31 +106,31 @@ public class itemSellDialog : MonoBehaviour {
 			//全部
 			for (int i = 1; i <= 7; i++) {
 				if (i != 6) {
-					string str3 = CreateQuery (i,0) + "WHERE equip=0 and item.type = " + i + str2;
+					string query = CreateQuery (i,0) + "WHERE equip=0 and item.type = " + i + rankWhere;
 
-					DataTable table_id = sqlDB.ExecuteQuery (str3);
+					DataTable table_id = sqlDB.ExecuteQuery (query);
 
-					Debug.Log ("select sq;"+str3);
+					Debug.Log ("select sq;"+query);
 
 					foreach (DataRow row_id in table_id.Rows) {
 						sell = sell + ((int)row_id ["rank"] * 50) + General.roop (new BigInteger (""+250), (int)row_id ["lv"], 1.2f);
 					}
 					table_id = null;
-					str3 = "delete from item where (item.id) in (" + CreateQuery(i,1)+ " WHERE equip=0 and item.type = " + i + str2 + ")";
-					sqlDB.ExecuteQuery (str3);
+					query = "delete from item where (item.id) in (" + CreateQuery(i,1)+ " WHERE equip=0 and item.type = " + i + rankWhere + ")";
+					sqlDB.ExecuteQuery (query);
 				}
 
 			}
 
 		} else if (type != 6) {
-			string str3 = CreateQuery (type,0) + "WHERE equip=0 and "+str1 + str2;
+			string query = CreateQuery (type,0) + "WHERE equip=0 and "+typeWhere + rankWhere;
 
-			DataTable table_id = sqlDB.ExecuteQuery (str3);
+			DataTable table_id = sqlDB.ExecuteQuery (query);
 			foreach (DataRow row_id in table_id.Rows) {
 				sell = sell + ((int)row_id ["rank"] * 50) + General.roop (new BigInteger (""+250), (int)row_id ["lv"], 1.2f);
 			}
-			str3 = "delete from item where (item.id) in ("+CreateQuery(type,1)+" WHERE equip=0 and "+str1+str2+ ")";
-			sqlDB.ExecuteQuery (str3);
+			query = "delete from item where (item.id) in ("+CreateQuery(type,1)+" WHERE equip=0 and "+typeWhere+rankWhere+ ")";
+			sqlDB.ExecuteQuery (query);
 		}
 
 		if (sell > 0) {
@@ -200,15 +200,15 @@ public class itemSellDialog : MonoBehaviour {
 	}
 	string CreateQuery(int type,int st){
 
-		string str1 = CreateType (type);
-		string str2 = string.Empty;
+		string table = CreateType (type);
+		string sql = string.Empty;
 		if (st == 0) {
-			str2 = "SELECT item.id, rank, item.lv FROM " + str1 + " INNER JOIN item ON " + str1 + ".id = item.typeid ";
+			sql = "SELECT item.id, rank, item.lv FROM " + table + " INNER JOIN item ON " + table + ".id = item.typeid ";
 		} else {
-			str2 = "SELECT item.id FROM " + str1 + " INNER JOIN item ON " + str1 + ".id = item.typeid ";
+			sql = "SELECT item.id FROM " + table + " INNER JOIN item ON " + table + ".id = item.typeid ";
 
 		}
-		return str2;
+		return sql;
 
 	}
 

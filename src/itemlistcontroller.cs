@@ -336,9 +336,9 @@ public class itemlistcontroller : MonoBehaviour
         {
 
             GameObject rm = (GameObject)Resources.Load("Prefab/ItemLevelUpNode");
-            GameObject good = GameObject.Instantiate(rm);
-            good.transform.SetParent(t, false);
-            good.name = string.Empty + i;
+            GameObject node = GameObject.Instantiate(rm);
+            node.transform.SetParent(t, false);
+            node.name = string.Empty + i;
 
         }
     }

@@ -218,8 +218,8 @@ public class itemliste_item : MonoBehaviour
     public void Update()
     {
         int cnt = 0;
-        GameObject[] cilcList = GameObject.FindGameObjectsWithTag("ItemListSellToggle");
-        foreach (GameObject go in cilcList)
+        GameObject[] sellToggles = GameObject.FindGameObjectsWithTag("ItemListSellToggle");
+        foreach (GameObject go in sellToggles)
         {
             if (go.GetComponent<Toggle>().isOn)
                 cnt++;

@@ -59,9 +59,7 @@ public class joinnewhero : MonoBehaviour
 
     System.Numerics.BigInteger HeroPrise(int id)
     {
-        System.Numerics.BigInteger prise = new System.Numerics.BigInteger("0");
-
-        System.Numerics.BigInteger[] hp = new System.Numerics.BigInteger[]
+        System.Numerics.BigInteger[] HeroPrise = new System.Numerics.BigInteger[]
         {
                 0,//予備
 				200,
@@ -127,8 +125,7 @@ public class joinnewhero : MonoBehaviour
                 573979000000000,
                 925772000000000
         };
-        prise = hp[id];
-        return prise;
+        return HeroPrise[id];
     }
 
 }
