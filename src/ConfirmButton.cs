@@ -41,8 +41,7 @@ public class ConfirmButton : MonoBehaviour
 
         try
         {
-            SpriteAnimation anim = null;
-            anim =GameObject.Find("Canvas/PartyFrame/Heros/" + QuestConfirm.PartyMember[0]).GetComponent<SpriteAnimation>();
+            SpriteAnimation anim = GameObject.Find("Canvas/PartyFrame/Heros/" + QuestConfirm.PartyMember[0]).GetComponent<SpriteAnimation>();
 
             if (anim.isFinish == true && state == 0)
             {
@@ -189,10 +188,8 @@ public class ConfirmButton : MonoBehaviour
         int m = s / 60;
         s -= m * 60;
 
-        int ses = s;
-
         DateTime dt = DateTime.Now;
-        TimeSpan slow = new TimeSpan(h, m, ses);
+        TimeSpan slow = new TimeSpan(h, m, s);
         TimeSpan ssmall = new TimeSpan(0, 1, 0);
         if(slow < ssmall)
         {

@@ -7,7 +7,6 @@ public class Game_Tutorial_Start : MonoBehaviour {
 	public bool tutorial_start=false;
 	public string scene="all";
 
-	static Dictionary<string, int> fp;
 
 	// Use this for initialization
 	void Start () {

@@ -85,12 +85,10 @@ public class RemoveParty : MonoBehaviour {
 							ds = null;
 							PartyListCreate.PartyInHeros.Clear ();
 							ds = sqlDB.ExecuteQuery (sqlQuery);
-							List<int> echo = new List<int> ();
 							foreach (DataRow dr in ds.Rows) {
 								for (int i = 1; i <= Party.PartyNumMax; i++) {
 									int tmp = (int)dr ["p" + i];
 									if (tmp > 0) {
-										echo.Add ((int)dr ["p" + i]);
 										PartyListCreate.PartyInHeros.Add (tmp);
 									}
 								}

@@ -174,8 +174,6 @@ public class itemLibraryController : MonoBehaviour {
 
             DataTable table = sqlDB.ExecuteQuery(sqlQuery);
 
-			int num=0;
-
 
             //初期化してセットする
             itemID.Clear();

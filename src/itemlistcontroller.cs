@@ -196,8 +196,7 @@ public class itemlistcontroller : MonoBehaviour
 
                 sqlQuery = "SELECT item.id, item.type, item.typeid, item.lv, item.plus, weapon.src, weapon.name,rank, weapon.attack, weapon.wtype, wtype.typename ";
                 sqlQuery += "FROM (item INNER JOIN weapon ON item.typeid = weapon.id) INNER JOIN wtype ON weapon.wtype = wtype.id ";
-                string sqlTemp = sqlQuery;
-                sqlQuery = sqlTemp + "WHERE item.type="
+                sqlQuery = sqlQuery + "WHERE item.type="
                  + General.SelectedItemType
                  + orderSql + ",name desc limit " + viL + " offset " + ((paL - 1) * viL);
 
@@ -243,12 +242,9 @@ public class itemlistcontroller : MonoBehaviour
                 else
                 {
                     sqlQuery = "SELECT item.id, name, lv, defence, plus, src,typeid,rank ";
-                    string sqlTemp = sqlQuery;
+                    sqlQuery = sqlQuery + "FROM " + col + " INNER JOIN item ON " + col + ".id = item.typeid ";
 
-                    sqlQuery = sqlTemp + "FROM " + col + " INNER JOIN item ON " + col + ".id = item.typeid ";
-
-                    sqlTemp = sqlQuery;
-                    sqlQuery = sqlTemp + "WHERE type=" + General.SelectedItemType + orderSql + ",name desc limit " + viL + " offset " + ((paL - 1) * viL);
+                    sqlQuery = sqlQuery + "WHERE type=" + General.SelectedItemType + orderSql + ",name desc limit " + viL + " offset " + ((paL - 1) * viL);
 
                 }
 

@@ -39,13 +39,11 @@ public class itemliste_item : MonoBehaviour
 
         if (General.SelectedItemType == 6)
         {
-            string am = string.Empty + itemlistcontroller.itemName[itemNumber];
-            ItemName.text = am;
+            ItemName.text = string.Empty + itemlistcontroller.itemName[itemNumber];
         }
         else
         {
-            string am = string.Empty + itemlistcontroller.itemName[itemNumber] + " Lv" + itemlistcontroller.itemLv[itemNumber] + "";
-            ItemName.text = am;
+            ItemName.text = string.Empty + itemlistcontroller.itemName[itemNumber] + " Lv" + itemlistcontroller.itemLv[itemNumber] + "";
         }
 
         rank.text = "★" + itemlistcontroller.itemrank[itemNumber];

@@ -19,7 +19,6 @@ public class joinhero : MonoBehaviour
         {
 
             RectTransform newPrefab = Instantiate(prefab);
-            int lv2 = (int)dr["Lv"];
             int id = (int)dr["id"];
             newPrefab.transform.SetParent(this.transform, false);
             newPrefab.gameObject.SetActive(true);
