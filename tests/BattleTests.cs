@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 2 戦闘、3 必殺技、4 全滅と復活、5 宝箱、6 フィールド切り替え、7 物語と次元
+// 戦闘、必殺技、全滅と復活、宝箱、フィールド切り替え、物語と次元
 public class BattleTests
 {
 	const string Field = "BattleCanvas/BattleScroll/content/0";

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 9 レベルアップ、11 ステータスと装備、12 勇者の加入
+// レベルアップ、ステータスと装備、勇者の加入
 public class HeroTests
 {
 	const string List = "Canvas/View/content/LvUpContents/List/";

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 18 アイテム一覧 (装備、売却、まとめ売り)、19 アイテム強化
+// アイテム一覧 (装備、売却、まとめ売り)、アイテム強化
 public class ItemTests
 {
 	const string List = "Canvas/Panel/Panel/Scroll Content/";

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// 13 ドラッグでパーティ編成、14 タップでパーティ編成、24 チュートリアル
+// ドラッグでパーティ編成、タップでパーティ編成、チュートリアル
 public class PartyTests
 {
 	// タップの画面: パーティ Canvas/ScrollView/content/<番号>、ヒーロー一覧 Canvas 1/ScrollView/Content/<ID>

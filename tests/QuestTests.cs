@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 15 クエスト一覧、16 クエスト出発、17 クエスト結果
+// クエスト一覧、クエスト出発、クエスト結果
 public class QuestTests
 {
 	const string List = "Canvas/Scroll/content/";

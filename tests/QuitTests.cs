@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// 25 終了と戻るキー
+// 終了と戻るキー
 public class QuitTests
 {
 	static void Back(float hold = 1 / 30f)

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// ジョブが頼る決まりごと: 強さと装備、ギルドボーナス、データの型、シーンの履歴、ダイアログ
+// ゲームの決まりごと: 強さと装備、ギルドボーナス、データの型、シーンの履歴、ダイアログ
 public class RuleTests
 {
 	[Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 8 モンスター図鑑、10 スキル一覧、20 アイテム図鑑、21 その他メニュー、22 オプション、23 ヘルプ、26 小さな動き
+// モンスター図鑑、スキル一覧、アイテム図鑑、その他メニュー、オプション、ヘルプ、小さな動き
 public class ScreenTests
 {
 	[Fact]

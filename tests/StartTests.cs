@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// 1 起動
+// 起動
 public class StartTests
 {
 	[Fact]
