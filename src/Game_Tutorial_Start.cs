@@ -7,7 +7,6 @@ public class Game_Tutorial_Start : MonoBehaviour {
 	public bool tutorial_start=false;
 	public string scene="all";
 
-
 	// Use this for initialization
 	void Start () {
 		if (General.tutorial_num > 0) {
