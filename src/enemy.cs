@@ -236,9 +236,9 @@ public class enemy : MonoBehaviour
                 General.NowDungeon = General.DungeonMax;
             }
 			fieldid++;
-            if(fieldid >= 561)
+            if(fieldid >= General.DungeonMax)
             {
-                fieldid = 560;
+                fieldid = General.DungeonMax - 1;
             }
 			//開放
 			if (General.EnemyOpen[fieldid] == 0)
