@@ -20,10 +20,10 @@ public class HeroNameChange : MonoBehaviour
     public void btnHeroNameChange_Finish()
     {
         gameObject.transform.parent.Find("InputField").GetComponent<InputField>().gameObject.SetActive(false);
-        string t = string.Empty + gameObject.transform.parent.Find("InputField").GetComponent<InputField>().text;
-        gameObject.transform.parent.FindChild("HeroName").GetComponent<Text>().text = string.Empty + t;
+        string t = gameObject.transform.parent.Find("InputField").GetComponent<InputField>().text;
+        gameObject.transform.parent.FindChild("HeroName").GetComponent<Text>().text = t;
         //DB更新
-        string sql = "update Hero set heroName='" + t.Replace("'", "''") + "' where id=" + General.SelectedHero; ;
+        string sql = "update Hero set heroName='" + t.Replace("'", "''") + "' where id=" + General.SelectedHero;
         SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
         sqlDB.ExecuteQuery(sql);
     }

@@ -82,7 +82,7 @@ public class HeroStatus : MonoBehaviour
 
 
         SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
-        string sql = "select * from hero where id=" + General.SelectedHero; ;
+        string sql = "select * from hero where id=" + General.SelectedHero;
         DataTable dataTable = sqlDB.ExecuteQuery(sql);
         int id = 0;
         string pname = transform.name;

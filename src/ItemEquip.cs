@@ -178,11 +178,11 @@ public class ItemEquip : MonoBehaviour
         dl.transform.FindChild("sellName").GetComponent<Text>().text = transform.parent.gameObject.transform.FindChild("Text").GetComponent<Text>().text;
         if (Application.systemLanguage == SystemLanguage.Korean)
         {
-            dl.transform.FindChild("Text").GetComponent<Text>().text = General.StringFormat(new BigInteger(string.Empty + transform.parent.gameObject.transform.FindChild("sellMoney").GetComponent<Text>().text)) + "G\n에서 판매합니다. 하시겠습니까?";
+            dl.transform.FindChild("Text").GetComponent<Text>().text = General.StringFormat(new BigInteger(transform.parent.gameObject.transform.FindChild("sellMoney").GetComponent<Text>().text)) + "G\n에서 판매합니다. 하시겠습니까?";
         }
         else
         {
-            dl.transform.FindChild("Text").GetComponent<Text>().text = General.StringFormat(new BigInteger(string.Empty + transform.parent.gameObject.transform.FindChild("sellMoney").GetComponent<Text>().text)) + "G\nで売却します。よろしいですか？";
+            dl.transform.FindChild("Text").GetComponent<Text>().text = General.StringFormat(new BigInteger(transform.parent.gameObject.transform.FindChild("sellMoney").GetComponent<Text>().text)) + "G\nで売却します。よろしいですか？";
         }
         dl.transform.FindChild("itemID").GetComponent<Text>().text = transform.parent.gameObject.transform.FindChild("id").GetComponent<Text>().text;
         dl.transform.FindChild("sellMoney").GetComponent<Text>().text = transform.parent.gameObject.transform.FindChild("sellMoney").GetComponent<Text>().text;

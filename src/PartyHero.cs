@@ -373,7 +373,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                     if(HeroBox > 1)
                     {
                         Vector3 plus = new Vector3(-0.05f, -0.08f);
-                        RectTransform PupInstance = Instantiate(Pup, plus, Quaternion.identity) as RectTransform;
+                        RectTransform PupInstance = Instantiate(Pup, plus, Quaternion.identity);
                         PupInstance.name = "effect_up";
 
                         PupInstance.SetParent(goBox.transform, false);
@@ -574,7 +574,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     
                 if (goEffect == null)
                 {
-                    RectTransform PupInstance = Instantiate(Pup, plus, Quaternion.identity) as RectTransform;
+                    RectTransform PupInstance = Instantiate(Pup, plus, Quaternion.identity);
                     PupInstance.SetParent(goHeroBox.transform, false);
                     
                     PupInstance.name = "effect_up";

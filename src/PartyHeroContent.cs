@@ -93,7 +93,7 @@ public class PartyHeroContent : MonoBehaviour {
                 instance.transform.FindChild("GuildID").GetComponent<Text>().text = string.Empty;
             }
 
-            instance.transform.FindChild("GuildNamePanel/GuildName").GetComponent<Text>().text = string.Empty + General.getGuildName(heroID);
+            instance.transform.FindChild("GuildNamePanel/GuildName").GetComponent<Text>().text = General.getGuildName(heroID);
             
         }
 	}

@@ -368,7 +368,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 				hero.GetComponent<PartyHeroAnimation>().state = 1;
 				if (obj == null) {
 					var res = Resources.Load<RectTransform> ("Prefab/effect_up");
-					var effect_up = Instantiate (res, pos, Quaternion.identity) as RectTransform;
+					var effect_up = Instantiate (res, pos, Quaternion.identity);
 					effect_up.SetParent (heroChara.transform, false);
 					effect_up.transform.localScale = new Vector3 (60.0f, 60.0f);
 					effect_up.transform.localPosition = new Vector3 (-9, -9);

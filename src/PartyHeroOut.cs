@@ -129,7 +129,7 @@ public class PartyHeroOut : MonoBehaviour {
 				}
 				if (hero != null && cnt > 1) {
 					var pos = new Vector3 (-0.05f, -0.08f);
-					RectTransform effect_up2 = (RectTransform)Instantiate (Pup, pos, Quaternion.identity);
+					RectTransform effect_up2 = Instantiate (Pup, pos, Quaternion.identity);
 					effect_up2.name = "effect_up";
 					effect_up2.SetParent (hero.transform, false);
 				}

@@ -30,11 +30,11 @@ public class PartyNameChange : MonoBehaviour
         //InputFiledの非表示にする
         (this.gameObject.transform.parent.Find("InputField").GetComponent<InputField>()).gameObject.SetActive(false);
 
-        string n = string.Empty +
+        string n =
         ((this.gameObject.transform.parent.Find("InputField").GetComponent<InputField>()).text);
 
         int num = int.Parse((this.gameObject.transform.parent).name);
-        (this.gameObject.transform.parent.FindChild("PartyName").GetComponent<Text>()).text = string.Empty + n;
+        (this.gameObject.transform.parent.FindChild("PartyName").GetComponent<Text>()).text = n;
 
 
 

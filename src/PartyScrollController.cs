@@ -63,7 +63,7 @@ public class PartyScrollController : MonoBehaviour
 
             //ギルド名
             string guildname = General.getGuildName(id);
-            t.transform.FindChild("GuildNamePanel/GuildName").GetComponent<Text>().text = string.Empty + guildname;
+            t.transform.FindChild("GuildNamePanel/GuildName").GetComponent<Text>().text = guildname;
 
             t.transform.FindChild("HeroImg").GetComponent<Image>().sprite = General.heros[id - 1, 11];
 

@@ -153,8 +153,8 @@ public class QuestComplete : MonoBehaviour
 
         if (success == 1)
         {
-            GameObject.Find("Canvas/Image/Gold").GetComponent<Text>().text = string.Empty + General.StringFormat(getGold) + " Gold";
-            GameObject.Find("Canvas/Image/Exp").GetComponent<Text>().text = string.Empty + General.StringFormat(getExp) + " Exp";
+            GameObject.Find("Canvas/Image/Gold").GetComponent<Text>().text = General.StringFormat(getGold) + " Gold";
+            GameObject.Find("Canvas/Image/Exp").GetComponent<Text>().text = General.StringFormat(getExp) + " Exp";
 
         }
         else
@@ -162,8 +162,8 @@ public class QuestComplete : MonoBehaviour
             getGold = getGold / 3;
             getExp = getExp / 3;
 
-            GameObject.Find("Canvas/Image/Gold").GetComponent<Text>().text = string.Empty + General.StringFormat(getGold) + " Gold";
-            GameObject.Find("Canvas/Image/Exp").GetComponent<Text>().text = string.Empty + General.StringFormat(getExp) + " Exp";
+            GameObject.Find("Canvas/Image/Gold").GetComponent<Text>().text = General.StringFormat(getGold) + " Gold";
+            GameObject.Find("Canvas/Image/Exp").GetComponent<Text>().text = General.StringFormat(getExp) + " Exp";
         }
 
         General.AddMoney(getGold);
@@ -312,7 +312,7 @@ public class QuestComplete : MonoBehaviour
         }
         for (int i = 0; i < s.Length; i++)
         {
-            RectTransform text = Instantiate(compText, pos, Quaternion.identity) as RectTransform;
+            RectTransform text = Instantiate(compText, pos, Quaternion.identity);
             Text txt = text.GetComponent<Text>();
             GameObject UIroot = GameObject.Find("Canvas/QuestMes");
             text.transform.SetParent(UIroot.transform);

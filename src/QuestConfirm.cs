@@ -25,7 +25,7 @@ public class QuestConfirm : MonoBehaviour
         foreach (DataRow row in dataTable.Rows)
         {
             var id = (int)row["id"];
-            int p1 = 0, p2 = 0, p3 = 0, p4 = 0, p5 = 0; ;
+            int p1 = 0, p2 = 0, p3 = 0, p4 = 0, p5 = 0;
             if (row["p1"] != null) { p1 = (int)row["p1"]; }
             if (row["p2"] != null) { p2 = (int)row["p2"]; }
             if (row["p3"] != null) { p3 = (int)row["p3"]; }
@@ -89,7 +89,7 @@ public class QuestConfirm : MonoBehaviour
         dataTable = dataBase.ExecuteQuery(sql);
         int Id = 0;
         string Name = string.Empty;
-        string Time = string.Empty; ;
+        string Time = string.Empty;
 
         foreach (DataRow row in dataTable.Rows)
         {

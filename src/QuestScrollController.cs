@@ -24,7 +24,7 @@ public class QuestScrollController : MonoBehaviour {
 			Text txt = item.FindChild ("QuestNum").GetComponent<Text> ();
 			txt.text = "Quest:" + i.ToString ();
 			txt = item.FindChild ("QuestTitle").GetComponent<Text> ();
-			txt.text = string.Empty + QuestMenuBase.nm [i - 1];
+			txt.text = QuestMenuBase.nm [i - 1];
 			
 			txt = item.FindChild ("QuestTime").GetComponent<Text> ();
 			if (QuestMenuBase.go [i - 1] >= 1) {
@@ -35,7 +35,7 @@ public class QuestScrollController : MonoBehaviour {
 					txt.text = "帰還時刻:" + QuestMenuBase.rt [i - 1];
 				}
 				Text rt = item.FindChild ("RetuenDate").GetComponent<Text> ();
-				rt.text = string.Empty + QuestMenuBase.rt [i - 1];
+				rt.text = QuestMenuBase.rt [i - 1];
 			} else {
 				if (Application.systemLanguage == SystemLanguage.Korean) {
 					txt.text = "소요 시간:" + QuestMenuBase.t [i - 1];
@@ -125,7 +125,7 @@ public class QuestScrollController : MonoBehaviour {
 		GameObject res = (GameObject)Resources.Load("Prefab/QuestMoveHero");
 		Vector3 pos = new Vector3(0,0);
 		
-		GameObject canvas = Instantiate (res, pos, Quaternion.identity) as GameObject;
+		GameObject canvas = Instantiate (res, pos, Quaternion.identity);
 		canvas.transform.localScale = new Vector3(-1.2f, 1.2f);
 		canvas.name = string.Empty + (id - 1);
 		Transform parentTransform = item.transform.FindChild ("HeroArray");

@@ -235,7 +235,7 @@ public class RemoveParty : MonoBehaviour {
 			
 			if (opCanvas != null) {
 				RectTransform res = Resources.Load<RectTransform> ("Prefab/effect_up");
-				var item = GameObject.Instantiate (res, t, Quaternion.identity) as RectTransform;
+				var item = GameObject.Instantiate (res, t, Quaternion.identity);
 				item.SetParent (opCanvas.transform, false);
 				item.transform.localScale = new Vector3 (60, 60);
 				item.transform.localPosition = new Vector3 (-9, -9);

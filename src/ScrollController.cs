@@ -93,11 +93,11 @@ public class ScrollController : MonoBehaviour {
 			item.gameObject.SetActive (true);
 			/*名前*/
 			item.name = string.Empty + i;
-			item.transform.FindChild ("TextName").GetComponent<Text> ().text = string.Empty + SkillName [i] + " Lv:" + SkillLv [i];
+			item.transform.FindChild ("TextName").GetComponent<Text> ().text = SkillName [i] + " Lv:" + SkillLv [i];
 			if (Application.systemLanguage == SystemLanguage.Korean) {
-				item.transform.FindChild ("TextDesc").GetComponent<Text> ().text = string.Empty + SkillDesc [i] + "(최대:" + SkillMax [i] + ")";
+				item.transform.FindChild ("TextDesc").GetComponent<Text> ().text = SkillDesc [i] + "(최대:" + SkillMax [i] + ")";
 			} else {
-				item.transform.FindChild ("TextDesc").GetComponent<Text> ().text = string.Empty + SkillDesc [i] + "(最大:" + SkillMax [i] + ")";
+				item.transform.FindChild ("TextDesc").GetComponent<Text> ().text = SkillDesc [i] + "(最大:" + SkillMax [i] + ")";
 			}
 			item.transform.FindChild ("LvlGold").GetComponent<Text> ().text = "Gold:" + General.StringFormat (skillGold [i]);
 			if (SkillLv [i] >= SkillMax [i]) {

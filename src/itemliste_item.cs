@@ -39,11 +39,11 @@ public class itemliste_item : MonoBehaviour
 
         if (General.SelectedItemType == 6)
         {
-            ItemName.text = string.Empty + itemlistcontroller.itemName[itemNumber];
+            ItemName.text = itemlistcontroller.itemName[itemNumber];
         }
         else
         {
-            ItemName.text = string.Empty + itemlistcontroller.itemName[itemNumber] + " Lv" + itemlistcontroller.itemLv[itemNumber] + "";
+            ItemName.text = itemlistcontroller.itemName[itemNumber] + " Lv" + itemlistcontroller.itemLv[itemNumber];
         }
 
         rank.text = "★" + itemlistcontroller.itemrank[itemNumber];
@@ -140,9 +140,7 @@ public class itemliste_item : MonoBehaviour
         {
             im = SceneChangeList.SceneChangeArray[SceneChangeList.SceneChangeArray.Count - 1];
         }
-        System.Numerics.BigInteger sellMn = new System.Numerics.BigInteger("0");
-
-        sellMn = (((itemlistcontroller.itemrank[itemNumber] + 1) * 50) + (itemlistcontroller.itemLv[itemNumber] * 100));
+        System.Numerics.BigInteger sellMn = (((itemlistcontroller.itemrank[itemNumber] + 1) * 50) + (itemlistcontroller.itemLv[itemNumber] * 100));
 
         if (im == "ETC" || im == "ItemList")
         {

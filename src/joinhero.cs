@@ -31,10 +31,10 @@ public class joinhero : MonoBehaviour
             newPrefab.transform.FindChild("StatusPanel/def").GetComponent<Text>().text = "防:" + General.StringFormat(hs.Def);
             newPrefab.transform.FindChild("StatusPanel/sch").GetComponent<Text>().text = "探:" + General.StringFormat(hs.Sch);
 
-            newPrefab.transform.FindChild("guild/guildname").GetComponent<Text>().text = string.Empty + gName;
+            newPrefab.transform.FindChild("guild/guildname").GetComponent<Text>().text = gName;
             newPrefab.transform.FindChild("Image").GetComponent<Image>().sprite = General.heros[id - 1, 0];
             System.Numerics.BigInteger pr = HeroListContent.HeroPrise(id - 1);
-            newPrefab.transform.FindChild("gold/gold").GetComponent<Text>().text = string.Empty + General.StringFormat(pr) + "G";
+            newPrefab.transform.FindChild("gold/gold").GetComponent<Text>().text = General.StringFormat(pr) + "G";
             if (General.Money < HeroListContent.HeroPrise(id - 1))
             {
                 newPrefab.transform.FindChild("Button").GetComponent<Button>().interactable = false;
