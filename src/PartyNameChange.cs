@@ -19,7 +19,7 @@ public class PartyNameChange : MonoBehaviour
     public void BeginPartyNameChange()
     {//処理を呼んでいるObjの親のPartyNumObject
         //InputFiledの表示にする
-        (this.gameObject.transform.parent.Find("InputField").GetComponent<InputField>()).gameObject.SetActive(true);
+        this.gameObject.transform.parent.Find("InputField").GetComponent<InputField>().gameObject.SetActive(true);
     }
 
     public void EndPartyNameChange()
@@ -28,13 +28,12 @@ public class PartyNameChange : MonoBehaviour
         SingletonMonoBehaviour <AudioManager>.Instance.PlaySE("se_equip");
 
         //InputFiledの非表示にする
-        (this.gameObject.transform.parent.Find("InputField").GetComponent<InputField>()).gameObject.SetActive(false);
+        this.gameObject.transform.parent.Find("InputField").GetComponent<InputField>().gameObject.SetActive(false);
 
-        string n =
-        ((this.gameObject.transform.parent.Find("InputField").GetComponent<InputField>()).text);
+        string n = this.gameObject.transform.parent.Find("InputField").GetComponent<InputField>().text;
 
-        int num = int.Parse((this.gameObject.transform.parent).name);
-        (this.gameObject.transform.parent.FindChild("PartyName").GetComponent<Text>()).text = n;
+        int num = int.Parse(this.gameObject.transform.parent.name);
+        this.gameObject.transform.parent.FindChild("PartyName").GetComponent<Text>().text = n;
 
 
 
@@ -44,8 +43,8 @@ public class PartyNameChange : MonoBehaviour
         handle.ExecuteQuery(sql);
 
 
-        (this.gameObject.transform.parent.Find("PartyName").GetComponent<Text>()).gameObject.SetActive(true);
-        (this.gameObject.transform.parent.Find("PartyNameChangeButton").GetComponent<Button>()).gameObject.SetActive(true);
+        this.gameObject.transform.parent.Find("PartyName").GetComponent<Text>().gameObject.SetActive(true);
+        this.gameObject.transform.parent.Find("PartyNameChangeButton").GetComponent<Button>().gameObject.SetActive(true);
 
 
     }
