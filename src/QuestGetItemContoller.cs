@@ -103,7 +103,6 @@ public class QuestGetItemContoller : MonoBehaviour {
 
             //ランダム計算
             int itemRank = 0;
-            itemRank = 0;
             if (questRank <= 2)
             {
                 if (rand <= 600)

@@ -65,8 +65,7 @@ public class enemyLibrary : MonoBehaviour
 				t = t.Replace(".png", "");
 				General.EnemySpriteSrc[n] = "sprite/enemy/" + t;
 
-				var bigi = new BigInteger("0");
-				bigi = new BigInteger((string)rows["HP"]);
+				var bigi = new BigInteger((string)rows["HP"]);
 				General.EnemyHP[n] = bigi;
 				bigi = new BigInteger((string)rows["PRISE"]);
 				General.EnemyPrise[n] = bigi;
