@@ -101,8 +101,8 @@ public class battle : MonoBehaviour {
 				}
 			}
 			try{
-				if (base.gameObject.transform.FindChild ("battleEffect") != null) {
-					RectTransform BE = base.gameObject.transform.FindChild ("battleEffect").GetComponent<RectTransform> ();
+				if (this.gameObject.transform.FindChild ("battleEffect") != null) {
+					RectTransform BE = this.gameObject.transform.FindChild ("battleEffect").GetComponent<RectTransform> ();
 					SpriteAnimation SPA = BE.GetComponent<SpriteAnimation> ();
 					if (SPA.isFinish) {
 						atkflg = false;
@@ -115,8 +115,8 @@ public class battle : MonoBehaviour {
 		}
 		else if (dead == 1) {
 			if (dead_status == 0) {
-				if (base.gameObject.transform.FindChild ("battleEffect") != null) {
-					RectTransform BEdead = base.gameObject.transform.FindChild ("battleEffect").GetComponent<RectTransform> ();
+				if (this.gameObject.transform.FindChild ("battleEffect") != null) {
+					RectTransform BEdead = this.gameObject.transform.FindChild ("battleEffect").GetComponent<RectTransform> ();
 					Destroy (BEdead.gameObject);
 				}
 				if (General.TweetDeadCount > 0) {
@@ -127,12 +127,12 @@ public class battle : MonoBehaviour {
 				dead_status = 1;
 				Object deadtxt = Resources.Load ("Prefab/DeadText");
 				GameObject dt = Instantiate (deadtxt) as GameObject;
-				dt.transform.SetParent (base.gameObject.transform, false);
+				dt.transform.SetParent (this.gameObject.transform, false);
 				dt.name = "counter";
 			}
 			if (dead_status == 1) {
 				dead_count = dead_count - Time.deltaTime;
-				Text txt = base.gameObject.transform.FindChild ("counter").GetComponent<Text> ();
+				Text txt = this.gameObject.transform.FindChild ("counter").GetComponent<Text> ();
 				txt.text = "" + dead_count.ToString ("f1");
 				if (dead_count <= 0) {
 					dead_status = 2;
@@ -141,7 +141,7 @@ public class battle : MonoBehaviour {
 			if (dead_status == 2) {
 				dead = 0;
 				GameObject.Find("BattleCanvas/BattleScroll/content/0/hp_bar_h").GetComponent<Slider>().value = float.Parse (""+General.TotalDef);
-				Text txt = base.gameObject.transform.FindChild ("counter").GetComponent<Text> ();
+				Text txt = this.gameObject.transform.FindChild ("counter").GetComponent<Text> ();
 				Destroy (txt.gameObject);
 				RectTransform hero = GameObject.Find ("MoveHero").GetComponent<RectTransform> ();
 				hero.GetComponent<HeroMoving> ().state = HeroMoving.Hero_State.Die;
@@ -185,7 +185,7 @@ public class battle : MonoBehaviour {
 		e.name = "battleEffect";
 		e.transform.localPosition = new Vector3 (117.4f, -3);
 		e.transform.localScale = new Vector3 (-60, 60);
-		e.transform.SetParent (base.gameObject.transform, false);
+		e.transform.SetParent (this.gameObject.transform, false);
 		RectTransform hero = GameObject.Find ("MoveHero").GetComponent<RectTransform> ();
 		foreach (Transform _c in hero) {
 			Heros _hero = _c.GetComponent<Heros> ();
@@ -279,7 +279,7 @@ public class battle : MonoBehaviour {
 		e.name = "battleEffect";
 		e.transform.localPosition = new Vector3 (117.4f, -3, 0);
 		e.transform.localScale = new Vector3 (-60, 60);
-		e.transform.SetParent (base.gameObject.transform, false);
+		e.transform.SetParent (this.gameObject.transform, false);
 		foreach (Transform _c in hero) {
 			Heros _hero = _c.GetComponent<Heros> ();
 			_hero.herostate = Heros.Hero_State.Attack1;
@@ -360,7 +360,7 @@ public class battle : MonoBehaviour {
 		e.name = "battleEffect";
 		e.transform.localPosition = new Vector3 (99f, -24f);
 		e.transform.localScale = new Vector3 (60, 60);
-		e.transform.SetParent (base.gameObject.transform, false);
+		e.transform.SetParent (this.gameObject.transform, false);
 		RectTransform hero = GameObject.Find ("MoveHero").GetComponent<RectTransform> ();
 
 		General.HitPoint=General.HitPoint-g.transform.FindChild ("Enemy").GetComponent<enemy> ().atk;
