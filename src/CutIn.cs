@@ -188,16 +188,16 @@ public class CutIn : MonoBehaviour
 
     void Update () {
 
-        _bg1.transform.Translate(Vector3.right * 20);
-        _bg2.transform.Translate(Vector3.right * 20);
+        _bg1.Translate(Vector3.right * 20);
+        _bg2.Translate(Vector3.right * 20);
 
-        if (830f <= _bg1.transform.localPosition.x)
+        if (830f <= _bg1.localPosition.x)
         {
-             _bg1.transform.localPosition = new Vector3(_bg2.transform.localPosition.x - w, 0f);
+             _bg1.localPosition = new Vector3(_bg2.localPosition.x - w, 0f);
         }
-         if (830f <= _bg2.transform.localPosition.x)
+         if (830f <= _bg2.localPosition.x)
           {
-             _bg2.transform.localPosition = new Vector3(_bg1.transform.localPosition.x -w, 0f);
+             _bg2.localPosition = new Vector3(_bg1.localPosition.x -w, 0f);
          }
 
 

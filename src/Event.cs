@@ -105,7 +105,7 @@ public class Event : MonoBehaviour {
 		}
 
 		RectTransform heroMoving =GameObject.Find ("BattleCanvas/MoveHero").GetComponent<RectTransform> ();
-		heroMoving.transform.localPosition = new Vector3 (-300,heroMoving.transform.localPosition.y);
+		heroMoving.localPosition = new Vector3 (-300,heroMoving.localPosition.y);
 		HeroMoving hms=heroMoving.GetComponent<HeroMoving> ();
 		hms.state = HeroMoving.Hero_State.MoveFromout;
 		foreach (Transform t in heroMoving) {
@@ -147,19 +147,19 @@ public class Event : MonoBehaviour {
 	}
 
 	void ShowMessage() {
-		Debug.Log (""+msg[General._EventScene-1,ct]);
+		Debug.Log (msg[General._EventScene-1,ct]);
 		GameObject.Find ("Canvas/MsgWindow/Text").GetComponent<Text> ().text = msg[General._EventScene-1,ct];
 	}
 
 	void DestroyMessage() {
 		GameObject.Find ("MenuIcons").GetComponent<Canvas> ().enabled = true;
 
-			Destroy (GameObject.Find ("BattleCanvas/BattleScroll/content/Event").gameObject);
-		Destroy (GameObject.Find ("Canvas/MsgWindow").gameObject);
+			Destroy (GameObject.Find ("BattleCanvas/BattleScroll/content/Event"));
+		Destroy (GameObject.Find ("Canvas/MsgWindow"));
 		RectTransform heroMoving =GameObject.Find ("BattleCanvas/MoveHero").GetComponent<RectTransform> ();
-		float y= heroMoving.transform.localPosition.y;
+		float y= heroMoving.localPosition.y;
 		heroMoving.GetComponent<HeroMoving>().state=HeroMoving.Hero_State.Move;
-		heroMoving.transform.localPosition = new Vector3 (-300,y);
+		heroMoving.localPosition = new Vector3 (-300,y);
 		General.Event_Run = false;
 
 		if (General._EventScene == 1) {
@@ -186,13 +186,13 @@ public class Event : MonoBehaviour {
 		GameObject.Find ("BattleCanvas/DungeonChangeUP").GetComponent<Button> ().interactable = false;
 		GameObject.Find ("BattleCanvas/DungeonChangeUP10").GetComponent<Button> ().interactable = false;
 			UnityEngine.Object gobj = Resources.Load("Prefab/Event");
-			GameObject battlefield = Instantiate(gobj) as GameObject;
-			battlefield.name="Event";
-			battlefield.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").gameObject.transform, false);
+			GameObject eventObj = Instantiate(gobj) as GameObject;
+			eventObj.name="Event";
+			eventObj.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").transform, false);
 				UnityEngine.Object gobj2 = Resources.Load("Prefab/MsgWindow");
 				GameObject msgwindow = Instantiate(gobj2) as GameObject;
 				msgwindow.name="MsgWindow";
-				msgwindow.transform.SetParent(GameObject.Find("Canvas").gameObject.transform, false);
+				msgwindow.transform.SetParent(GameObject.Find("Canvas").transform, false);
 			General._EventScene=4;
 			PlayerPrefs.SetInt("Event", General._EventScene);
 			PlayerPrefs.Save ();

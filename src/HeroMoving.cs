@@ -78,9 +78,8 @@ public class HeroMoving : MonoBehaviour
     }
     void Update()
     {
-        float mx = 0;
         //現在の位置
-        mx = mh.transform.position.x;
+        float mx = mh.transform.position.x;
         //移動
         if (General.AutoMove && state == Hero_State.Move && General.Event_Run == false)
         {
@@ -132,11 +131,11 @@ public class HeroMoving : MonoBehaviour
         }
         if (state == Hero_State.MoveToOut)
         {
-            iTween.MoveTo(mh, iTween.Hash("x", 250, "time", 0.5f, "oncomplete", "OnCompleteHandler", "oncompletetarget", mh.gameObject));
+            iTween.MoveTo(mh, iTween.Hash("x", 250, "time", 0.5f, "oncomplete", "OnCompleteHandler", "oncompletetarget", mh));
         }
         if (state == Hero_State.MoveFromout)
         {
-            iTween.MoveTo(mh, iTween.Hash("x", -147.4f, "time", 0.5f, "oncomplete", "OnCompleteHandler", "oncompletetarget", mh.gameObject));
+            iTween.MoveTo(mh, iTween.Hash("x", -147.4f, "time", 0.5f, "oncomplete", "OnCompleteHandler", "oncompletetarget", mh));
         }
     }
     public void Move()

@@ -31,8 +31,8 @@ public class battle : MonoBehaviour {
 	void Start(){
 		dead=0;
 		g = GameObject.Find ("BattleCanvas/BattleScroll/content/0");
-		hp = g.gameObject.transform.FindChild ("enemyHP").GetComponent<Text> ();
-		atk = g.gameObject.transform.FindChild ("enemyAtk").GetComponent<Text> ();
+		hp = g.transform.FindChild ("enemyHP").GetComponent<Text> ();
+		atk = g.transform.FindChild ("enemyAtk").GetComponent<Text> ();
 		string JD="";
 		if (General.Dimengeion > 0) {
 			if (Application.systemLanguage == SystemLanguage.Korean) {
@@ -41,10 +41,8 @@ public class battle : MonoBehaviour {
 				JD = " 次元."+General.Dimengeion;
 			}
 		}
-		Text txt = GameObject.Find ("BattleCanvas/BattleScroll/content/0/Text").GetComponent<Text> ();
 		string fieldText = "Field " + General.NowDungeon + JD;
 		g.transform.FindChild ("Text").GetComponent<Text> ().text = fieldText;
-		txt.text = fieldText;
 		if (General.NowDungeon == General.DungeonMax) {
 			GameObject.Find ("BattleCanvas/DungeonChangeUP").GetComponent<Button> ().interactable = false;
 			GameObject.Find ("BattleCanvas/DungeonChangeUP10").GetComponent<Button> ().interactable = false;
@@ -62,12 +60,12 @@ public class battle : MonoBehaviour {
 			Object mae = Resources.Load ("Prefab/Event");
 			GameObject e = Instantiate (mae) as GameObject;
 			e.name = "Event";
-			e.transform.SetParent (GameObject.Find ("BattleCanvas/BattleScroll/content").gameObject.transform, false);
+			e.transform.SetParent (GameObject.Find ("BattleCanvas/BattleScroll/content").transform, false);
 
 			Object ms = Resources.Load ("Prefab/MsgWindow");
 			GameObject m = Instantiate (ms) as GameObject;
 			m.name = "MsgWindow";
-			m.transform.SetParent (GameObject.Find ("Canvas").gameObject.transform, false);
+			m.transform.SetParent (GameObject.Find ("Canvas").transform, false);
 			General._EventScene = 1;
 			PlayerPrefs.SetInt ("Event", General._EventScene);
 			PlayerPrefs.Save ();
@@ -133,7 +131,7 @@ public class battle : MonoBehaviour {
 			if (dead_status == 1) {
 				dead_count = dead_count - Time.deltaTime;
 				Text txt = this.gameObject.transform.FindChild ("counter").GetComponent<Text> ();
-				txt.text = "" + dead_count.ToString ("f1");
+				txt.text = dead_count.ToString ("f1");
 				if (dead_count <= 0) {
 					dead_status = 2;
 				}
@@ -245,17 +243,17 @@ public class battle : MonoBehaviour {
 	void EventScene(){
 		if (General._EventScene == 2) {
 			GameObject.Find ("BattleCanvas/MoveHero").GetComponent<HeroMoving> ().state = HeroMoving.Hero_State.Wait;
-			GameObject.Find ("BattleCanvas/DungeonChangeUP").gameObject.transform.position = new Vector3 (300, 0);
-			GameObject.Find ("BattleCanvas/DungeonChangeDOWN").gameObject.transform.position = new Vector3 (300, 0);
+			GameObject.Find ("BattleCanvas/DungeonChangeUP").transform.position = new Vector3 (300, 0);
+			GameObject.Find ("BattleCanvas/DungeonChangeDOWN").transform.position = new Vector3 (300, 0);
 			Object mae = Resources.Load ("Prefab/Event");
-			GameObject g = Instantiate (mae) as GameObject;
-			g.name = "Event";
-			g.transform.SetParent (GameObject.Find ("BattleCanvas/BattleScroll/content").gameObject.transform, false);
+			GameObject e = Instantiate (mae) as GameObject;
+			e.name = "Event";
+			e.transform.SetParent (GameObject.Find ("BattleCanvas/BattleScroll/content").transform, false);
 
 			Object ms = Resources.Load ("Prefab/MsgWindow");
 			GameObject m = Instantiate (ms) as GameObject;
 			m.name = "MsgWindow";
-			m.transform.SetParent (GameObject.Find ("Canvas").gameObject.transform, false);
+			m.transform.SetParent (GameObject.Find ("Canvas").transform, false);
 			General._EventScene = 3;
 			PlayerPrefs.SetInt ("Event", General._EventScene);
 			PlayerPrefs.Save ();

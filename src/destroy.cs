@@ -44,8 +44,7 @@ public class destroy : MonoBehaviour {
 		General.SavePrefs ();
 		SingletonMonoBehaviour<AudioManager>.Instance.StopBGM ();
 		PlayerPrefs.SetInt ("finishSW", 1);
-		DateTime t1 = DateTime.Now;
-		PlayerPrefs.SetString ("finishDate", t1.ToBinary ().ToString ());
+		PlayerPrefs.SetString ("finishDate", DateTime.Now.ToBinary ().ToString ());
 		PlayerPrefs.Save ();
 	}
 
@@ -54,8 +53,7 @@ public class destroy : MonoBehaviour {
 		if(pauseStatus){
 			General.SavePrefs();
 			PlayerPrefs.SetInt ("finishSW", 1);
-			DateTime t1 = DateTime.Now;
-			PlayerPrefs.SetString ("finishDate", t1.ToBinary ().ToString ());
+			PlayerPrefs.SetString ("finishDate", DateTime.Now.ToBinary ().ToString ());
 			PlayerPrefs.Save ();
 		}
 	}

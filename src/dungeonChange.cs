@@ -49,8 +49,7 @@ public class dungeonChange : MonoBehaviour {
 	public void Slider_Change(){
 		battle battle = GameObject.Find("BattleCanvas/BattleScroll/content/0").GetComponent<battle>();
 		if(battle.dead==0 && !battle.BattleFlg){
-			int nowvalue=(int)GameObject.Find("Canvas/Slider_dungeon").GetComponent<Slider>().value;
-			General.NowDungeon=nowvalue;
+			General.NowDungeon=(int)GameObject.Find("Canvas/Slider_dungeon").GetComponent<Slider>().value;
 			DungeonChange();
 		}else{
 			GameObject.Find("Canvas/Slider_dungeon").GetComponent<Slider>().value=General.NowDungeon;
@@ -68,7 +67,7 @@ public class dungeonChange : MonoBehaviour {
 
 			GameObject fieldlock=GameObject.Find("BattleCanvas/BattleScroll/Lock");
 			if(fieldlock!=null){
-				Destroy(fieldlock.gameObject);
+				Destroy(fieldlock);
 			}
 			DungeonChange();
 		}
@@ -120,7 +119,7 @@ public class dungeonChange : MonoBehaviour {
 			
 			GameObject fieldlock=GameObject.Find("BattleCanvas/BattleScroll/Lock");
 			if(fieldlock!=null){
-				Destroy(fieldlock.gameObject);
+				Destroy(fieldlock);
 			}
 			DungeonChange();
 		}
@@ -138,10 +137,9 @@ public class dungeonChange : MonoBehaviour {
 		Move=0;
 		GameObject fieldlock=GameObject.Find("BattleCanvas/BattleScroll/Lock");
 		if(fieldlock!=null){
-			Destroy(fieldlock.gameObject);
+			Destroy(fieldlock);
 		}
-		RectTransform rect = GameObject.Find("BattleCanvas/BattleScroll/content/0").GetComponent<RectTransform>();
-		battle battle = rect.GetComponent<battle>();
+		battle battle = GameObject.Find("BattleCanvas/BattleScroll/content/0").GetComponent<battle>();
 		string dim="";
 		if(General.Dimengeion>0){
 			if (Application.systemLanguage == SystemLanguage.Korean) {
@@ -155,35 +153,29 @@ public class dungeonChange : MonoBehaviour {
 		battle.BattleFlg=false;
 		battle.turn=0;
 		if(General.NowDungeon==General.DungeonMax){
-			Button dungeonup0 = GameObject.Find("BattleCanvas/DungeonChangeUP").GetComponent<Button>();
-			Button dungeonup100 = GameObject.Find("BattleCanvas/DungeonChangeUP10").GetComponent<Button>();
-			dungeonup0.interactable=false;
-			dungeonup100.interactable=false;
+			dungeonup.interactable=false;
+			dungeonup10.interactable=false;
 			GameObject.Find("BattleCanvas/BattleScroll/content/0/Text").GetComponent<Text>().text = "Field FINAL"+dim;
 		}
 
-		RectTransform rt = GameObject.Find("BattleCanvas/BattleScroll/content/0/Enemy").GetComponent<RectTransform>();
-		enemy enemy = rt.GetComponent<enemy>();
+		enemy enemy = GameObject.Find("BattleCanvas/BattleScroll/content/0/Enemy").GetComponent<enemy>();
 		enemy.LoadEnemy();
 		heros = GameObject.Find("MoveHero").GetComponent<RectTransform>();
-		float y = heros.transform.localPosition.y;
-		heros.transform.localPosition  = new Vector3(-300,y);
+		float y = heros.localPosition.y;
+		heros.localPosition  = new Vector3(-300,y);
 		HeroMoving Hmove=heros.GetComponent<HeroMoving>();
 		if(General.EnemyOpen[General.NowDungeon-1]==1){
 			Hmove.state = HeroMoving.Hero_State.MoveFromout;
 		}else{
-			UnityEngine.Object objSchedule = Resources.Load("Prefab/Lock");
-			GameObject item = (GameObject)GameObject.Instantiate(objSchedule);
-			item.gameObject.transform.FindChild("TextFloor").GetComponent<Text>().text = "Field "+General.NowDungeon;
-			item.gameObject.transform.FindChild("TextGold").GetComponent<Text>().text = ""+General.StringFormat(General.EnemyPrise[General.NowDungeon-1])+ " Gold";
-			item.gameObject.transform.FindChild("Gold").GetComponent<Text>().text = ""+General.EnemyPrise[General.NowDungeon-1];
+			GameObject item = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Lock"));
+			item.transform.FindChild("TextFloor").GetComponent<Text>().text = "Field "+General.NowDungeon;
+			item.transform.FindChild("TextGold").GetComponent<Text>().text = General.StringFormat(General.EnemyPrise[General.NowDungeon-1])+ " Gold";
+			item.transform.FindChild("Gold").GetComponent<Text>().text = ""+General.EnemyPrise[General.NowDungeon-1];
 			item.name = "Lock";
 			GameObject canvasobj = GameObject.Find ("BattleCanvas/BattleScroll");
 			item.transform.SetParent(canvasobj.transform, false);
-			Button dungeonup0 = GameObject.Find("BattleCanvas/DungeonChangeUP").GetComponent<Button>();
-			Button dungeonup100 = GameObject.Find("BattleCanvas/DungeonChangeUP10").GetComponent<Button>();
-			dungeonup0.interactable=false;
-			dungeonup100.interactable=false;
+			dungeonup.interactable=false;
+			dungeonup10.interactable=false;
 			Hmove.state = HeroMoving.Hero_State.Wait;
 		}
 	}

@@ -55,7 +55,7 @@ public class enemy : MonoBehaviour
 		}
 		if (_mon_rare != null)
 		{
-			Destroy(GameObject.Find("BattleCanvas/BattleScroll/content/0/Enemy/rare").gameObject);
+			Destroy(GameObject.Find("BattleCanvas/BattleScroll/content/0/Enemy/rare"));
 		}
 
 		GameObject.Find("BattleCanvas/BattleScroll/content/0/BOSS").GetComponent<Text>().text = System.String.Empty;
@@ -74,8 +74,6 @@ public class enemy : MonoBehaviour
 		Image img1 = gameObject.GetComponent<Image>();
 		img1.sprite = Resources.Load<Sprite>(_mon_src);
 		img1.SetNativeSize();
-		Image img2 = gameObject.GetComponent<Image>();
-		img2.sprite = img1.sprite;
 
 		int fieldImageNum = General.NowDungeon / 10;
 		if (fieldImageNum > 28)
@@ -143,7 +141,7 @@ public class enemy : MonoBehaviour
 		}
 		if (_mon_rare != null)
 		{
-			Destroy(_mon_rare.gameObject);
+			Destroy(_mon_rare);
 		}
 		int chest_num = 100 - General.EnemyRank[General.NowDungeon - 1];
 		int c = UnityEngine.Random.Range(0, 1000);
@@ -197,18 +195,18 @@ public class enemy : MonoBehaviour
 		if (General._EventScene == 2)
 		{
 			GameObject.Find("BattleCanvas/MoveHero").GetComponent<HeroMoving>().state = HeroMoving.Hero_State.Wait;
-			GameObject.Find("BattleCanvas/DungeonChangeUP").gameObject.transform.position = new Vector3(300, 0);
-			GameObject.Find("BattleCanvas/DungeonChangeDOWN").gameObject.transform.position = new Vector3(300, 0);
+			GameObject.Find("BattleCanvas/DungeonChangeUP").transform.position = new Vector3(300, 0);
+			GameObject.Find("BattleCanvas/DungeonChangeDOWN").transform.position = new Vector3(300, 0);
 
 			UnityEngine.Object obj1 = Resources.Load("Prefab/Event");
 			GameObject eventObj = (GameObject)Instantiate(obj1);
 			eventObj.name = "Event";
-			eventObj.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").gameObject.transform, false);
+			eventObj.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").transform, false);
 
 			UnityEngine.Object obj2 = Resources.Load("Prefab/MsgWindow");
 			GameObject msgWindow = (GameObject)Instantiate(obj2);
 			msgWindow.name = "MsgWindow";
-			msgWindow.transform.SetParent(GameObject.Find("Canvas").gameObject.transform, false);
+			msgWindow.transform.SetParent(GameObject.Find("Canvas").transform, false);
 			General._EventScene = 3;
 			PlayerPrefs.SetInt("Event", General._EventScene);
 			PlayerPrefs.Save();
@@ -247,12 +245,12 @@ public class enemy : MonoBehaviour
 				{
 					General.AddMoney(-General.EnemyPrise[fieldid]);
 					General.EnemyOpen[fieldid] = 1;
-					string StrS = "update enemyMasterN set open=1 where id=" + General.NowDungeon;
+					string sql = "update enemyMasterN set open=1 where id=" + General.NowDungeon;
 
 					//スイッチデータベースに接続
 					SqliteDatabase sqliteDB = new SqliteDatabase("GameMaster.db");
 
-					sqliteDB.ExecuteQuery(StrS);
+					sqliteDB.ExecuteQuery(sql);
 				}
 				else
 				{
@@ -272,12 +270,12 @@ public class enemy : MonoBehaviour
 				UnityEngine.Object obj1 = Resources.Load("Prefab/Event");
 				GameObject eventObj = (GameObject)Instantiate(obj1);
 				eventObj.name = "Event";
-				eventObj.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").gameObject.transform, false);
+				eventObj.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").transform, false);
 
 				UnityEngine.Object obj2 = Resources.Load("Prefab/MsgWindow");
 				GameObject msgWindow = (GameObject)Instantiate(obj2);
 				msgWindow.name = "MsgWindow";
-				msgWindow.transform.SetParent(GameObject.Find("Canvas").gameObject.transform, false);
+				msgWindow.transform.SetParent(GameObject.Find("Canvas").transform, false);
 				General._EventScene = 2;
 				PlayerPrefs.SetInt("Event", General._EventScene);
 				PlayerPrefs.Save();
@@ -355,7 +353,7 @@ public class enemy : MonoBehaviour
 			UnityEngine.Object obj = Resources.Load("Prefab/Rare");
 			GameObject rareMark = (GameObject)Instantiate(obj);
 			rareMark.name = "rare";
-			rareMark.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content/0/Enemy").gameObject.transform, false);
+			rareMark.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content/0/Enemy").transform, false);
 		}
 		else
 		{

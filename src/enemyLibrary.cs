@@ -43,40 +43,35 @@ public class enemyLibrary : MonoBehaviour
 
 	public void SliderValueChange()
 	{
-		string StrS = string.Empty;
+		string sql = string.Empty;
 		int now = int.Parse("" + GameObject.Find("Canvas/GameObject/Slider").GetComponent<Slider>().value);
 		now--;
-		int n = now;
 		//モンスターの画像を変更
 		Image img1 = GameObject.Find("Canvas/GameObject/Image").GetComponent<Image>();
-		if (General.EnemySpriteSrc[n] == string.Empty)
+		if (General.EnemySpriteSrc[now] == string.Empty)
 		{
 			//スイッチデータベースに接続
 			SqliteDatabase sqliteDB = new SqliteDatabase("GameMaster.db");
 
 			//データーベースからデータを読み来る。
-			StrS = "select * from enemyMasterN where id=" + (n + 1);
+			sql = "select * from enemyMasterN where id=" + (now + 1);
 
 			//テーブルに読み込み
-			DataTable dataTable = sqliteDB.ExecuteQuery(StrS);
-			foreach (DataRow rows in dataTable.Rows)
+			DataTable dataTable = sqliteDB.ExecuteQuery(sql);
+			foreach (DataRow row in dataTable.Rows)
 			{
-				string t = (string)rows["SRC"];
+				string t = (string)row["SRC"];
 				t = t.Replace(".png", "");
-				General.EnemySpriteSrc[n] = "sprite/enemy/" + t;
+				General.EnemySpriteSrc[now] = "sprite/enemy/" + t;
 
-				var bigi = new BigInteger((string)rows["HP"]);
-				General.EnemyHP[n] = bigi;
-				bigi = new BigInteger((string)rows["PRISE"]);
-				General.EnemyPrise[n] = bigi;
-				bigi = new BigInteger((string)rows["PAY"]);
-				General.EnemyPay[n] = bigi;
-				bigi = new BigInteger((string)rows["ATTACK"]);
-				General.EnemyAttack[n] = bigi;
+				General.EnemyHP[now] = new BigInteger((string)row["HP"]);
+				General.EnemyPrise[now] = new BigInteger((string)row["PRISE"]);
+				General.EnemyPay[now] = new BigInteger((string)row["PAY"]);
+				General.EnemyAttack[now] = new BigInteger((string)row["ATTACK"]);
 
-				General.EnemyDown[n] = (int)rows["DOWN"];
-				General.EnemyOpen[n] = (int)rows["OPEN"];
-				General.EnemyRank[n] = (int)rows["RANK"];
+				General.EnemyDown[now] = (int)row["DOWN"];
+				General.EnemyOpen[now] = (int)row["OPEN"];
+				General.EnemyRank[now] = (int)row["RANK"];
 			}
 		}
 		img1.sprite = Resources.Load<Sprite>(General.EnemySpriteSrc[now]);

@@ -30,8 +30,8 @@ public class equip_all : MonoBehaviour
 	{
 		int heroid = General.SelectedHero;
 		SqliteDatabase sqliteDB = new SqliteDatabase("GameMaster.db");
-		string StrS = "select * from Hero where id=" + heroid;
-		DataTable dataTable = sqliteDB.ExecuteQuery(StrS);
+		string sql = "select * from Hero where id=" + heroid;
+		DataTable dataTable = sqliteDB.ExecuteQuery(sql);
 		int weapon = 0;
 		int shield = 0;
 		int armor = 0;
@@ -51,23 +51,23 @@ public class equip_all : MonoBehaviour
 		}
 
 		//装備を外す
-		StrS = "update item set equip=0 where id=" + weapon;
-		sqliteDB.ExecuteQuery(StrS);
-		StrS = "update item set equip=0 where id=" + shield;
-		sqliteDB.ExecuteQuery(StrS);
-		StrS = "update item set equip=0 where id=" + armor;
-		sqliteDB.ExecuteQuery(StrS);
-		StrS = "update item set equip=0 where id=" + globe;
-		sqliteDB.ExecuteQuery(StrS);
-		StrS = "update item set equip=0 where id=" + shoes;
-		sqliteDB.ExecuteQuery(StrS);
-		StrS = "update item set equip=0 where id=" + helm;
-		sqliteDB.ExecuteQuery(StrS);
-		StrS = "update item set equip=0 where id=" + accesory;
-		sqliteDB.ExecuteQuery(StrS);
+		sql = "update item set equip=0 where id=" + weapon;
+		sqliteDB.ExecuteQuery(sql);
+		sql = "update item set equip=0 where id=" + shield;
+		sqliteDB.ExecuteQuery(sql);
+		sql = "update item set equip=0 where id=" + armor;
+		sqliteDB.ExecuteQuery(sql);
+		sql = "update item set equip=0 where id=" + globe;
+		sqliteDB.ExecuteQuery(sql);
+		sql = "update item set equip=0 where id=" + shoes;
+		sqliteDB.ExecuteQuery(sql);
+		sql = "update item set equip=0 where id=" + helm;
+		sqliteDB.ExecuteQuery(sql);
+		sql = "update item set equip=0 where id=" + accesory;
+		sqliteDB.ExecuteQuery(sql);
 
-		StrS = "update hero set Weapon=0,Shield=0,Armor=0,Globe=0,Shoes=0,Helm=0,Accesory=0 where id=" + heroid;
-		sqliteDB.ExecuteQuery(StrS);
+		sql = "update hero set Weapon=0,Shield=0,Armor=0,Globe=0,Shoes=0,Helm=0,Accesory=0 where id=" + heroid;
+		sqliteDB.ExecuteQuery(sql);
 		if(type == 0)
 		{
 			General.ReturnView = 1;
@@ -91,9 +91,9 @@ public class equip_all : MonoBehaviour
 		int eqid = 0;
 		int itemid = 0;
 		List<equipItems> tmp_MaxAtkWeapon = new List<equipItems>();
-		string StrS = "SELECT weapon.id AS eqid, Max([attack]+[plus]) AS atk, item.id as itemid FROM weapon INNER JOIN item ON weapon.id = item.typeid WHERE item.type=7 AND item.equip=0 GROUP BY weapon.id, item.id ORDER BY Max([attack]+[plus]) DESC";
+		string sql = "SELECT weapon.id AS eqid, Max([attack]+[plus]) AS atk, item.id as itemid FROM weapon INNER JOIN item ON weapon.id = item.typeid WHERE item.type=7 AND item.equip=0 GROUP BY weapon.id, item.id ORDER BY Max([attack]+[plus]) DESC";
 		SqliteDatabase sqliteDB = new SqliteDatabase("GameMaster.db");
-		DataTable dataTable = sqliteDB.ExecuteQuery(StrS);
+		DataTable dataTable = sqliteDB.ExecuteQuery(sql);
 		foreach (DataRow rows in dataTable.Rows)
 		{
 			eqid = (int)rows["eqid"];
@@ -136,11 +136,11 @@ public class equip_all : MonoBehaviour
 				EquipType = "globe";
 				break;
 			}
-			StrS = "SELECT " + EquipType + ".id AS eqid, Max([defence]+[plus]) AS atk, item.id as itemid " +
+			sql = "SELECT " + EquipType + ".id AS eqid, Max([defence]+[plus]) AS atk, item.id as itemid " +
 				" FROM " + EquipType + " INNER JOIN item ON " + EquipType + ".id = item.typeid" +
 				" WHERE (((item.type)=" + i +") AND ((item.equip)=0)) GROUP BY " + EquipType + ".id, item.id ORDER BY Max([defence]+[plus]) DESC";
 
-			dataTable = sqliteDB.ExecuteQuery(StrS);
+			dataTable = sqliteDB.ExecuteQuery(sql);
 			foreach (DataRow rows in dataTable.Rows)
 			{
 				eqid = (int)rows["eqid"];
@@ -162,8 +162,8 @@ public class equip_all : MonoBehaviour
 		}
 
 		List<equipAccesory> tmp_MaxLvAccesory = new List<equipAccesory>();
-		StrS = "SELECT Max(item.skilllv) AS lv, item.id as itemid FROM item, accesory WHERE (((item.type)=6) AND ((item.equip)=0)) GROUP BY item.id ORDER BY Max(item.skilllv) DESC;";
-		DataTable dataTable2 = sqliteDB.ExecuteQuery(StrS);
+		sql = "SELECT Max(item.skilllv) AS lv, item.id as itemid FROM item, accesory WHERE (((item.type)=6) AND ((item.equip)=0)) GROUP BY item.id ORDER BY Max(item.skilllv) DESC;";
+		DataTable dataTable2 = sqliteDB.ExecuteQuery(sql);
 		foreach (DataRow rows in dataTable2.Rows)
 		{
 			int lv = (int)rows["lv"];

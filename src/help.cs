@@ -22,19 +22,19 @@ public class help : MonoBehaviour {
 
 			if (sw) {
 				//上へ
-				float i=helpHeight[id]/timer;
+				float step=helpHeight[id]/timer;
 				float now = r.sizeDelta.y;
 
-				now+=i;
+				now+=step;
 				r.sizeDelta=new Vector2(300,now);
 				if (now >=helpHeight[id]) {
 					flg = false;
 				}
 			} else {
 				//下へ
-				float i = helpHeight[id] /timer;
+				float step = helpHeight[id] /timer;
 				float now = r.sizeDelta.y;
-				now-= i;
+				now-= step;
 				r.sizeDelta=new Vector2(300,now);
 				if (now <=0) {
 					flg = false;
