@@ -144,33 +144,33 @@ public class HeroLevelUpButton : MonoBehaviour {
 			}
 		}
 
-		var tmpHero = new BigInteger(""+gameObject.transform.parent.FindChild("Exp").GetComponent<Text>().text);
-		BigInteger tmp = new BigInteger("0");		
+		var needExp = new BigInteger(gameObject.transform.parent.FindChild("Exp").GetComponent<Text>().text);
+		BigInteger totalExp = new BigInteger("0");		
 		BigInteger max_exp = HeroLevelUpScrollController.exp[a];
 		int nowLv = HeroLevelUpScrollController.lv[a];
 
 		int lvup_a = 0;
 		int lvup_d = 0;
 		int lvup_s = 0;
-		int lvup_rank = 0;
+		int lvupCount = 0;
 		int r = HeroLevelUpScrollController.rank[a];
 
 		for(int i = 0; i < max; i++){
 			if((nowLv) >= (99 + General.Dimengeion * 10)){
 				break;
 			}
-			if(tmp+tmpHero > General.Exp){
+			if(totalExp+needExp > General.Exp){
 				break;
 			}
-			lvup_rank++;
-			tmp+=tmpHero; //必ずレベルアップするので両方足す
+			lvupCount++;
+			totalExp+=needExp; //必ずレベルアップするので両方足す
 			nowLv++;
 
 			//実績
 			this.GetAchievment(a, nowLv);
 
 			//レベルアップしたときの倍率計算
-			tmpHero = General.roop(max_exp, nowLv , 1.2f);
+			needExp = General.roop(max_exp, nowLv , 1.2f);
 
 			//各能力値上昇
 			//攻撃
@@ -194,7 +194,7 @@ public class HeroLevelUpButton : MonoBehaviour {
 
 		}
 
-		if(lvup_rank > 0){
+		if(lvupCount > 0){
 			//能力値反映
 			HeroLevelUpScrollController.atk[a] += lvup_a;
 			HeroLevelUpScrollController.def[a] += lvup_d;
@@ -208,7 +208,7 @@ public class HeroLevelUpButton : MonoBehaviour {
 			data.ExecuteQuery(sql);
 
 			//金減らす
-			General.AddExp(-tmp);
+			General.AddExp(-totalExp);
 
 			// LVアップさせたキャラクター情報（の一部）をとってくる
 			GameObject obj = gameObject.transform.parent.gameObject;
@@ -340,7 +340,7 @@ public class HeroLevelUpButton : MonoBehaviour {
 				break;
 			}
 			//必要経金
-			var hexp = new BigInteger(""+gameObject.transform.parent.FindChild("Exp").GetComponent<Text>().text);
+			var hexp = new BigInteger(gameObject.transform.parent.FindChild("Exp").GetComponent<Text>().text);
 			if(General.Exp >= hexp){
 				up(a);
 				//金減らす

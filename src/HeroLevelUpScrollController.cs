@@ -63,10 +63,10 @@ public class HeroLevelUpScrollController : MonoBehaviour {
 			rectTransform.SetParent (this.transform, false);
 			// ボタンの名前
 			rectTransform.name = "" + id[i];
-			rectTransform.transform.FindChild ("Text").GetComponent<Text> ().text = "Level:" + lv [i] + " (Max:" + (99 + General.Dimengeion * 10) + ")";
-			rectTransform.transform.FindChild ("id").GetComponent<Text> ().text = "id:" + id[i];
-			rectTransform.transform.FindChild ("LExp").GetComponent<Text> ().text = "Exp:" + General.StringFormat(General.roop(exp[i], lv[i], 1.2f));
-			rectTransform.transform.FindChild ("Exp").GetComponent<Text> ().text = "" + General.roop(exp[i], lv[i], 1.2f);
+			rectTransform.FindChild ("Text").GetComponent<Text> ().text = "Level:" + lv [i] + " (Max:" + (99 + General.Dimengeion * 10) + ")";
+			rectTransform.FindChild ("id").GetComponent<Text> ().text = "id:" + id[i];
+			rectTransform.FindChild ("LExp").GetComponent<Text> ().text = "Exp:" + General.StringFormat(General.roop(exp[i], lv[i], 1.2f));
+			rectTransform.FindChild ("Exp").GetComponent<Text> ().text = "" + General.roop(exp[i], lv[i], 1.2f);
 		}
 	}
 	

@@ -10,8 +10,8 @@ public class HeroListContent : MonoBehaviour{
 	
 	// Use this for initialization
 	void Start () {
-		GameObject.Find("Score/txtGold").GetComponent<Text>().text = "" + General.StringFormat(General.Money);
-		GameObject.Find("Score/txtExp").GetComponent<Text>().text = "" + General.StringFormat(General.Exp);
+		GameObject.Find("Score/txtGold").GetComponent<Text>().text = General.StringFormat(General.Money);
+		GameObject.Find("Score/txtExp").GetComponent<Text>().text = General.StringFormat(General.Exp);
 	}
 	
 	// Update is called once per frame

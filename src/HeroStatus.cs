@@ -31,8 +31,7 @@ public class HeroStatus : MonoBehaviour
             GameObject content = GameObject.Find("Canvas/View/content");
             //右へ移動
             iTween.MoveTo(content, iTween.Hash("x", 0, "time", 0.3f));
-            GameObject ds = GameObject.Find("Canvas/View/content/StatusContents");
-            Destroy(ds);
+            Destroy(GameObject.Find("Canvas/View/content/StatusContents"));
         }
         else
         {
@@ -46,9 +45,8 @@ public class HeroStatus : MonoBehaviour
     {
         int type = 0;
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_yes");
-        string t = transform.name;
 
-        switch (t)
+        switch (transform.name)
         {
             case "Weapon":
                 type = 7;

@@ -199,7 +199,6 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         {
             GameObject prefabAnim = (GameObject)Resources.Load("Prefab/pAnimHero");
             RectTransform RectPrefab = prefabAnim.GetComponent<RectTransform>();
-            Image ImgPrefab = RectPrefab.GetComponent<Image>();
 
             string name = this.gameObject.transform.parent.name;
             int id = int.Parse(name);
@@ -223,13 +222,13 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             
             anim.isLoop = true;
             
-            goBox = GameObject.Find("Canvas/ScrollView/content/" + Party.PageCnt + "/Heros").gameObject;
+            goBox = GameObject.Find("Canvas/ScrollView/content/" + Party.PageCnt + "/Heros");
             
             RectTransform rt = Instantiate(RectPrefab);
-            rt.transform.localScale = new Vector3(-103f,103f);
+            rt.localScale = new Vector3(-103f,103f);
             
             rt.name = "" + id;
-            rt.transform.SetParent(goBox.transform , false);
+            rt.SetParent(goBox.transform , false);
             
             Text goPt = GameObject.Find("Canvas 1/ScrollView/Content/" + name + "/Pt").GetComponent<Text>();
             goPt.text = "使用中";
@@ -237,14 +236,11 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             Transform[] children = goBox.transform.GetComponentsInChildren<Transform>();
 
             List<int> heroIDs = new List<int>();
-            int CuIDCount = 0;
             foreach (Transform hero in children)
             {
                 try
                 {
                     heroIDs.Add(int.Parse(hero.name));
-
-                    CuIDCount++;
                 }
                 catch (System.Exception e)
                 {
@@ -303,16 +299,16 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         Text goPt = GameObject.Find("Canvas 1/ScrollView/Content/" + num + "/Pt").GetComponent<Text>();
         goPt.text = string.Empty;
 
-        string key = string.Empty;
+        string sql = string.Empty;
 
         for (int _i = heroIDs.Count; _i < Party.PartyNumMax; _i++)
         {
             heroIDs.Add(0);
         }
 
-        key = "p1=" + heroIDs[0] + ",p2=" + heroIDs[1] + ",p3=" + heroIDs[2] + ",p4=" + heroIDs[3] + ",p5=" + heroIDs[4];
-        key = "update Party set " + key + " where id=" + Party.PageCnt;
-        sqlDB.ExecuteQuery(key);
+        sql = "p1=" + heroIDs[0] + ",p2=" + heroIDs[1] + ",p3=" + heroIDs[2] + ",p4=" + heroIDs[3] + ",p5=" + heroIDs[4];
+        sql = "update Party set " + sql + " where id=" + Party.PageCnt;
+        sqlDB.ExecuteQuery(sql);
 
         GuildCheck(0);
 
@@ -330,8 +326,8 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             }
         }
 
-        key = "select * from guild_hero_master where id=" + num;
-        data = sqlDB.ExecuteQuery(key);
+        sql = "select * from guild_hero_master where id=" + num;
+        data = sqlDB.ExecuteQuery(sql);
         int guildid = 0;
 
         foreach (DataRow row in data.Rows)
@@ -339,8 +335,8 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             guildid = (int)row["guildid"];
         }
 
-        key = "select * from guild_hero_master where guildid=" + guildid;
-        data = sqlDB.ExecuteQuery(key);
+        sql = "select * from guild_hero_master where guildid=" + guildid;
+        data = sqlDB.ExecuteQuery(sql);
 
         heroIDs.Clear();
 
@@ -349,14 +345,14 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             heroIDs.Add((int)row["id"]);
         }
 
-        key = "select count(id) as ct , guildid from guild_hero_master where " + ids + " group by guildid HAVING (((guild_hero_master.guildid)=" + guildid + "))";
-        data = sqlDB.ExecuteQuery(key);
+        sql = "select count(id) as ct , guildid from guild_hero_master where " + ids + " group by guildid HAVING (((guild_hero_master.guildid)=" + guildid + "))";
+        data = sqlDB.ExecuteQuery(sql);
 
-        int HeroBox = 0;
+        int cnt = 0;
 
         foreach(DataRow row in data.Rows)
         {
-            HeroBox = (int)row["ct"];
+            cnt = (int)row["ct"];
         }
 
         for (int _i = 0; _i < heroIDs.Count; _i++)
@@ -370,7 +366,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 
                 if (goBox != null)
                 {
-                    if(HeroBox > 1)
+                    if(cnt > 1)
                     {
                         Vector3 plus = new Vector3(-0.05f, -0.08f);
                         RectTransform PupInstance = Instantiate(Pup, plus, Quaternion.identity);
@@ -387,9 +383,9 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
 
         SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
-        string key = "select * from Party where id=" + Party.PageCnt;
+        string sql = "select * from Party where id=" + Party.PageCnt;
 
-        DataTable data = sqlDB.ExecuteQuery(key);
+        DataTable data = sqlDB.ExecuteQuery(sql);
 
         List<int> heroIDs = new List<int>();
 
@@ -411,9 +407,9 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         {
             int AddNum = heroIDs[heroIDs.Count - 1];
             string AddGuildName = string.Empty;
-            key = "SELECT guild_Name_master.name FROM guild_Name_master INNER JOIN guild_hero_master ON guild_Name_master.id = guild_hero_master.guildid WHERE guild_hero_master.id=" + AddNum;
+            sql = "SELECT guild_Name_master.name FROM guild_Name_master INNER JOIN guild_hero_master ON guild_Name_master.id = guild_hero_master.guildid WHERE guild_hero_master.id=" + AddNum;
 
-            data = sqlDB.ExecuteQuery(key);
+            data = sqlDB.ExecuteQuery(sql);
 
             foreach (DataRow row in data.Rows)
             {
@@ -434,15 +430,15 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 }
             }
             
-            key = "SELECT guild_Name_master.name, Count(guild_Name_master.name) AS cnt FROM guild_Name_master INNER JOIN guild_hero_master ON guild_Name_master.id = guild_hero_master.guildid WHERE " + ids + " GROUP BY guild_Name_master.name;";
+            sql = "SELECT guild_Name_master.name, Count(guild_Name_master.name) AS cnt FROM guild_Name_master INNER JOIN guild_hero_master ON guild_Name_master.id = guild_hero_master.guildid WHERE " + ids + " GROUP BY guild_Name_master.name;";
 
-            data = sqlDB.ExecuteQuery(key);
+            data = sqlDB.ExecuteQuery(sql);
 
             foreach (DataRow row in data.Rows)
             {
-                int HeroBox = (int)row["cnt"];
+                int cnt = (int)row["cnt"];
 
-                if (HeroBox > 1 && arg == 1 && (string)row["name"] == AddGuildName)
+                if (cnt > 1 && arg == 1 && (string)row["name"] == AddGuildName)
                     GuildNames.Add((string)row["name"]);
             }
             
@@ -469,10 +465,10 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
         RectTransform PanelInstance = Instantiate(RectPrefab);
         PanelInstance.name = "MsgPanel";
-        PanelInstance.transform.localPosition = new Vector3(0, 480);
-        PanelInstance.transform.SetParent(PanelCanvas.transform, false);
+        PanelInstance.localPosition = new Vector3(0, 480);
+        PanelInstance.SetParent(PanelCanvas.transform, false);
         
-        Text goMsg = PanelInstance.transform.FindChild("Text").GetComponent<Text>();
+        Text goMsg = PanelInstance.FindChild("Text").GetComponent<Text>();
         goMsg.text = GuildNames[GuildNames.Count - 1];
 
         GuildCheck();
@@ -481,9 +477,9 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     void GuildCheck()
     {
         SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
-        string key = "select * from Party where id=" + Party.PageCnt;
+        string sql = "select * from Party where id=" + Party.PageCnt;
         
-        DataTable data = sqlDB.ExecuteQuery(key);
+        DataTable data = sqlDB.ExecuteQuery(sql);
         
         List<int> heroIDs = new List<int>();
         
@@ -520,9 +516,9 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             }
         }
         
-        key = "SELECT guild_Name_master.name, guild_hero_master.guildid, Count(guild_Name_master.name) AS cnt FROM guild_Name_master INNER JOIN guild_hero_master ON guild_Name_master.id = guild_hero_master.guildid WHERE " + ids + " GROUP BY guild_Name_master.name, guild_hero_master.guildid HAVING (((Count(guild_Name_master.name))>1))";
+        sql = "SELECT guild_Name_master.name, guild_hero_master.guildid, Count(guild_Name_master.name) AS cnt FROM guild_Name_master INNER JOIN guild_hero_master ON guild_Name_master.id = guild_hero_master.guildid WHERE " + ids + " GROUP BY guild_Name_master.name, guild_hero_master.guildid HAVING (((Count(guild_Name_master.name))>1))";
         
-        data = General.sqlDB.ExecuteQuery(key);
+        data = General.sqlDB.ExecuteQuery(sql);
         List<int> Guilds = new List<int>();
 
         foreach (DataRow row in data.Rows)
@@ -534,8 +530,8 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         
         for (int _i = 0; _i < Guilds.Count; _i++)
         {
-            key = "select * from guild_hero_master where guildid=" + Guilds[_i];
-            data = General.sqlDB.ExecuteQuery(key);
+            sql = "select * from guild_hero_master where guildid=" + Guilds[_i];
+            data = General.sqlDB.ExecuteQuery(sql);
 
             foreach (DataRow row in data.Rows)
             {
@@ -544,7 +540,6 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         }
 
         Vector3 plus = new Vector3(-0.05f, -0.08f);
-        Vector3 scale = new Vector3(1f, 1f);
 
         for (int _i = 0; _i < heroID.Count; _i++)
         {

@@ -11,8 +11,8 @@ public class PartyHeroContent : MonoBehaviour {
         PartyListCreate.PartyInHeros.Clear();
 
         SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
-        string key = "select * from party";
-        DataTable data = sqlDB.ExecuteQuery(key);
+        string sql = "select * from party";
+        DataTable data = sqlDB.ExecuteQuery(sql);
 
         foreach (DataRow row in data.Rows)
         {
@@ -27,8 +27,8 @@ public class PartyHeroContent : MonoBehaviour {
             }
         }
 
-        key = "select * from hero where lv>0";
-        data = sqlDB.ExecuteQuery(key);
+        sql = "select * from hero where lv>0";
+        data = sqlDB.ExecuteQuery(sql);
 
         int heroID = 0;
 
@@ -43,14 +43,14 @@ public class PartyHeroContent : MonoBehaviour {
                 General.HeroLoad(heroID - 1);
             }
 
-            instance.transform.FindChild("PartyDragSprite").GetComponent<Image>().sprite = General.heros[heroID - 1, 0];
-            instance.transform.FindChild("PartyDragSprite").gameObject.name = "Hero" + heroID;
+            instance.FindChild("PartyDragSprite").GetComponent<Image>().sprite = General.heros[heroID - 1, 0];
+            instance.FindChild("PartyDragSprite").gameObject.name = "Hero" + heroID;
             
-            instance.transform.SetParent(this.gameObject.transform);
+            instance.SetParent(this.gameObject.transform);
             
-            instance.transform.FindChild("Lv").GetComponent<Text>().text = "Lv:" + (int)row["Lv"];
+            instance.FindChild("Lv").GetComponent<Text>().text = "Lv:" + (int)row["Lv"];
 
-            instance.transform.localScale = new Vector3(1f , 1f , 1f);
+            instance.localScale = new Vector3(1f , 1f , 1f);
 
             HeroStatusClass.HeroStatus status = HeroStatusClass.Heros[heroID-1];
                         
@@ -58,42 +58,42 @@ public class PartyHeroContent : MonoBehaviour {
 
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
-                instance.transform.FindChild("StatusPanel/Atk").GetComponent<Text>().text = "공:" + General.StringFormat(status.Atk);
-                instance.transform.FindChild("StatusPanel/def").GetComponent<Text>().text = "방:" + General.StringFormat(status.Def);
-                instance.transform.FindChild("StatusPanel/sch").GetComponent<Text>().text = "탐:" + General.StringFormat(status.Sch);
+                instance.FindChild("StatusPanel/Atk").GetComponent<Text>().text = "공:" + General.StringFormat(status.Atk);
+                instance.FindChild("StatusPanel/def").GetComponent<Text>().text = "방:" + General.StringFormat(status.Def);
+                instance.FindChild("StatusPanel/sch").GetComponent<Text>().text = "탐:" + General.StringFormat(status.Sch);
             }
             else
             {
-                instance.transform.FindChild("StatusPanel/Atk").GetComponent<Text>().text = "攻:" + General.StringFormat(status.Atk);
-                instance.transform.FindChild("StatusPanel/def").GetComponent<Text>().text = "防:" + General.StringFormat(status.Def);
-                instance.transform.FindChild("StatusPanel/sch").GetComponent<Text>().text = "探:" + General.StringFormat(status.Sch);
+                instance.FindChild("StatusPanel/Atk").GetComponent<Text>().text = "攻:" + General.StringFormat(status.Atk);
+                instance.FindChild("StatusPanel/def").GetComponent<Text>().text = "防:" + General.StringFormat(status.Def);
+                instance.FindChild("StatusPanel/sch").GetComponent<Text>().text = "探:" + General.StringFormat(status.Sch);
             }
             
-            key = "SELECT guild_hero_master.id, guild_Name_master.name, Hero.Lv FROM(guild_hero_master INNER JOIN guild_Name_master ON guild_hero_master.guildid = guild_Name_master.id) INNER JOIN Hero ON guild_hero_master.id = Hero.id WHERE Hero.id=" + heroID;
-            DataTable dt = sqlDB.ExecuteQuery(key);
+            sql = "SELECT guild_hero_master.id, guild_Name_master.name, Hero.Lv FROM(guild_hero_master INNER JOIN guild_Name_master ON guild_hero_master.guildid = guild_Name_master.id) INNER JOIN Hero ON guild_hero_master.id = Hero.id WHERE Hero.id=" + heroID;
+            DataTable dt = sqlDB.ExecuteQuery(sql);
             
             int iPartyID = PartyListCreate.PartyInHeros.IndexOf(heroID);
             
             if (iPartyID >= 0)
             {
-                instance.transform.FindChild("Hero"+heroID).GetComponent<Image>().enabled = false;
+                instance.FindChild("Hero"+heroID).GetComponent<Image>().enabled = false;
                 if (Application.systemLanguage == SystemLanguage.Korean)
                 {
-                    instance.transform.FindChild("GuildID").GetComponent<Text>().text = "사용중";
+                    instance.FindChild("GuildID").GetComponent<Text>().text = "사용중";
                 }
                 else
                 {
-                    instance.transform.FindChild("GuildID").GetComponent<Text>().text = "使用中";
+                    instance.FindChild("GuildID").GetComponent<Text>().text = "使用中";
                 }
             }
             else
             {
-                instance.transform.FindChild("Hero"+heroID).GetComponent<Image>().enabled = true;
+                instance.FindChild("Hero"+heroID).GetComponent<Image>().enabled = true;
 
-                instance.transform.FindChild("GuildID").GetComponent<Text>().text = string.Empty;
+                instance.FindChild("GuildID").GetComponent<Text>().text = string.Empty;
             }
 
-            instance.transform.FindChild("GuildNamePanel/GuildName").GetComponent<Text>().text = General.getGuildName(heroID);
+            instance.FindChild("GuildNamePanel/GuildName").GetComponent<Text>().text = General.getGuildName(heroID);
             
         }
 	}

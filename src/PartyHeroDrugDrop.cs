@@ -33,13 +33,13 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 		if (inHero >= 0) {
 			gameObject.GetComponent<Image>().enabled = false;
 			if (Application.systemLanguage == SystemLanguage.Korean) {
-				gameObject.transform.parent.transform.FindChild ("GuildID").GetComponent<Text> ().text = "사용중";
+				gameObject.transform.parent.FindChild ("GuildID").GetComponent<Text> ().text = "사용중";
 			} else {
-				gameObject.transform.parent.transform.FindChild ("GuildID").GetComponent<Text> ().text = "使用中";
+				gameObject.transform.parent.FindChild ("GuildID").GetComponent<Text> ().text = "使用中";
 			}
 		} else {
 			gameObject.GetComponent<Image>().enabled = true;
-			gameObject.transform.parent.transform.FindChild("GuildID").GetComponent<Text> ().text = string.Empty;
+			gameObject.transform.parent.FindChild("GuildID").GetComponent<Text> ().text = string.Empty;
 		}
 	}
 
@@ -60,7 +60,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 		DragObject.name = gameObject.transform.parent.name;
 		DragObject.transform.localScale = new Vector2 (3, 3);
 
-		currentPoint = new Vector2( posWorld.x, posWorld.y ) ;//当たった最初の位置情報を保存しておく
+		currentPoint = posWorld;//当たった最初の位置情報を保存しておく
 		isClicked = true;//objectがクリックされたのを保存しておく
 
 		DragObject.transform.position = currentPoint;
@@ -101,7 +101,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 					DragObject.name = gameObject.transform.parent.name;
 					DragObject.transform.localScale = new Vector2 (3, 3);
 
-					currentPoint = new Vector2( posWorld.x, posWorld.y ) ;//当たった最初の位置情報を保存しておく
+					currentPoint = posWorld;//当たった最初の位置情報を保存しておく
 					isClicked = true;//objectがクリックされたのを保存しておく
 
 					DragObject.transform.position = currentPoint;
@@ -162,7 +162,6 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 					string sql = "select * from party where id=" + PartyFrameContent.DragFrameId;
 					DataTable dataTable = sqlDB.ExecuteQuery (sql);
 					List<int> Lists = new List<int> ();
-					Lists.Clear ();
 					foreach (DataRow dr in dataTable.Rows) {
 						for (int i = 1; i <= Party.PartyNumMax; i++) {
 							int hero = (int)dr ["p" + i];
@@ -175,7 +174,6 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 					if (Lists.Count + 1 > Party.PartyNumMax) {
 						//もしすでに５人いたら処理をしない
 					} else {
-						int cnt = 0;
 						//効果音の再生
 						SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se_equip");
 						sql = "update party set p" + (Lists.Count + 1) + "=" + PartyFrameContent.DragHeroId + " where id=" + PartyFrameContent.DragFrameId;
@@ -199,8 +197,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 						sch += General.sch;
 					}
 
-					int bonus = 0;
-					bonus = General.GuildBonus (PartyFrameContent.DragFrameId);
+					int bonus = General.GuildBonus (PartyFrameContent.DragFrameId);
 					atk = atk * bonus / 100;
 					def = def * bonus / 100;
 					sch = sch * bonus / 100;
@@ -291,7 +288,6 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 		GameObject panel = (GameObject)Resources.Load ("Prefab/MsgPanel");
 		GameObject parent = GameObject.Find ("PanelCanvas");
 		RectTransform panelT = panel.GetComponent<RectTransform> ();
-		float y = GameObject.Find ("PartyCanvas/Scroll/content/" + PartyFrameContent.DragFrameId).GetComponent<RectTransform> ().position.y;
 		RectTransform panelR = Instantiate (panelT);
 		panelR.name = "MsgPanel";
 		panelR.transform.localPosition = new Vector3 (0, 300);
@@ -306,7 +302,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 	void GuildCheck() {
 		//エフェクトをすべて削除する
 		for (int i = 1; i <= Party.PartyNumMax; i++) {
-			GameObject heroObj = GameObject.Find ("PartyCanvas/Scroll/content/" + PartyFrameContent.DragFrameId + "/Heros/" + i + "/Image/effects").gameObject;
+			GameObject heroObj = GameObject.Find ("PartyCanvas/Scroll/content/" + PartyFrameContent.DragFrameId + "/Heros/" + i + "/Image/effects");
 			foreach (Transform child in heroObj.transform) {
 				Destroy (child.gameObject);
 			}
@@ -349,7 +345,6 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 			}
 		}
 		Vector3 pos = new Vector3 (-0.05f, -0.08f);
-		Vector3 scl = new Vector3 (1.0f, 1.0f);
 			
 		for (int i = 0; i < GuildInHeros.Count; i++) {
 			GameObject heroChara = null;

@@ -21,9 +21,7 @@ public class PartyHeroOut : MonoBehaviour {
 					// ① ヒットしたオブジェクトを取得
 					GameObject hitObject = coll.transform.gameObject;
 					// ② ヒットしたオブジェクトの名前を表示
-					int PartyPos = int.Parse (hitObject.name);
-					PartyHero hero = GetComponent<PartyHero> ();
-					PartyOut (PartyPos);
+					PartyOut (int.Parse (hitObject.name));
 				}
 			} 
 		}
@@ -40,16 +38,16 @@ public class PartyHeroOut : MonoBehaviour {
 			if (General.heros [num - 1, 0] == null) {
 				General.HeroLoad (num - 1);
 			}
-			var SpriteAnimation = obj.GetComponent<SpriteAnimation> ();
-			if (SpriteAnimation.isFinish == true && SpriteAnimation.isLoop == false) {
-				SpriteAnimation.clips.Clear ();
-				SpriteAnimation.clips = new List<Sprite> ();
-				SpriteAnimation.clips.Add (General.heros [num - 1, 0]);
-				SpriteAnimation.clips.Add (General.heros [num - 1, 1]);
-				SpriteAnimation.clips.Add (General.heros [num - 1, 2]);
-				SpriteAnimation.clips.Add (General.heros [num - 1, 1]);
-				SpriteAnimation.isLoop = true;
-				SpriteAnimation.isFinish = false;
+			var anim = obj.GetComponent<SpriteAnimation> ();
+			if (anim.isFinish == true && anim.isLoop == false) {
+				anim.clips.Clear ();
+				anim.clips = new List<Sprite> ();
+				anim.clips.Add (General.heros [num - 1, 0]);
+				anim.clips.Add (General.heros [num - 1, 1]);
+				anim.clips.Add (General.heros [num - 1, 2]);
+				anim.clips.Add (General.heros [num - 1, 1]);
+				anim.isLoop = true;
+				anim.isFinish = false;
 			}
 		}
 	}

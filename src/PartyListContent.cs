@@ -11,7 +11,6 @@ public class PartyListContent : MonoBehaviour
 
         if (HeroStatusClass.Heros.Count == 0)
         {
-            HeroStatusClass.Heros.Clear();
             HeroStatusClass.GetStatus();
         }
 
@@ -27,7 +26,6 @@ public class PartyListContent : MonoBehaviour
         }
 
         //クエストGO用のパーティ取得
-        dt = null;
         sql = "select * from party";
         dt = handle.ExecuteQuery(sql);
 
@@ -45,16 +43,16 @@ public class PartyListContent : MonoBehaviour
                 //言語判定
                 if (Application.systemLanguage == SystemLanguage.Korean)
                 {
-                    readObject.gameObject.transform.FindChild("PartyName").GetComponent<Text>().text = "파티" + num;
+                    readObject.transform.FindChild("PartyName").GetComponent<Text>().text = "파티" + num;
                 }
                 else
                 {
-                    readObject.gameObject.transform.FindChild("PartyName").GetComponent<Text>().text = "パーティ" + num;
+                    readObject.transform.FindChild("PartyName").GetComponent<Text>().text = "パーティ" + num;
                 }
             }
             else//パーティ名が入ってたら
             {
-                readObject.gameObject.transform.FindChild("PartyName").GetComponent<Text>().text = (string)r["name"];
+                readObject.transform.FindChild("PartyName").GetComponent<Text>().text = (string)r["name"];
 
             }
 
@@ -63,11 +61,11 @@ public class PartyListContent : MonoBehaviour
                 //言語判定
                 if (Application.systemLanguage == SystemLanguage.Korean)
                 {
-                    readObject.gameObject.transform.FindChild("MSG").GetComponent<Text>().text = "메인파티";
+                    readObject.transform.FindChild("MSG").GetComponent<Text>().text = "메인파티";
                 }
                 else
                 {
-                    readObject.gameObject.transform.FindChild("MSG").GetComponent<Text>().text = "メインパーティ";
+                    readObject.transform.FindChild("MSG").GetComponent<Text>().text = "メインパーティ";
                 }
 
                 if ((int)r["p1"] == 0)
@@ -115,45 +113,45 @@ public class PartyListContent : MonoBehaviour
             if (PartyListCreate.FromQuest)
             {//クエストから遷移してきた場合
                 //クエスト出発ボタン表示に変更
-                readObject.gameObject.transform.FindChild("QuestGoButton").gameObject.SetActive(true);
+                readObject.transform.FindChild("QuestGoButton").gameObject.SetActive(true);
 
 
                 if (questOut > 0)
                 {//クエストに出発中の場合
-                    readObject.gameObject.transform.FindChild("QuestGoButton").GetComponent<Button>().interactable = false;
+                    readObject.transform.FindChild("QuestGoButton").GetComponent<Button>().interactable = false;
 
                     //言語判定
                     if (Application.systemLanguage == SystemLanguage.Korean)
                     {
-                        readObject.gameObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "퀘스트진행중";
+                        readObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "퀘스트진행중";
                     }
                     else
                     {
-                        readObject.gameObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "クエスト\n出発中";
+                        readObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "クエスト\n出発中";
                     }
                 }
                 else if (num > 0)
                 {//クエストに出発中ではなくパーティがメインでない場合
-                    readObject.gameObject.transform.FindChild("QuestGoButton").GetComponent<Button>().interactable = true;
+                    readObject.transform.FindChild("QuestGoButton").GetComponent<Button>().interactable = true;
                     //言語判定
                     if (Application.systemLanguage == SystemLanguage.Korean)
                     {
-                        readObject.gameObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "퀘스트출발";
+                        readObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "퀘스트출발";
                     }
                     else
                     {
-                        readObject.gameObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "クエスト\n出発";
+                        readObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "クエスト\n出発";
                     }
                 }
                 else
                 {
-                    readObject.gameObject.transform.FindChild("QuestGoButton").gameObject.SetActive(false);
+                    readObject.transform.FindChild("QuestGoButton").gameObject.SetActive(false);
                 }
             }
             else
             {//クエスト画面から遷移してきていない場合
                 //クエスト出発ボタンの画像を使用不可に
-                readObject.gameObject.transform.FindChild("QuestGoButton").gameObject.SetActive(false);
+                readObject.transform.FindChild("QuestGoButton").gameObject.SetActive(false);
             }
 
 
@@ -162,11 +160,11 @@ public class PartyListContent : MonoBehaviour
                 //言語判定
                 if (Application.systemLanguage == SystemLanguage.Korean)
                 {
-                    readObject.gameObject.transform.FindChild("MSG").GetComponent<Text>().text = "퀘스트진행중";
+                    readObject.transform.FindChild("MSG").GetComponent<Text>().text = "퀘스트진행중";
                 }
                 else
                 {
-                    readObject.gameObject.transform.FindChild("MSG").GetComponent<Text>().text = "クエスト出発中";
+                    readObject.transform.FindChild("MSG").GetComponent<Text>().text = "クエスト出発中";
                 }
 
             }

@@ -62,13 +62,9 @@ public class PartyListCreate : MonoBehaviour
         int c = PlayerPrefs.GetInt("tutorial_party", 0);
         if (c == 0)
         {//カウントが0なら
-            GameObject UIroot = GameObject.Find("tutorial_main").gameObject;
+            GameObject UIroot = GameObject.Find("tutorial_main");
             
-            string iName = string.Empty;
-
-            iName = "tutorial_party";
-
-            GameObject obj_tutorial = Instantiate(Resources.Load("Prefab/tutorial/" + iName)) as GameObject;
+            GameObject obj_tutorial = Instantiate(Resources.Load("Prefab/tutorial/tutorial_party")) as GameObject;
 
             obj_tutorial.transform.SetParent(UIroot.transform, false);
             obj_tutorial.name = "tutorial";

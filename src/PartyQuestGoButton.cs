@@ -10,12 +10,12 @@ public class PartyQuestGoButton : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        firstHeroId = this.gameObject.transform.parent.transform.FindChild("Heros/1/Image/id").gameObject;
+        firstHeroId = this.gameObject.transform.parent.FindChild("Heros/1/Image/id").gameObject;
 
         sw = false;
 
         //出発中判定
-        if (this.gameObject.transform.parent.transform.FindChild("MSG").GetComponent<Text>().text == "クエスト出発中" || this.gameObject.transform.parent.transform.FindChild("MSG").GetComponent<Text>().text == "퀘스트진행중")
+        if (this.gameObject.transform.parent.FindChild("MSG").GetComponent<Text>().text == "クエスト出発中" || this.gameObject.transform.parent.FindChild("MSG").GetComponent<Text>().text == "퀘스트진행중")
         {
             sw = true;
         }

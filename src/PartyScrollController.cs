@@ -23,12 +23,12 @@ public class PartyScrollController : MonoBehaviour
 
         foreach (DataRow r in dt.Rows)
         {
-            int rv = (int)r["Lv"];
+            int lv = (int)r["Lv"];
             int id = (int)r["id"];
 
             //ヒーローのプレハブ生成、親指定
             RectTransform t = Instantiate<RectTransform>(prefab);
-            t.transform.SetParent(this.gameObject.transform, false);
+            t.SetParent(this.gameObject.transform, false);
             t.name = string.Empty + id;
 
             if (HeroStatusClass.Heros.Count == 0)
@@ -43,31 +43,30 @@ public class PartyScrollController : MonoBehaviour
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
                 //UI設定
-                t.transform.FindChild("StatusPanel/Atk").GetComponent<Text>().text
+                t.FindChild("StatusPanel/Atk").GetComponent<Text>().text
                 = "공:" + General.StringFormat(h.Atk);
-                t.transform.FindChild("StatusPanel/def").GetComponent<Text>().text
+                t.FindChild("StatusPanel/def").GetComponent<Text>().text
                 = "방:" + General.StringFormat(h.Def);
-                t.transform.FindChild("StatusPanel/sch").GetComponent<Text>().text
+                t.FindChild("StatusPanel/sch").GetComponent<Text>().text
                 = "탐:" + General.StringFormat(h.Sch);
             }
             else
             {
                 //UI設定
-                t.transform.FindChild("StatusPanel/Atk").GetComponent<Text>().text
+                t.FindChild("StatusPanel/Atk").GetComponent<Text>().text
                 = "攻:" + General.StringFormat(h.Atk);
-                t.transform.FindChild("StatusPanel/def").GetComponent<Text>().text
+                t.FindChild("StatusPanel/def").GetComponent<Text>().text
                 = "防:" + General.StringFormat(h.Def);
-                t.transform.FindChild("StatusPanel/sch").GetComponent<Text>().text
+                t.FindChild("StatusPanel/sch").GetComponent<Text>().text
                 = "探:" + General.StringFormat(h.Sch);
             }
 
             //ギルド名
-            string guildname = General.getGuildName(id);
-            t.transform.FindChild("GuildNamePanel/GuildName").GetComponent<Text>().text = guildname;
+            t.FindChild("GuildNamePanel/GuildName").GetComponent<Text>().text = General.getGuildName(id);
 
-            t.transform.FindChild("HeroImg").GetComponent<Image>().sprite = General.heros[id - 1, 11];
+            t.FindChild("HeroImg").GetComponent<Image>().sprite = General.heros[id - 1, 11];
 
-            t.transform.FindChild("Lv").GetComponent<Text>().text = "Lv"+rv;
+            t.FindChild("Lv").GetComponent<Text>().text = "Lv"+lv;
 
             //使用中かどうか
             int haveParty = 0;
@@ -124,15 +123,13 @@ public class PartyScrollController : MonoBehaviour
                 }
                 else
                 {
-                    t.transform.FindChild("Pt").GetComponent<Text>().text = string.Empty;
-
-                    t.transform.FindChild("Pt").GetComponent<Text>().text = "使用中";
+                    t.FindChild("Pt").GetComponent<Text>().text = "使用中";
                 }
 
             }
             else
             {
-                t.transform.FindChild("Pt").GetComponent<Text>().text = string.Empty;
+                t.FindChild("Pt").GetComponent<Text>().text = string.Empty;
             }
             t.name = string.Empty + id;
             num++;

@@ -12,14 +12,11 @@ public class RemoveParty : MonoBehaviour {
 	}
 
 	public void Remove_Hero () {
-		GameObject g = this.gameObject;
-
-		int hid = int.Parse (g.transform.FindChild ("id").GetComponent<Text> ().text);
+		int hid = int.Parse (this.gameObject.transform.FindChild ("id").GetComponent<Text> ().text);
 
 		if (this.gameObject.GetComponent<Image> ().sprite != null) {
 			try {
-				GameObject P = this.gameObject.transform.parent.transform.parent.transform.parent.gameObject;
-				string RA = string.Empty;
+				GameObject P = this.gameObject.transform.parent.parent.parent.gameObject;
 				int kyoka = 0;
 				if (Application.systemLanguage == SystemLanguage.Korean) {
 					if (P.transform.FindChild ("MSG").GetComponent<Text> ().text != "퀘스트진행중") {
@@ -56,11 +53,9 @@ public class RemoveParty : MonoBehaviour {
 						if (ct > 0) {
 							sqlQuery = "update party set p" + ct + "=0 where id=" + pid;
 							sqlDB.ExecuteQuery (sqlQuery);
-							ds = null;
 							sqlQuery = "select * from party where id=" + pid;
 							ds = sqlDB.ExecuteQuery (sqlQuery);
 							List<int> pt = new List<int> ();
-							pt.Clear ();
 							foreach (DataRow dr in ds.Rows) {
 								
 								
@@ -82,7 +77,6 @@ public class RemoveParty : MonoBehaviour {
 							PartyFrameContent frameContent = GameObject.Find("PartyCanvas/Scroll/content/" + pid).GetComponent<PartyFrameContent> ();
 							frameContent.PartyMemberLoad ();
 							sqlQuery = "select * from party";
-							ds = null;
 							PartyListCreate.PartyInHeros.Clear ();
 							ds = sqlDB.ExecuteQuery (sqlQuery);
 							foreach (DataRow dr in ds.Rows) {
@@ -133,7 +127,7 @@ public class RemoveParty : MonoBehaviour {
 								}
 							}
 
-							GameObject partyFrame = GameObject.Find ("PartyCanvas/Scroll/content/" + pid).gameObject;
+							GameObject partyFrame = GameObject.Find ("PartyCanvas/Scroll/content/" + pid);
 							GuildCheck (pid, partyFrame);
 						}
 					}
@@ -153,7 +147,7 @@ public class RemoveParty : MonoBehaviour {
 	void GuildCheck (int Frameid, GameObject P) {
 
 		for (int i = 1; i <= Party.PartyNumMax; i++) {
-			GameObject heroframe = P.gameObject.transform.FindChild ("Heros/" + i + "/Image/effects").gameObject;
+			GameObject heroframe = P.transform.FindChild ("Heros/" + i + "/Image/effects").gameObject;
 			foreach (Transform eff in heroframe.transform) {
 				Destroy (eff.gameObject);
 			}
@@ -217,17 +211,14 @@ public class RemoveParty : MonoBehaviour {
 		}
 		
 		Vector3 t = new Vector3 (-0.05f, -0.08f);
-		Vector3 a = new Vector3 (1f, 1f);
 		for (int i = 0; i < GuildInHeros.Count; i++) {
 			GameObject opCanvas = null;
-			int heroi = 0;
 			for (int j = 1; j <= Party.PartyNumMax; j++) {
-				int tmp = int.Parse (P.gameObject.transform.FindChild ("Heros/" + j + "/Image/id").GetComponent<Text> ().text);
+				int tmp = int.Parse (P.transform.FindChild ("Heros/" + j + "/Image/id").GetComponent<Text> ().text);
 				Debug.Log ("id:" + tmp + " <-> GuildInHero:" + GuildInHeros [i]);
 				if (tmp == GuildInHeros [i]) {
 					
 					opCanvas = P.transform.FindChild ("Heros/" + j + "/Image/effects").gameObject;
-					heroi = j;
 					
 					break;
 				}
@@ -237,8 +228,8 @@ public class RemoveParty : MonoBehaviour {
 				RectTransform res = Resources.Load<RectTransform> ("Prefab/effect_up");
 				var item = GameObject.Instantiate (res, t, Quaternion.identity);
 				item.SetParent (opCanvas.transform, false);
-				item.transform.localScale = new Vector3 (60, 60);
-				item.transform.localPosition = new Vector3 (-9, -9);
+				item.localScale = new Vector3 (60, 60);
+				item.localPosition = new Vector3 (-9, -9);
 				item.name = "effect_up";
 			}
 		}

@@ -66,7 +66,6 @@ public class ScrollController : MonoBehaviour {
 			}
 			SkillMax.Add (mx);
 		}
-		ds = null;
 		sqlQuery = "SELECT Hero.id, skill.name, hero_skill.lv, desc,hero_skill.id as hsid,sid,prise,max FROM (Hero INNER JOIN hero_skill ON Hero.id = hero_skill.hid) INNER JOIN skill ON hero_skill.sid = skill.id WHERE (((hero_skill.sid)>0) AND Hero.lv>0) ORDER BY Hero.id, hero_skill.id";
 		ds = sqlDB.ExecuteQuery (sqlQuery);
 		foreach (DataRow dr in ds.Rows) {
@@ -83,7 +82,6 @@ public class ScrollController : MonoBehaviour {
 		}
 		
 		// 表示要素数の作成
-		BigInteger count = 0;
 		for (int i = 0; i < HeroIds.Count; i++) {
 			// オブジェクトの生成
 			RectTransform item = GameObject.Instantiate (prefab);
@@ -93,20 +91,20 @@ public class ScrollController : MonoBehaviour {
 			item.gameObject.SetActive (true);
 			/*名前*/
 			item.name = string.Empty + i;
-			item.transform.FindChild ("TextName").GetComponent<Text> ().text = SkillName [i] + " Lv:" + SkillLv [i];
+			item.FindChild ("TextName").GetComponent<Text> ().text = SkillName [i] + " Lv:" + SkillLv [i];
 			if (Application.systemLanguage == SystemLanguage.Korean) {
-				item.transform.FindChild ("TextDesc").GetComponent<Text> ().text = SkillDesc [i] + "(최대:" + SkillMax [i] + ")";
+				item.FindChild ("TextDesc").GetComponent<Text> ().text = SkillDesc [i] + "(최대:" + SkillMax [i] + ")";
 			} else {
-				item.transform.FindChild ("TextDesc").GetComponent<Text> ().text = SkillDesc [i] + "(最大:" + SkillMax [i] + ")";
+				item.FindChild ("TextDesc").GetComponent<Text> ().text = SkillDesc [i] + "(最大:" + SkillMax [i] + ")";
 			}
-			item.transform.FindChild ("LvlGold").GetComponent<Text> ().text = "Gold:" + General.StringFormat (skillGold [i]);
+			item.FindChild ("LvlGold").GetComponent<Text> ().text = "Gold:" + General.StringFormat (skillGold [i]);
 			if (SkillLv [i] >= SkillMax [i]) {
-				item.transform.FindChild ("btnLvUP").gameObject.SetActive (false);
-				item.transform.FindChild ("btnLvUP10").gameObject.SetActive (false);
+				item.FindChild ("btnLvUP").gameObject.SetActive (false);
+				item.FindChild ("btnLvUP10").gameObject.SetActive (false);
 			}
 
 			if (SkillMax [i] == 1) {
-				item.transform.FindChild ("btnLvUP10").gameObject.SetActive (false);
+				item.FindChild ("btnLvUP10").gameObject.SetActive (false);
 			}
 		}
 	}

@@ -18,17 +18,17 @@ public class joinnewhero : MonoBehaviour
         int id = int.Parse(this.gameObject.transform.parent.gameObject.name);
         if (General.Money >= HeroPrise(id - 1))
         {
-            SqliteDatabase sql = new SqliteDatabase("GameMaster.db");
+            SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
             AudioManager.Instance.PlaySE("se_dungeonopen");
             string sqlQuery = "update Hero set Lv=1 where id=" + id;
-            sql.ExecuteQuery(sqlQuery);
+            sqlDB.ExecuteQuery(sqlQuery);
             //お金の設定
             System.Numerics.BigInteger subMoney = HeroPrise(id - 1);
             General.AddMoney(-subMoney);
             General.SavePrefs();
             //実績
             string sql2 = "SELECT Count(Hero.Lv) AS ct FROM Hero WHERE (((Hero.Lv)>0))";
-            DataTable dt = sql.ExecuteQuery(sql2);
+            DataTable dt = sqlDB.ExecuteQuery(sql2);
             int ct = 0;
             int[] achv = new int[] { 2, 10, 30, 62 };
             int[] achvid = new int[] { 1, 2, 3, 4 };
