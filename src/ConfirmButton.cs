@@ -222,7 +222,6 @@ public class ConfirmButton : MonoBehaviour
             }
 
             GameObject hero = GameObject.Find("Canvas/PartyFrame/Heros/" + QuestConfirm.PartyMember[j]);
-            Image img = hero.GetComponent<Image>();
             SpriteAnimation anim = hero.GetComponent<SpriteAnimation>();
             anim.clips.Clear();
             anim.clips = new List<Sprite>();

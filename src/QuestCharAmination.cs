@@ -19,8 +19,6 @@ public class QuestCharAmination : MonoBehaviour
 
         Image img = this.gameObject.GetComponent<Image>();
 
-        string name = this.gameObject.name;
-
         int hid = int.Parse(name);
 
 
@@ -45,8 +43,6 @@ public class QuestCharAmination : MonoBehaviour
 
     IEnumerator HeroAnim()
     {
-        string name = this.gameObject.name;
-
         int hid = int.Parse(name);
 
         if (General.heros[hid, 0] == null)

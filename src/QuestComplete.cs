@@ -120,9 +120,6 @@ public class QuestComplete : MonoBehaviour
             SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("bgm_quest_faild");
         }
 
-        BigInteger getGold = new BigInteger("0");
-        BigInteger getExp = new BigInteger("0");
-
         BigInteger[] gold =
         {
             100,
@@ -144,11 +141,11 @@ public class QuestComplete : MonoBehaviour
 
         //Exp増減
         BigInteger ExpUpDn = new BigInteger(Random.Range(80, 120));
-        getGold = gold[quest - 1] + General.TotalAtk;
+        BigInteger getGold = gold[quest - 1] + General.TotalAtk;
         getGold = (getGold * ExpUpDn) / 100;
 
         ExpUpDn = new BigInteger(Random.Range(80, 120));
-        getExp = gold[quest - 1] + General.TotalDef;
+        BigInteger getExp = gold[quest - 1] + General.TotalDef;
         getExp = getExp * ExpUpDn / 100;
 
         if (success == 1)
@@ -233,27 +230,20 @@ public class QuestComplete : MonoBehaviour
 
         if (success == 0)
         {//失敗の場合
-            GameObject.Find("Canvas/QuestMes").gameObject.SetActive(false);
+            GameObject.Find("Canvas/QuestMes").SetActive(false);
             num = 0;
         }
         else
         {
-            GameObject.Find("Canvas/failure").gameObject.SetActive(false);
+            GameObject.Find("Canvas/failure").SetActive(false);
             StartCoroutine("PopupStart");
         }
 
         //ヒーローのゲームオブジェクトひとつずつ下げる
-        int heroCnt = QuestActiveHeros.Count;
-        float heroPos = (heroCnt - 1) * 0.5f / 4;
         for (int i = 0; i < QuestActiveHeros.Count; i++)
         {
-            float nowpos = heroPos - 1.0f / 4 * i;
-
             GameObject prefabAnimHero = (GameObject)Resources.Load("Prefab/AnimHero");
             RectTransform prefabRect = prefabAnimHero.GetComponent<RectTransform>();
-            Image img = prefabRect.GetComponent<Image>();
-
-            int hid = QuestActiveHeros[i];
 
             SpriteAnimation spa = prefabRect.GetComponent<SpriteAnimation>();
             spa.clips.Clear();
@@ -285,16 +275,16 @@ public class QuestComplete : MonoBehaviour
                 spa.isLoop = false;
             }
 
-            GameObject UIroot = GameObject.Find("Canvas/Heros").gameObject;
+            GameObject UIroot = GameObject.Find("Canvas/Heros");
 
             //クエストに出発したパーティがUIRootの子になるように指定
             RectTransform rt = Instantiate<RectTransform>(prefabRect);
 
-            rt.transform.localScale = new Vector3(-1f, 1f);
+            rt.localScale = new Vector3(-1f, 1f);
 
-            rt.transform.SetParent(UIroot.transform, false);
+            rt.SetParent(UIroot.transform, false);
 
-            rt.transform.name = string.Empty + QuestActiveHeros[i];
+            rt.name = string.Empty + QuestActiveHeros[i];
         }
 
 
@@ -304,8 +294,7 @@ public class QuestComplete : MonoBehaviour
     {
         Vector3 pos = new Vector3(0, 0);
         Vector3 tran = new Vector3(1, 1);
-        int length = st.Length;
-        s = new string[length];
+        s = new string[st.Length];
         for (int i = 0; i < st.Length; i++)
         {
             s[i] = st.Substring(i, 1);
@@ -315,9 +304,9 @@ public class QuestComplete : MonoBehaviour
             RectTransform text = Instantiate(compText, pos, Quaternion.identity);
             Text txt = text.GetComponent<Text>();
             GameObject UIroot = GameObject.Find("Canvas/QuestMes");
-            text.transform.SetParent(UIroot.transform);
+            text.SetParent(UIroot.transform);
             txt.text = s[i];
-            text.transform.localScale = tran;
+            text.localScale = tran;
             yield return new WaitForSeconds(0.05f);
         }
     }

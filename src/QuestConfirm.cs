@@ -257,11 +257,11 @@ public class QuestConfirm : MonoBehaviour
         //アニメーション繰り返し
         spriteAnima.isLoop = true;
 
-        var PartyFrame = GameObject.Find("Canvas/PartyFrame/Heros").gameObject;
+        var PartyFrame = GameObject.Find("Canvas/PartyFrame/Heros");
 
-        RectTransform PrefabScroll2 = Instantiate(PrefabScroll);
-        PrefabScroll2.transform.localScale = new Vector3(1f, 1f);
-        PrefabScroll2.transform.name = string.Empty + num;
-        PrefabScroll2.transform.SetParent(PartyFrame.transform, false);
+        RectTransform heroObj = Instantiate(PrefabScroll);
+        heroObj.localScale = new Vector3(1f, 1f);
+        heroObj.name = string.Empty + num;
+        heroObj.SetParent(PartyFrame.transform, false);
     }
 }

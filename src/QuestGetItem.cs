@@ -19,46 +19,45 @@ public class QuestGetItem : MonoBehaviour {
     void Start () {
         var itemNumber = int.Parse(transform.name);
 
-        string wpn;
+        string type;
         string slotName;
 
         switch (QuestGetItemContoller.itemTypeNum[itemNumber])
         {
             case 1:
-                wpn = "helm";
+                type = "helm";
                 slotName = "頭";
                 break;
             case 2:
-                wpn = "armor";
+                type = "armor";
                 slotName = "鎧";
                 break;
             case 3:
-                wpn = "shield";
+                type = "shield";
                 slotName = "盾";
                 break;
             case 4:
-                wpn = "shoes";
+                type = "shoes";
                 slotName = "足";
                 break;
             case 5:
-                wpn = "globe";
+                type = "globe";
                 slotName = "手";
                 break;
             case 6:
-                wpn = "accesory";
+                type = "accesory";
                 slotName = "装飾";
                 break;
             case 7:
-                wpn = "weapon";
+                type = "weapon";
                 slotName = "武器";
                 break;
             default:
-                wpn = null;
+                type = null;
                 slotName = null;
                 break;
                 
         }
-        var panel = GameObject.Find("Canvas/Panel/Panel/Scroll Content/Item/Button");
 
         ItemName.text = "【" + slotName + "】" + QuestGetItemContoller.itemName[itemNumber] + "Lv:1";
         var itemNumStr = string.Empty;
@@ -111,7 +110,7 @@ public class QuestGetItem : MonoBehaviour {
 
         ItemNum.text = itemNumStr;
         id.text = string.Empty + QuestGetItemContoller.itemid[itemNumber];
-        var ImageSource = "sprite/item/" + wpn + "/" + QuestGetItemContoller.itemSrc[itemNumber];
+        var ImageSource = "sprite/item/" + type + "/" + QuestGetItemContoller.itemSrc[itemNumber];
 
 		uiIcon.sprite = Resources.Load<Sprite>(ImageSource);
 	}

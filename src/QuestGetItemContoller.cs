@@ -32,8 +32,8 @@ public class QuestGetItemContoller : MonoBehaviour {
     {
         var dataBase = new SqliteDatabase("GameMaster.db");
         string sql = string.Empty;
-        int questRank = QuestMenuBase.Quest;
-        if (questRank == 0) { questRank = 1; }
+        int quest = QuestMenuBase.Quest;
+        if (quest == 0) { quest = 1; }
         itemid.Clear();
         itemLv.Clear();
         itemPlus.Clear();
@@ -47,8 +47,6 @@ public class QuestGetItemContoller : MonoBehaviour {
         itemSkillID.Clear();
         itemSkillLV.Clear();
 
-        string table = string.Empty;
-        int count = 0;
         //アイテムの数
         int itemsNum;
         if (type == 1)
@@ -103,7 +101,7 @@ public class QuestGetItemContoller : MonoBehaviour {
 
             //ランダム計算
             int itemRank = 0;
-            if (questRank <= 2)
+            if (quest <= 2)
             {
                 if (rand <= 600)
                 {
@@ -122,7 +120,7 @@ public class QuestGetItemContoller : MonoBehaviour {
                     itemRank = 3;
                 }
             }
-            else if (questRank <= 5)
+            else if (quest <= 5)
             {
                 if (rand <= 500)
                 {
@@ -145,7 +143,7 @@ public class QuestGetItemContoller : MonoBehaviour {
                     itemRank = 4;
                 }
             }
-            else if (questRank <= 8)
+            else if (quest <= 8)
             {
                 if (rand <= 400)
                 {
@@ -172,7 +170,7 @@ public class QuestGetItemContoller : MonoBehaviour {
                     itemRank = 7;
                 }
             }
-            else if (questRank <= 11)
+            else if (quest <= 11)
             {
                 if (rand <= 450)
                 {
@@ -236,7 +234,7 @@ public class QuestGetItemContoller : MonoBehaviour {
             }
             //アイテムの種類
             typeNum = UnityEngine.Random.Range(0,7)+1;
-            string wpn = "weapon";
+            string wpn;
             switch (typeNum)
             {
                 case 1:
@@ -267,7 +265,6 @@ public class QuestGetItemContoller : MonoBehaviour {
             if (wpn == string.Empty) { wpn = "weapon"; }
             //該当装備一覧リストアップ
             var list = new List<int>();
-            list.Clear();
             var listnum = 0;
             if (rand == 6) //装飾品だけ特別処理
             {
@@ -290,10 +287,10 @@ public class QuestGetItemContoller : MonoBehaviour {
             }
 
             //装備一つ決める
-            count = UnityEngine.Random.Range(0, listnum);
+            int pick = UnityEngine.Random.Range(0, listnum);
             try
             {
-                sql = "select * from " + wpn + " where id=" + list[count];
+                sql = "select * from " + wpn + " where id=" + list[pick];
             }
             catch (Exception)
             {
@@ -454,9 +451,7 @@ public class QuestGetItemContoller : MonoBehaviour {
             foreach (DataRow row in dataTable.Rows)
             {
                 itemid.Add((int)row["id"]);
-                var ss = (string)row["src"];
-                ss = ss.Replace(".png", string.Empty);
-                itemSrc.Add(ss);
+                itemSrc.Add(((string)row["src"]).Replace(".png", string.Empty));
                 itemName.Add((string)row["name"]);
                 if (wpn != "weapon")
                 {
@@ -602,8 +597,8 @@ public class QuestGetItemContoller : MonoBehaviour {
         {
             //スクロールにオブジェクト生成し配置
             RectTransform NewItem = Instantiate(p);
-            NewItem.transform.SetParent(transform, false);
-            NewItem.transform.name = string.Empty + instanceID;
+            NewItem.SetParent(transform, false);
+            NewItem.name = string.Empty + instanceID;
         }
     }
 }

@@ -25,8 +25,7 @@ public class QuestMenu : MonoBehaviour {
     }
 
     public void QuestMenu1() {
-		var no = transform.gameObject.transform.name;
-		QuestMenuBase.Quest = int.Parse(no);
+		QuestMenuBase.Quest = int.Parse(transform.gameObject.transform.name);
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_yes");
         if (QuestMenuBase.go[QuestMenuBase.Quest - 1] == 2)
         {

@@ -30,9 +30,9 @@ public class QuestMenuBase : MonoBehaviour {
         {
             Application.LoadLevel("loading");
         }
-        var dataBasePARTY = new SqliteDatabase("GameMaster.db");
+        var dataBase = new SqliteDatabase("GameMaster.db");
 		var sql = "select * from Quest";
-		var dataTable = dataBasePARTY.ExecuteQuery(sql);
+		var dataTable = dataBase.ExecuteQuery(sql);
 		var questNum = 0;
 
 

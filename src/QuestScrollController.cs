@@ -58,7 +58,6 @@ public class QuestScrollController : MonoBehaviour {
 
 					
 					
-					int id = (int)dr ["id"];
 					int p1 = 0, p2 = 0, p3 = 0, p4 = 0, p5 = 0;
 					if (dr ["p1"] != null) {
 						p1 = (int)dr ["p1"];
@@ -125,11 +124,11 @@ public class QuestScrollController : MonoBehaviour {
 		GameObject res = (GameObject)Resources.Load("Prefab/QuestMoveHero");
 		Vector3 pos = new Vector3(0,0);
 		
-		GameObject canvas = Instantiate (res, pos, Quaternion.identity);
-		canvas.transform.localScale = new Vector3(-1.2f, 1.2f);
-		canvas.name = string.Empty + (id - 1);
-		Transform parentTransform = item.transform.FindChild ("HeroArray");
-		canvas.transform.SetParent (parentTransform.transform, false);
+		GameObject hero = Instantiate (res, pos, Quaternion.identity);
+		hero.transform.localScale = new Vector3(-1.2f, 1.2f);
+		hero.name = string.Empty + (id - 1);
+		Transform parentTransform = item.FindChild ("HeroArray");
+		hero.transform.SetParent (parentTransform, false);
 	}
 
 	void Update () {
