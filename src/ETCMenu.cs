@@ -6,10 +6,9 @@ public class ETCMenu : MonoBehaviour
     void Start()
     {
         //【韓国語】装備一括解除ボタンを非表示
-        var lang = Application.systemLanguage;
-        if (lang == SystemLanguage.Korean)
+        if (Application.systemLanguage == SystemLanguage.Korean)
         {
-            GameObject.Find("Canvas/GameObject/btnAllHeroEquipRelease").gameObject.SetActive(false);
+            GameObject.Find("Canvas/GameObject/btnAllHeroEquipRelease").SetActive(false);
         }
     }
 

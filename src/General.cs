@@ -97,7 +97,7 @@ public static class General
 		GameObject score = GameObject.Find(path);
 		if (score != null)
 		{
-			score.GetComponent<Text>().text = "" + StringFormat(value);
+			score.GetComponent<Text>().text = StringFormat(value);
 		}
 	}
 

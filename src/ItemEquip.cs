@@ -163,7 +163,6 @@ public class ItemEquip : MonoBehaviour
     public void ItemSell()
     {
         //IDの呼び出し
-        sellid = 0;
         GameObject dl = Instantiate(Resources.Load("Prefab/Dialog")) as GameObject;
         //親を4Kキャンバスにする
         dl.transform.SetParent(GameObject.Find("Canvas").transform);
@@ -207,7 +206,6 @@ public class ItemEquip : MonoBehaviour
         //チェックされている物をすべて売却する
         List<BigInteger> sm = new List<BigInteger>();
         itemlistcontroller.sellIds.Clear();
-        sm.Clear();
         for (int i = 0; i < itemlistcontroller.itemid.Count; i++)
         {
             obj = GameObject.Find("Canvas/Panel/Panel/Scroll Content/" + i);

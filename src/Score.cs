@@ -6,8 +6,8 @@ public class Score : MonoBehaviour {
 	private float count = 0.5f;
 	
 	void Start () {
-		gameObject.transform.FindChild ("txtGold").GetComponent<Text> ().text = "" + General.StringFormat (General.Money);
-		gameObject.transform.FindChild ("txtExp").GetComponent<Text> ().text = "" + General.StringFormat (General.Exp);
+		gameObject.transform.FindChild ("txtGold").GetComponent<Text> ().text = General.StringFormat (General.Money);
+		gameObject.transform.FindChild ("txtExp").GetComponent<Text> ().text = General.StringFormat (General.Exp);
 	}
 	
 	void Update () {

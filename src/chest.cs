@@ -50,7 +50,6 @@ public class chest : MonoBehaviour {
 			tw1.eventReceiver = this.gameObject;
 			tw1.callWhenFinished = "finish";
 			tw1.Play ();
-			GameObject item = this.gameObject.transform.FindChild("item").gameObject;
 			TweenAlphaSpriteSP tw2 = item.GetComponent<TweenAlphaSpriteSP>();
 			tw2.fromAlpha = 1.0f;
 			tw2.toAlpha = 0.0f;
@@ -76,7 +75,7 @@ public class chest : MonoBehaviour {
 	//宝箱→アイテム移動処理
 	void GetItem(){
 		//添付画像移動
-		iTween.MoveTo(item.gameObject,iTween.Hash("y",0.2,"time",0.5f,"islocal",true,"oncomplete", "OnCompleteHandler2", "oncompletetarget",this.gameObject));
+		iTween.MoveTo(item,iTween.Hash("y",0.2,"time",0.5f,"islocal",true,"oncomplete", "OnCompleteHandler2", "oncompletetarget",this.gameObject));
 		TweenAlphaSpriteSP tw2 = item.GetComponent<TweenAlphaSpriteSP>();
 		tw2.Play ();
 		GameObject msg = (GameObject)Resources.Load("Prefab/MsgPanel");
@@ -85,7 +84,7 @@ public class chest : MonoBehaviour {
 		RectTransform msgpanel = Instantiate(panel);
 		msgpanel.name = "MsgPanel";
 		msgpanel.SetParent(objHome.transform, false);
-		msgpanel.transform.localPosition = new UnityEngine.Vector3(-200f, -0.5f);
+		msgpanel.localPosition = new UnityEngine.Vector3(-200f, -0.5f);
 		Text msgtxt = msgpanel.FindChild ("Text").GetComponent<Text> ();
 		if (Application.systemLanguage == SystemLanguage.Korean) {
 			msgtxt.text = item_name + "을 손에 넣었다!";
@@ -205,7 +204,6 @@ public class chest : MonoBehaviour {
 			weapon_type=iType;
 			
 			List<int> arr = new List<int>();
-			arr.Clear();
 			string wk=string.Empty;
 			int cnt=0;
 			if(r==6){
@@ -225,8 +223,8 @@ public class chest : MonoBehaviour {
 			}catch(System.Exception ex){
 				Debug.Log(ex);
 			}
-			int ri=0;
-			int rlv=0;
+			int newSkillLv=0;
+			int newSkillId=0;
 			
 			if(r==6){
 				int pp=0;
@@ -272,59 +270,59 @@ public class chest : MonoBehaviour {
 				if(a>=10){
 					switch(a){
 					case 10:
-						rlv=46;
+						newSkillId=46;
 						break;
 					case 11:
-						rlv=47;
+						newSkillId=47;
 						break;
 					case 12:
-						rlv=48;
+						newSkillId=48;
 						break;
 					}
 				}else{
-					rlv=a*pp;
+					newSkillId=a*pp;
 				}
 				int li = Random.Range(0, 30000);
 				if(li<10){
-					ri=20;
+					newSkillLv=20;
 				}else if(li<30){
-					ri=19;
+					newSkillLv=19;
 				}else if(li<70){
-					ri=18;
+					newSkillLv=18;
 				}else if(li<160){
-					ri=17;
+					newSkillLv=17;
 				}else if(li<300){
-					ri=16;
+					newSkillLv=16;
 				}else if(li<500){
-					ri=15;
+					newSkillLv=15;
 				}else if(li<750){
-					ri=14;
+					newSkillLv=14;
 				}else if(li<1050){
-					ri=13;
+					newSkillLv=13;
 				}else if(li<1500){
-					ri=12;
+					newSkillLv=12;
 				}else if(li<2000){
-					ri=11;
+					newSkillLv=11;
 				}else if(li<2600){
-					ri=10;
+					newSkillLv=10;
 				}else if(li<3300){
-					ri=9;
+					newSkillLv=9;
 				}else if(li<4000){
-					ri=8;
+					newSkillLv=8;
 				}else if(li<4800){
-					ri=7;
+					newSkillLv=7;
 				}else if(li<5800){
-					ri=6;
+					newSkillLv=6;
 				}else if(li<7400){
-					ri=5;
+					newSkillLv=5;
 				}else if(li<9200){
-					ri=4;
+					newSkillLv=4;
 				}else if(li<11200){
-					ri=3;
+					newSkillLv=3;
 				}else if(li<15000){
-					ri=2;
+					newSkillLv=2;
 				}else{
-					ri=1;
+					newSkillLv=1;
 				}
 			}
 			
@@ -344,8 +342,8 @@ public class chest : MonoBehaviour {
 				rank = (int)dataRow["rank"];
 				typename=iType;
 				type=r;
-				skillid=rlv;
-				skilllv=ri;
+				skillid=newSkillId;
+				skilllv=newSkillLv;
 			}
 			wk="select max(id) as id from item";
 			DataTable dataTableid = sqlDB.ExecuteQuery(wk);
@@ -398,7 +396,7 @@ public class chest : MonoBehaviour {
 				General.achievement(achievementid);
 			}
 			
-			return string.Empty+name+" Lv"+prize_lv+autosellpriceTxt;
+			return name+" Lv"+prize_lv+autosellpriceTxt;
 		}catch(System.Exception ex){
 			Debug.Log("error:"+ex);
 			return string.Empty;

@@ -28,6 +28,6 @@ public class dimengeonDialog : MonoBehaviour {
 
 	public void cancel(){
 		GameObject panel=this.gameObject.transform.parent.gameObject;
-		Destroy(panel.gameObject);
+		Destroy(panel);
 	}
 }

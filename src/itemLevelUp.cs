@@ -123,7 +123,6 @@ public class itemLevelUp : MonoBehaviour
 
     private void Effect()
     {
-        int num = int.Parse(this.transform.parent.name);
         GameObject BaseObj = gameObject.transform.parent.gameObject;
         Image itemImages = BaseObj.transform.FindChild("Image").GetComponent<Image>();
 
@@ -134,10 +133,7 @@ public class itemLevelUp : MonoBehaviour
 
 
 
-        var ob = Resources.Load("Prefab/effect_LvUP");
-
-
-        GameObject obj = Instantiate(ob, new Vector3(0, 0), Quaternion.identity) as GameObject;
+        GameObject obj = Instantiate(Resources.Load("Prefab/effect_LvUP"), new Vector3(0, 0), Quaternion.identity) as GameObject;
         obj.transform.SetParent(itemImages.transform, false);
 
 

@@ -41,7 +41,7 @@ public class itemLibraryController : MonoBehaviour {
             try
             {
                 //強化画面ではボタンとかないネ
-                GameObject.Find("Canvas/Panel/btnSell_All").gameObject.SetActive(false);
+                GameObject.Find("Canvas/Panel/btnSell_All").SetActive(false);
             }
             catch
             { }
@@ -199,9 +199,7 @@ public class itemLibraryController : MonoBehaviour {
 				if (get == 0)
 				{
 				itemName.Add ("???");
-				type =(string)row["src"];
-				type = type.Replace (".png", string.Empty);
-				itemSprite.Add (type);
+				itemSprite.Add (((string)row["src"]).Replace (".png", string.Empty));
 				itemNum.Add (9999);
 				itemRank.Add ((int)row["rank"]);
 
@@ -211,9 +209,7 @@ public class itemLibraryController : MonoBehaviour {
 				else
 				{
 				itemName.Add ((string)row ["name"]);
-				type =(string)row["src"];
-				type = type.Replace (".png", string.Empty);
-				itemSprite.Add (type);
+				itemSprite.Add (((string)row["src"]).Replace (".png", string.Empty));
 								itemNum.Add ((int)row["num"]);
 								itemRank.Add ((int)row["rank"]);
 

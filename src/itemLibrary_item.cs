@@ -19,7 +19,7 @@ public class itemLibrary_item : MonoBehaviour {
 	void Start () {
 
 		int num = int.Parse( this.gameObject.name);
-		ItemName.text = ""+itemLibraryController.itemName [num];
+		ItemName.text = itemLibraryController.itemName [num];
 
 		rank.text = "★"+itemLibraryController.itemRank[num];
 		string str = string.Empty;

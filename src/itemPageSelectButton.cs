@@ -119,9 +119,9 @@ public class itemPageSelectButton : MonoBehaviour {
 		General.SelectedItemType = 7;
 
 
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
+		this.gameObject.transform.parent.parent.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
 
 
 
@@ -135,9 +135,9 @@ public class itemPageSelectButton : MonoBehaviour {
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se_yes");
 		General.SelectedItemType = 3;
 
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
+		this.gameObject.transform.parent.parent.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
 
 
         General.PageIndex = 1;
@@ -150,11 +150,11 @@ public class itemPageSelectButton : MonoBehaviour {
 		General.SelectedItemType = 2;
 
 
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
+		this.gameObject.transform.parent.parent.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
 
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
 
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
         General.PageIndex = 1;
 
         itemlistcontroller.LoadItemList2 ();
@@ -167,10 +167,10 @@ public class itemPageSelectButton : MonoBehaviour {
 
 
 
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
 
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
+		this.gameObject.transform.parent.parent.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
 
         General.PageIndex = 1;
 
@@ -181,9 +181,9 @@ public class itemPageSelectButton : MonoBehaviour {
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se_yes");
 		General.SelectedItemType = 5;
 
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
+		this.gameObject.transform.parent.parent.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
 
         General.PageIndex = 1;
 
@@ -194,9 +194,9 @@ public class itemPageSelectButton : MonoBehaviour {
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se_yes");
 		General.SelectedItemType = 4;
 
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
+		this.gameObject.transform.parent.parent.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
 
 		General.PageIndex = 1;
 
@@ -207,9 +207,9 @@ public class itemPageSelectButton : MonoBehaviour {
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se_yes");
 		General.SelectedItemType = 6;
 
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
-		this.gameObject.transform.parent.transform.parent.transform.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ComboBox_Upgrade> ().SelectedIndex = 1;
+		this.gameObject.transform.parent.parent.FindChild ("ComboBox").GetComponent<ItemUpGradeTypeSelect> ().ListName();
+		this.gameObject.transform.parent.parent.FindChild ("PageBox").GetComponent<ItemUpGradePageSelect> ().Page ();
 
 		General.PageIndex = 1;
 

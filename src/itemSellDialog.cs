@@ -27,7 +27,7 @@ public class itemSellDialog : MonoBehaviour {
 			sqlDB.ExecuteQuery (sqlQuery);
 		}
 
-		BigInteger money = new BigInteger (""+BaseObj.transform.Find ("sellMoney").GetComponent<Text> ().text);
+		BigInteger money = new BigInteger (BaseObj.transform.Find ("sellMoney").GetComponent<Text> ().text);
       
         General.AddMoney(money);
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("se_yes");
@@ -36,7 +36,7 @@ public class itemSellDialog : MonoBehaviour {
 
 	public void sellCancel(){
 
-		Destroy (GameObject.Find ("Canvas/sellDialog").gameObject);
+		Destroy (GameObject.Find ("Canvas/sellDialog"));
     
 	}
 
@@ -156,15 +156,15 @@ public class itemSellDialog : MonoBehaviour {
 
         panel.name = "MsgPanel";
 
-        panel.transform.localPosition = new Vector3(0, +300);
-        panel.transform.SetParent(obj.transform, false);
+        panel.localPosition = new Vector3(0, +300);
+        panel.SetParent(obj.transform, false);
         if (Application.systemLanguage == SystemLanguage.Korean)
         {
-            panel.transform.FindChild("Text").GetComponent<Text>().text = ""+General.StringFormat(sell)+"G 손에 넣었다！";
+            panel.FindChild("Text").GetComponent<Text>().text = General.StringFormat(sell)+"G 손에 넣었다！";
         }
         else
         {
-			panel.transform.FindChild ("Text").GetComponent<Text> ().text = "" + General.StringFormat (sell) + "G 手に入れた！";
+			panel.FindChild ("Text").GetComponent<Text> ().text = General.StringFormat (sell) + "G 手に入れた！";
 		}
     }
 
@@ -215,7 +215,7 @@ public class itemSellDialog : MonoBehaviour {
 
 	public void sellCancel_All(){
 
-		Destroy (GameObject.Find("DialogCanvas").gameObject);
+		Destroy (GameObject.Find("DialogCanvas"));
 		FadeManager.Instance.LoadLevel ("ItemList", 0f);
 
 	}

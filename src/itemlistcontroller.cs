@@ -45,7 +45,7 @@ public class itemlistcontroller : MonoBehaviour
         if (mae == "ETC" || mae == "ItemList") { }
         else
         {
-            GameObject.Find("Canvas/Panel/btnSell_All").gameObject.SetActive(false);
+            GameObject.Find("Canvas/Panel/btnSell_All").SetActive(false);
         }
 
         LoadItem();
@@ -140,7 +140,7 @@ public class itemlistcontroller : MonoBehaviour
                 break;
         }
 
-        SqliteDatabase sql = new SqliteDatabase("GameMaster.db");
+        SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
         string sqlQuery = string.Empty;
         string col = string.Empty;
 
@@ -182,7 +182,7 @@ public class itemlistcontroller : MonoBehaviour
         itemequip.Clear();
         itemequipHero.Clear();
         sqlQuery = "select id, " + col + " as e from Hero where " + col + ">0";
-        DataTable dt = sql.ExecuteQuery(sqlQuery);
+        DataTable dt = sqlDB.ExecuteQuery(sqlQuery);
         foreach (DataRow dr in dt.Rows)
         {
             itemequip.Add((int)dr["e"]);
@@ -259,7 +259,7 @@ public class itemlistcontroller : MonoBehaviour
             itemrank.Clear();
             itemSkillLv.Clear();
             itemSkillName.Clear();
-            dt = sql.ExecuteQuery(sqlQuery);
+            dt = sqlDB.ExecuteQuery(sqlQuery);
 
             int val = 0;
             foreach (DataRow dr in dt.Rows)
@@ -272,9 +272,7 @@ public class itemlistcontroller : MonoBehaviour
                     itemLv.Add(0);
                     itemid.Add((int)dr["id"]);
                     itemPlus.Add(0);
-                    col = (string)dr["src"];
-                    col = col.Replace(".png", string.Empty);
-                    itemSrc.Add(col);
+                    itemSrc.Add(((string)dr["src"]).Replace(".png", string.Empty));
                     itemrank.Add(0);
                     itemNum.Add(0);
                     itemType.Add(string.Empty);
@@ -289,9 +287,7 @@ public class itemlistcontroller : MonoBehaviour
                     itemLv.Add((int)dr["lv"]);
                     itemid.Add((int)dr["id"]);
                     itemPlus.Add((int)dr["plus"]);
-                    col = (string)dr["src"];
-                    col = col.Replace(".png", string.Empty);
-                    itemSrc.Add(col);
+                    itemSrc.Add(((string)dr["src"]).Replace(".png", string.Empty));
                     itemName.Add((string)dr["name"]);
                     itemrank.Add((int)dr["rank"]);
                     if (General.SelectedItemType == 7)

@@ -206,8 +206,7 @@ public class itemliste_item : MonoBehaviour
         tcount.text = string.Empty + itemNumber;
         ItemNum.text = itemNumStr;
 
-        string c = "sprite/item/" + atype + "/" + itemlistcontroller.itemSrc[itemNumber];
-        uiIcon.sprite = Resources.Load<Sprite>(c);
+        uiIcon.sprite = Resources.Load<Sprite>("sprite/item/" + atype + "/" + itemlistcontroller.itemSrc[itemNumber]);
 
     }
 

@@ -16,7 +16,7 @@ public class option : MonoBehaviour
     {
         if (Application.systemLanguage == SystemLanguage.Korean)
         {
-            GameObject.Find("btnSerial").gameObject.SetActive(false);
+            GameObject.Find("btnSerial").SetActive(false);
         }
         BGM = GameObject.Find("Canvas/BGM").GetComponent<Toggle>();
         SE = GameObject.Find("Canvas/SE").GetComponent<Toggle>();
