@@ -169,22 +169,22 @@ public class ItemEquip : MonoBehaviour
         dl.GetComponent<RectTransform>().position = new Vector3(0, 0, 0);
         dl.GetComponent<RectTransform>().sizeDelta = new Vector3(0, 0, 0);
         dl.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-        sellid = int.Parse(gameObject.transform.parent.gameObject.transform.FindChild("id").GetComponent<Text>().text);
+        sellid = int.Parse(gameObject.transform.parent.FindChild("id").GetComponent<Text>().text);
         itemlistcontroller.sellIds.Clear();
         itemlistcontroller.sellIds.Add(sellid);
         Debug.Log("sellid:" + sellid);
-        dl.transform.FindChild("Image").GetComponent<Image>().sprite = transform.parent.gameObject.transform.FindChild("icon").GetComponent<Image>().sprite;
-        dl.transform.FindChild("sellName").GetComponent<Text>().text = transform.parent.gameObject.transform.FindChild("Text").GetComponent<Text>().text;
+        dl.transform.FindChild("Image").GetComponent<Image>().sprite = transform.parent.FindChild("icon").GetComponent<Image>().sprite;
+        dl.transform.FindChild("sellName").GetComponent<Text>().text = transform.parent.FindChild("Text").GetComponent<Text>().text;
         if (Application.systemLanguage == SystemLanguage.Korean)
         {
-            dl.transform.FindChild("Text").GetComponent<Text>().text = General.StringFormat(new BigInteger(transform.parent.gameObject.transform.FindChild("sellMoney").GetComponent<Text>().text)) + "G\n에서 판매합니다. 하시겠습니까?";
+            dl.transform.FindChild("Text").GetComponent<Text>().text = General.StringFormat(new BigInteger(transform.parent.FindChild("sellMoney").GetComponent<Text>().text)) + "G\n에서 판매합니다. 하시겠습니까?";
         }
         else
         {
-            dl.transform.FindChild("Text").GetComponent<Text>().text = General.StringFormat(new BigInteger(transform.parent.gameObject.transform.FindChild("sellMoney").GetComponent<Text>().text)) + "G\nで売却します。よろしいですか？";
+            dl.transform.FindChild("Text").GetComponent<Text>().text = General.StringFormat(new BigInteger(transform.parent.FindChild("sellMoney").GetComponent<Text>().text)) + "G\nで売却します。よろしいですか？";
         }
-        dl.transform.FindChild("itemID").GetComponent<Text>().text = transform.parent.gameObject.transform.FindChild("id").GetComponent<Text>().text;
-        dl.transform.FindChild("sellMoney").GetComponent<Text>().text = transform.parent.gameObject.transform.FindChild("sellMoney").GetComponent<Text>().text;
+        dl.transform.FindChild("itemID").GetComponent<Text>().text = transform.parent.FindChild("id").GetComponent<Text>().text;
+        dl.transform.FindChild("sellMoney").GetComponent<Text>().text = transform.parent.FindChild("sellMoney").GetComponent<Text>().text;
         dl.name = "sellDialog";
     }//売却開始
 

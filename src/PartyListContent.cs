@@ -123,11 +123,11 @@ public class PartyListContent : MonoBehaviour
                     //言語判定
                     if (Application.systemLanguage == SystemLanguage.Korean)
                     {
-                        readObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "퀘스트진행중";
+                        readObject.transform.FindChild("QuestGoButton").FindChild("Text").GetComponent<Text>().text = "퀘스트진행중";
                     }
                     else
                     {
-                        readObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "クエスト\n出発中";
+                        readObject.transform.FindChild("QuestGoButton").FindChild("Text").GetComponent<Text>().text = "クエスト\n出発中";
                     }
                 }
                 else if (num > 0)
@@ -136,11 +136,11 @@ public class PartyListContent : MonoBehaviour
                     //言語判定
                     if (Application.systemLanguage == SystemLanguage.Korean)
                     {
-                        readObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "퀘스트출발";
+                        readObject.transform.FindChild("QuestGoButton").FindChild("Text").GetComponent<Text>().text = "퀘스트출발";
                     }
                     else
                     {
-                        readObject.transform.FindChild("QuestGoButton").gameObject.transform.FindChild("Text").GetComponent<Text>().text = "クエスト\n出発";
+                        readObject.transform.FindChild("QuestGoButton").FindChild("Text").GetComponent<Text>().text = "クエスト\n出発";
                     }
                 }
                 else

@@ -10,22 +10,22 @@ public class QuestMenu : MonoBehaviour {
     // Update is called once per frame
     void Update ()
     {
-        var no = int.Parse(transform.gameObject.transform.name);
+        var no = int.Parse(transform.name);
         if (QuestMenuBase.go[no-1] == 2)
         {
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
-                transform.gameObject.transform.FindChild("QuestAction").GetComponent<Text>().text = "퀘스트 완료！";
+                transform.FindChild("QuestAction").GetComponent<Text>().text = "퀘스트 완료！";
             }
             else
             {
-                transform.gameObject.transform.FindChild("QuestAction").GetComponent<Text>().text = "クエスト完了！";
+                transform.FindChild("QuestAction").GetComponent<Text>().text = "クエスト完了！";
             }
         }
     }
 
     public void QuestMenu1() {
-		QuestMenuBase.Quest = int.Parse(transform.gameObject.transform.name);
+		QuestMenuBase.Quest = int.Parse(transform.name);
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_yes");
         if (QuestMenuBase.go[QuestMenuBase.Quest - 1] == 2)
         {
@@ -36,7 +36,7 @@ public class QuestMenu : MonoBehaviour {
 
             if (Application.systemLanguage == SystemLanguage.Korean)
             {
-                if (transform.gameObject.transform.FindChild("QuestAction").GetComponent<Text>().text != "퀘스트 실행중")
+                if (transform.FindChild("QuestAction").GetComponent<Text>().text != "퀘스트 실행중")
                 {
                     General.QuestToParty = true;
                     FadeManager.Instance.LoadLevel("party", 0.1f);
@@ -44,7 +44,7 @@ public class QuestMenu : MonoBehaviour {
             }
             else
             {
-                if (transform.gameObject.transform.FindChild("QuestAction").GetComponent<Text>().text != "クエスト実行中")
+                if (transform.FindChild("QuestAction").GetComponent<Text>().text != "クエスト実行中")
                 {
                     General.QuestToParty = true;
                     FadeManager.Instance.LoadLevel("party", 0.1f);

@@ -43,8 +43,8 @@ public class itemSellDialog : MonoBehaviour {
 	public void sellOK_All(){
         //まとめて売る
 
-        int rank= this.gameObject.transform.parent.gameObject.transform.FindChild ("RankBox").GetComponent<ComboBox> ().SelectedIndex;
-		int type= this.gameObject.transform.parent.gameObject.transform.FindChild ("TypeBox").GetComponent<ComboBox> ().SelectedIndex;
+        int rank= this.gameObject.transform.parent.FindChild ("RankBox").GetComponent<ComboBox> ().SelectedIndex;
+		int type= this.gameObject.transform.parent.FindChild ("TypeBox").GetComponent<ComboBox> ().SelectedIndex;
 		if (type == 6) {
 			type = 7;
 		}
