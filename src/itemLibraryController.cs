@@ -98,37 +98,6 @@ public class itemLibraryController : MonoBehaviour {
 
 
 
-        switch (General.SelectedItemType)
-        {
-            case 1:
-                type = "helm";
-                break;
-            case 2:
-                type = "armor";
-                break;
-            case 3:
-                type = "shield";
-                break;
-            case 4:
-                type = "shoes";
-                break;
-            case 5:
-                type = "globe";
-                break;
-            case 6:
-                type = "accesory";
-                break;
-            case 7:
-                type = "weapon";
-                break;
-
-            default:
-                type = "weapon";
-                break;
-        }
-
-
-
         if (General.SelectedItemType > 0)
         {
 
