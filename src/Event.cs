@@ -122,15 +122,6 @@ public class Event : MonoBehaviour {
 		/////tap
 		if (Input.GetMouseButtonDown (0)) {
 			Vector3 v = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-			Collider2D[] overlappedCols = Physics2D.OverlapPointAll (v);
-			int k = 0;
-			if (overlappedCols.Length > 0) {
-				foreach (Collider2D overlappedCol in overlappedCols) {
-					if (overlappedCol.name == "bg" || overlappedCol.name == "bg3") {
-						k = 1;
-					}
-				}
-			}
 			Collider2D hit = Physics2D.OverlapPoint (v);
 			if (hit != null) {
 				GameObject gobj = hit.transform.gameObject;
