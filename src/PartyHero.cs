@@ -113,7 +113,6 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         if (_nextTime < LongTouchTime)
         {
             int JoinFlg = 0;
-            int GroupFlg = 0;
             int GroupID = 0;
 
             string name = this.gameObject.transform.parent.name;
