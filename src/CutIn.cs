@@ -48,7 +48,6 @@ public class CutIn : MonoBehaviour
         hero.herostate = Heros.Hero_State.Wait;
         hero.State_Wait(2);
 
-        int i = General.SPAchar;
         if (Application.systemLanguage == SystemLanguage.Korean)
         {
             SPName[0] = "";
@@ -183,7 +182,7 @@ public class CutIn : MonoBehaviour
             SPName[62] = "第十曲・夢幻の如く";
             SPName[63] = "エクソダスフォース・エクリプス ";
         }
-        t.text = SPName[i];
+        t.text = SPName[General.SPAchar];
     }
 
     void Update () {

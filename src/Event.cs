@@ -106,8 +106,7 @@ public class Event : MonoBehaviour {
 
 		RectTransform heroMoving =GameObject.Find ("BattleCanvas/MoveHero").GetComponent<RectTransform> ();
 		heroMoving.localPosition = new Vector3 (-300,heroMoving.localPosition.y);
-		HeroMoving hms=heroMoving.GetComponent<HeroMoving> ();
-		hms.state = HeroMoving.Hero_State.MoveFromout;
+		heroMoving.GetComponent<HeroMoving> ().state = HeroMoving.Hero_State.MoveFromout;
 		foreach (Transform t in heroMoving) {
 			Heros hs=t.GetComponent<Heros> ();
 			hs.herostate=Heros.Hero_State.Wait;
@@ -148,9 +147,8 @@ public class Event : MonoBehaviour {
 			Destroy (GameObject.Find ("BattleCanvas/BattleScroll/content/Event"));
 		Destroy (GameObject.Find ("Canvas/MsgWindow"));
 		RectTransform heroMoving =GameObject.Find ("BattleCanvas/MoveHero").GetComponent<RectTransform> ();
-		float y= heroMoving.localPosition.y;
 		heroMoving.GetComponent<HeroMoving>().state=HeroMoving.Hero_State.Move;
-		heroMoving.localPosition = new Vector3 (-300,y);
+		heroMoving.localPosition = new Vector3 (-300,heroMoving.localPosition.y);
 		General.Event_Run = false;
 
 		if (General._EventScene == 1) {
@@ -176,12 +174,10 @@ public class Event : MonoBehaviour {
 		GameObject.Find ("BattleCanvas/DungeonChangeDOWN10").GetComponent<Button> ().interactable = false;
 		GameObject.Find ("BattleCanvas/DungeonChangeUP").GetComponent<Button> ().interactable = false;
 		GameObject.Find ("BattleCanvas/DungeonChangeUP10").GetComponent<Button> ().interactable = false;
-			UnityEngine.Object gobj = Resources.Load("Prefab/Event");
-			GameObject eventObj = Instantiate(gobj) as GameObject;
+			GameObject eventObj = Instantiate(Resources.Load("Prefab/Event")) as GameObject;
 			eventObj.name="Event";
 			eventObj.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").transform, false);
-				UnityEngine.Object gobj2 = Resources.Load("Prefab/MsgWindow");
-				GameObject msgwindow = Instantiate(gobj2) as GameObject;
+				GameObject msgwindow = Instantiate(Resources.Load("Prefab/MsgWindow")) as GameObject;
 				msgwindow.name="MsgWindow";
 				msgwindow.transform.SetParent(GameObject.Find("Canvas").transform, false);
 			General._EventScene=4;

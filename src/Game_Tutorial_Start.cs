@@ -33,8 +33,6 @@ public class Game_Tutorial_Start : MonoBehaviour {
 		case "all":
 			GameObject tutorialModalWindow = GameObject.Find ("Tutorial_Canvas");
 			if (tutorialModalWindow == null) {
-			}
-			if (tutorialModalWindow == null) {
 				General.tutorial_style = scene;
 				GameObject gobj = Instantiate (tutorialCanvas);
 				gobj.name = "Tutorial_Canvas";

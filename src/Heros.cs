@@ -42,7 +42,6 @@ public class Heros : MonoBehaviour
     int sRight = 13;
     int sBack = 14;
     public Hero_State herostate;
-    GameObject hero;
     SpriteAnimation heroAnim;
     HeroMoving h;
     // Use this for initialization
@@ -50,8 +49,7 @@ public class Heros : MonoBehaviour
     {
         id = 1;
         TrainID = 1;
-        hero = this.gameObject;
-        heroAnim = hero.GetComponent<SpriteAnimation>();
+        heroAnim = this.GetComponent<SpriteAnimation>();
         try
         {
             h = this.gameObject.transform.parent.GetComponent<HeroMoving>();
@@ -137,7 +135,6 @@ public class Heros : MonoBehaviour
         //ループ
         if (loop == 0)
         {
-            heroAnim.clips.Clear();
             heroAnim.clips = new List<Sprite>();//Sprite張替え
             switch (state)
             {
@@ -173,7 +170,6 @@ public class Heros : MonoBehaviour
         }
         else
         {
-            heroAnim.clips.Clear();
             heroAnim.clips = new List<Sprite>();//Sprite張替え
             if (state == sDamage)
             {

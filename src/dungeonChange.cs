@@ -161,8 +161,7 @@ public class dungeonChange : MonoBehaviour {
 		enemy enemy = GameObject.Find("BattleCanvas/BattleScroll/content/0/Enemy").GetComponent<enemy>();
 		enemy.LoadEnemy();
 		heros = GameObject.Find("MoveHero").GetComponent<RectTransform>();
-		float y = heros.localPosition.y;
-		heros.localPosition  = new Vector3(-300,y);
+		heros.localPosition  = new Vector3(-300,heros.localPosition.y);
 		HeroMoving Hmove=heros.GetComponent<HeroMoving>();
 		if(General.EnemyOpen[General.NowDungeon-1]==1){
 			Hmove.state = HeroMoving.Hero_State.MoveFromout;
@@ -172,8 +171,7 @@ public class dungeonChange : MonoBehaviour {
 			item.transform.FindChild("TextGold").GetComponent<Text>().text = General.StringFormat(General.EnemyPrise[General.NowDungeon-1])+ " Gold";
 			item.transform.FindChild("Gold").GetComponent<Text>().text = ""+General.EnemyPrise[General.NowDungeon-1];
 			item.name = "Lock";
-			GameObject canvasobj = GameObject.Find ("BattleCanvas/BattleScroll");
-			item.transform.SetParent(canvasobj.transform, false);
+			item.transform.SetParent(GameObject.Find ("BattleCanvas/BattleScroll").transform, false);
 			dungeonup.interactable=false;
 			dungeonup10.interactable=false;
 			Hmove.state = HeroMoving.Hero_State.Wait;

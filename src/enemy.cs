@@ -55,7 +55,7 @@ public class enemy : MonoBehaviour
 		}
 		if (_mon_rare != null)
 		{
-			Destroy(GameObject.Find("BattleCanvas/BattleScroll/content/0/Enemy/rare"));
+			Destroy(_mon_rare);
 		}
 
 		GameObject.Find("BattleCanvas/BattleScroll/content/0/BOSS").GetComponent<Text>().text = System.String.Empty;
@@ -198,13 +198,11 @@ public class enemy : MonoBehaviour
 			GameObject.Find("BattleCanvas/DungeonChangeUP").transform.position = new Vector3(300, 0);
 			GameObject.Find("BattleCanvas/DungeonChangeDOWN").transform.position = new Vector3(300, 0);
 
-			UnityEngine.Object obj1 = Resources.Load("Prefab/Event");
-			GameObject eventObj = (GameObject)Instantiate(obj1);
+			GameObject eventObj = (GameObject)Instantiate(Resources.Load("Prefab/Event"));
 			eventObj.name = "Event";
 			eventObj.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").transform, false);
 
-			UnityEngine.Object obj2 = Resources.Load("Prefab/MsgWindow");
-			GameObject msgWindow = (GameObject)Instantiate(obj2);
+			GameObject msgWindow = (GameObject)Instantiate(Resources.Load("Prefab/MsgWindow"));
 			msgWindow.name = "MsgWindow";
 			msgWindow.transform.SetParent(GameObject.Find("Canvas").transform, false);
 			General._EventScene = 3;
@@ -267,13 +265,11 @@ public class enemy : MonoBehaviour
 				GameObject.Find("BattleCanvas/DungeonChangeDOWN").GetComponent<Button>().interactable = false;
 				GameObject.Find("BattleCanvas/DungeonChangeDOWN10").GetComponent<Button>().interactable = false;
 
-				UnityEngine.Object obj1 = Resources.Load("Prefab/Event");
-				GameObject eventObj = (GameObject)Instantiate(obj1);
+				GameObject eventObj = (GameObject)Instantiate(Resources.Load("Prefab/Event"));
 				eventObj.name = "Event";
 				eventObj.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content").transform, false);
 
-				UnityEngine.Object obj2 = Resources.Load("Prefab/MsgWindow");
-				GameObject msgWindow = (GameObject)Instantiate(obj2);
+				GameObject msgWindow = (GameObject)Instantiate(Resources.Load("Prefab/MsgWindow"));
 				msgWindow.name = "MsgWindow";
 				msgWindow.transform.SetParent(GameObject.Find("Canvas").transform, false);
 				General._EventScene = 2;
@@ -305,8 +301,6 @@ public class enemy : MonoBehaviour
 			}
 		}
 		dflg = 2;
-		hp = hpMax;
-		rare = 0;
 		int c = UnityEngine.Random.Range(0, 1000);
 		int totalsch = 0;
 		if (int.MaxValue <= General.TotalSch)
@@ -350,8 +344,7 @@ public class enemy : MonoBehaviour
 			rare = 1;
 			hpMax = General.EnemyHP[fieldid] * 3;
 			hp = hpMax;
-			UnityEngine.Object obj = Resources.Load("Prefab/Rare");
-			GameObject rareMark = (GameObject)Instantiate(obj);
+			GameObject rareMark = (GameObject)Instantiate(Resources.Load("Prefab/Rare"));
 			rareMark.name = "rare";
 			rareMark.transform.SetParent(GameObject.Find("BattleCanvas/BattleScroll/content/0/Enemy").transform, false);
 		}

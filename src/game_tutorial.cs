@@ -4,8 +4,7 @@ public class game_tutorial : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Camera cam = GameObject.Find("Main Camera").GetComponent<Camera>();
-		Canvas canvas = gameObject.GetComponent<Canvas> ();
-		canvas.worldCamera = cam;
+		gameObject.GetComponent<Canvas> ().worldCamera = cam;
 	}
 	
 	// Update is called once per frame
