@@ -223,7 +223,6 @@ public class ConfirmButton : MonoBehaviour
 
             GameObject hero = GameObject.Find("Canvas/PartyFrame/Heros/" + QuestConfirm.PartyMember[j]);
             SpriteAnimation anim = hero.GetComponent<SpriteAnimation>();
-            anim.clips.Clear();
             anim.clips = new List<Sprite>();
             anim.clips.Add(General.heros[QuestConfirm.PartyMember[j] - 1, 9]);
             anim.clips.Add(General.heros[QuestConfirm.PartyMember[j] - 1, 10]);

@@ -146,7 +146,7 @@ public class HeroLevelUpButton : MonoBehaviour {
 
 		var needExp = new BigInteger(gameObject.transform.parent.FindChild("Exp").GetComponent<Text>().text);
 		BigInteger totalExp = new BigInteger("0");		
-		BigInteger max_exp = HeroLevelUpScrollController.exp[a];
+		BigInteger baseExp = HeroLevelUpScrollController.exp[a];
 		int nowLv = HeroLevelUpScrollController.lv[a];
 
 		int lvup_a = 0;
@@ -170,7 +170,7 @@ public class HeroLevelUpButton : MonoBehaviour {
 			this.GetAchievment(a, nowLv);
 
 			//レベルアップしたときの倍率計算
-			needExp = General.roop(max_exp, nowLv , 1.2f);
+			needExp = General.roop(baseExp, nowLv , 1.2f);
 
 			//各能力値上昇
 			//攻撃
@@ -210,10 +210,8 @@ public class HeroLevelUpButton : MonoBehaviour {
 			//金減らす
 			General.AddExp(-totalExp);
 
-			// LVアップさせたキャラクター情報（の一部）をとってくる
-			GameObject obj = gameObject.transform.parent.gameObject;
 			// レベルアップしたときのキャラアニメーション
-			obj.transform.FindChild("Image").GetComponent<LvUpCharAnimation>().LvUp = 1;
+			gameObject.transform.parent.FindChild("Image").GetComponent<LvUpCharAnimation>().LvUp = 1;
 			//LevelUPエフェクトを付ける 
 			Effect();
 			//情報を更新
@@ -374,7 +372,6 @@ public class HeroLevelUpButton : MonoBehaviour {
 	// LVup エフェクト
 	void Effect () {
 		//レベルアップエフェクト（部位）
-		int select = int.Parse(gameObject.transform.parent.name);	
 		GameObject obj = gameObject.transform.parent.gameObject;
 		Image img = obj.transform.FindChild("Image").GetComponent<Image>();
 		Object prefab = Resources.Load("Prefab/effect_LvUP");

@@ -83,11 +83,10 @@ public class HeroStatus : MonoBehaviour
         string sql = "select * from hero where id=" + General.SelectedHero;
         DataTable dataTable = sqlDB.ExecuteQuery(sql);
         int id = 0;
-        string pname = transform.name;
         string fieldname = string.Empty;
         foreach (DataRow dr in dataTable.Rows)
         {
-            switch (pname)
+            switch (transform.name)
             {
                 case "Weapon":
                     id = (int)dr["Weapon"];

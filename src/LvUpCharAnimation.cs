@@ -16,8 +16,7 @@ public class LvUpCharAnimation : MonoBehaviour
 	void Start ()
 	{
 		Image image = gameObject.GetComponent<Image> ();
-		string nm = gameObject.transform.parent.name;
-		int id = int.Parse (nm) - 1;
+		int id = int.Parse (gameObject.transform.parent.name) - 1;
 		if(General.heros[id, 0] == null){
 			General.HeroLoad(id);
 		}
@@ -46,8 +45,7 @@ public class LvUpCharAnimation : MonoBehaviour
 
 	private IEnumerator HeroAnim ()
 	{
-		string nm = gameObject.transform.parent.name;
-		int id = int.Parse (nm) - 1;
+		int id = int.Parse (gameObject.transform.parent.name) - 1;
 		Image img = gameObject.GetComponent <Image> ();
 		img.sprite = General.heros [id, move[ct]];
 		ct++;
@@ -59,8 +57,7 @@ public class LvUpCharAnimation : MonoBehaviour
 	
 	private IEnumerator HeroLvUp ()
 	{
-		string nm = gameObject.transform.parent.name;
-		int id = int.Parse (nm) - 1;
+		int id = int.Parse (gameObject.transform.parent.name) - 1;
 		Image img = gameObject.GetComponent <Image> ();
 		img.sprite = General.heros [id, win[ct]];
 		ct++;

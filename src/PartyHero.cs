@@ -45,8 +45,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
         if(LongTouchFlg == 1)
         {
-            string name = this.gameObject.transform.parent.name;
-            int id = int.Parse(name);
+            int id = int.Parse(this.gameObject.transform.parent.name);
 
             GameObject goHeroDesc = GameObject.Find("Canvas 1/HeroDesc");
             goHeroDesc.GetComponent<Image>().color = new Color(231f / 255f, 1f, 1f, 240f / 255f);
@@ -115,8 +114,7 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             int JoinFlg = 0;
             int GroupID = 0;
 
-            string name = this.gameObject.transform.parent.name;
-            int id = int.Parse(name);
+            int id = int.Parse(this.gameObject.transform.parent.name);
 
             SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
 
@@ -211,7 +209,6 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             if(General.heros[id-1 , 0] == null)             General.HeroLoad(id-1);
             
             
-            anim.clips.Clear();
             anim.clips = new List<Sprite>();
             
             anim.clips.Add(General.heros[id-1 , 0]);
@@ -220,8 +217,6 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             anim.clips.Add(General.heros[id-1 , 1]); 
             
             anim.isLoop = true;
-            
-            goBox = GameObject.Find("Canvas/ScrollView/content/" + Party.PageCnt + "/Heros");
             
             RectTransform rt = Instantiate(RectPrefab);
             rt.localScale = new Vector3(-103f,103f);
@@ -552,7 +547,6 @@ public class PartyHero : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 GameObject goEffect = GameObject.Find("Canvas/ScrollView/content/" + Party.PageCnt + "/Heros/" + heroID[_i] + "/effect_up");
 
                 SpriteAnimation anim = goHeroBox.GetComponent<SpriteAnimation>();
-                anim.clips.Clear();
                 anim.clips = new List<Sprite>();
                 
                 anim.clips.Add(General.heros[int.Parse(goHeroBox.name)-1 , 9]);

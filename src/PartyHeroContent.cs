@@ -69,12 +69,7 @@ public class PartyHeroContent : MonoBehaviour {
                 instance.FindChild("StatusPanel/sch").GetComponent<Text>().text = "探:" + General.StringFormat(status.Sch);
             }
             
-            sql = "SELECT guild_hero_master.id, guild_Name_master.name, Hero.Lv FROM(guild_hero_master INNER JOIN guild_Name_master ON guild_hero_master.guildid = guild_Name_master.id) INNER JOIN Hero ON guild_hero_master.id = Hero.id WHERE Hero.id=" + heroID;
-            DataTable dt = sqlDB.ExecuteQuery(sql);
-            
-            int iPartyID = PartyListCreate.PartyInHeros.IndexOf(heroID);
-            
-            if (iPartyID >= 0)
+            if (PartyListCreate.PartyInHeros.IndexOf(heroID) >= 0)
             {
                 instance.FindChild("Hero"+heroID).GetComponent<Image>().enabled = false;
                 if (Application.systemLanguage == SystemLanguage.Korean)

@@ -170,7 +170,6 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 							}
 						}
 					}
-					dataTable = null;
 					if (Lists.Count + 1 > Party.PartyNumMax) {
 						//もしすでに５人いたら処理をしない
 					} else {
@@ -290,7 +289,7 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 		RectTransform panelT = panel.GetComponent<RectTransform> ();
 		RectTransform panelR = Instantiate (panelT);
 		panelR.name = "MsgPanel";
-		panelR.transform.localPosition = new Vector3 (0, 300);
+		panelR.localPosition = new Vector3 (0, 300);
 		panelR.SetParent (parent.transform, false);
 		Text MsgText = panelR.FindChild("Text").GetComponent<Text>();
 		MsgText.text = GuildNames [GuildNames.Count - 1];
@@ -365,8 +364,8 @@ public class PartyHeroDrugDrop : MonoBehaviour {
 					var res = Resources.Load<RectTransform> ("Prefab/effect_up");
 					var effect_up = Instantiate (res, pos, Quaternion.identity);
 					effect_up.SetParent (heroChara.transform, false);
-					effect_up.transform.localScale = new Vector3 (60.0f, 60.0f);
-					effect_up.transform.localPosition = new Vector3 (-9, -9);
+					effect_up.localScale = new Vector3 (60.0f, 60.0f);
+					effect_up.localPosition = new Vector3 (-9, -9);
 					effect_up.name = "effect_up";
 				}
 			}

@@ -12,16 +12,13 @@ public class PartyHeroOut : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (Input.GetMouseButtonDown (0)) {
-			Vector2 pos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			var coll = Physics2D.OverlapPoint(pos);
 			if (coll != null) {
 				Text msg = GameObject.Find ("Canvas/ScrollView/content/" + Party.PageCnt + "/MSG").GetComponent<Text> ();
 				Debug.Log ("" + msg.text);
 				if (msg.text != "クエスト出発中" && msg.text != "퀘스트진행중") {
-					// ① ヒットしたオブジェクトを取得
-					GameObject hitObject = coll.transform.gameObject;
-					// ② ヒットしたオブジェクトの名前を表示
-					PartyOut (int.Parse (hitObject.name));
+					PartyOut (int.Parse (coll.gameObject.name));
 				}
 			} 
 		}
@@ -40,7 +37,6 @@ public class PartyHeroOut : MonoBehaviour {
 			}
 			var anim = obj.GetComponent<SpriteAnimation> ();
 			if (anim.isFinish == true && anim.isLoop == false) {
-				anim.clips.Clear ();
 				anim.clips = new List<Sprite> ();
 				anim.clips.Add (General.heros [num - 1, 0]);
 				anim.clips.Add (General.heros [num - 1, 1]);

@@ -81,7 +81,6 @@ public class PartyListCreate : MonoBehaviour
 
             obj_tutorial.transform.SetSiblingIndex(0);
 
-            c++;
             PlayerPrefs.SetInt("tutorial_party", 1);
             PlayerPrefs.Save();
         }

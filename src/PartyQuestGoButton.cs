@@ -44,11 +44,7 @@ public class PartyQuestGoButton : MonoBehaviour
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_yes");
 
         //クエストを出発するパーティ番号を保存
-        GameObject parent = this.gameObject.transform.parent.gameObject;
-
-        int partyId = int.Parse(parent.name);
-
-        Party.PageCnt = partyId;
+        Party.PageCnt = int.Parse(transform.parent.name);
 
         FadeManager.Instance.LoadLevel("QuestConfirm", 0.2f);
     }

@@ -18,8 +18,6 @@ public class PartyScrollController : MonoBehaviour
 
         var dt = handle.ExecuteQuery(sql);
 
-        int num = 1;
-
 
         foreach (DataRow r in dt.Rows)
         {
@@ -131,8 +129,6 @@ public class PartyScrollController : MonoBehaviour
             {
                 t.FindChild("Pt").GetComponent<Text>().text = string.Empty;
             }
-            t.name = string.Empty + id;
-            num++;
         }//foreach
     }
 
