@@ -246,8 +246,6 @@ public class QuestComplete : MonoBehaviour
             RectTransform prefabRect = prefabAnimHero.GetComponent<RectTransform>();
 
             SpriteAnimation spa = prefabRect.GetComponent<SpriteAnimation>();
-            spa.clips.Clear();
-
             spa.clips = new List<Sprite>();
 
             if (General.heros[(QuestActiveHeros[i] - 1), 0] == null)

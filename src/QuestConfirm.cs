@@ -24,7 +24,6 @@ public class QuestConfirm : MonoBehaviour
 
         foreach (DataRow row in dataTable.Rows)
         {
-            var id = (int)row["id"];
             int p1 = 0, p2 = 0, p3 = 0, p4 = 0, p5 = 0;
             if (row["p1"] != null) { p1 = (int)row["p1"]; }
             if (row["p2"] != null) { p2 = (int)row["p2"]; }
@@ -147,7 +146,6 @@ public class QuestConfirm : MonoBehaviour
         {
             per = 0.7;
         }
-        var per2 = TotalSch + 100;
         Second = Second * per;
 
         var txtSec = GameObject.Find("Canvas/returnSec").GetComponent<Text>();
@@ -239,13 +237,10 @@ public class QuestConfirm : MonoBehaviour
     public void PartyIn(int ct, int num)
     {
         GameObject PrefabAnimHero = (GameObject)Resources.Load("Prefab/AnimHero");
-        RectTransform PrefabScroll = PrefabAnimHero.GetComponent<RectTransform>();
-        var img2 = PrefabScroll.GetComponent<Image>();
-        var imgno = num - 1;
+        RectTransform prefabRect = PrefabAnimHero.GetComponent<RectTransform>();
 
         //コンポーネント取得
-        var spriteAnima = PrefabScroll.GetComponent<SpriteAnimation>();
-        spriteAnima.clips.Clear();
+        var spriteAnima = prefabRect.GetComponent<SpriteAnimation>();
         //アニメーションさせるSpriteをリストに登録
         spriteAnima.clips = new List<Sprite>();
         //アニメーションで登録するリストSprite
@@ -259,7 +254,7 @@ public class QuestConfirm : MonoBehaviour
 
         var PartyFrame = GameObject.Find("Canvas/PartyFrame/Heros");
 
-        RectTransform heroObj = Instantiate(PrefabScroll);
+        RectTransform heroObj = Instantiate(prefabRect);
         heroObj.localScale = new Vector3(1f, 1f);
         heroObj.name = string.Empty + num;
         heroObj.SetParent(PartyFrame.transform, false);

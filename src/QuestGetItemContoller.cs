@@ -342,7 +342,6 @@ public class QuestGetItemContoller : MonoBehaviour {
                         break;
                 }
                 var n2 = UnityEngine.Random.Range(1, 13);
-                if (n2 >= 10) { n = 1; }
                 if (n2 >= 10)
                 {
                     switch (n2)
@@ -486,15 +485,13 @@ public class QuestGetItemContoller : MonoBehaviour {
             }
 
             var itemsold = string.Empty;
-            BigInteger MoneyPlus = 0;
             if (General.AutoSellFlg == 1)
             {
                 if ((General.AutoSellRank - 1) >= QuestGetItemContoller.itemRank[instanceID])
                 {
                     if (QuestGetItemContoller.itemTypeNum[instanceID] != 6)
                     {
-                        MoneyPlus = 250 + (50 * QuestGetItemContoller.itemRank[instanceID]);
-                        General.AddMoney(MoneyPlus);
+                        General.AddMoney(250 + (50 * QuestGetItemContoller.itemRank[instanceID]));
 
                         if (Application.systemLanguage == SystemLanguage.Korean)
                         {
