@@ -50,8 +50,7 @@ public class ItemEquip : MonoBehaviour
         //装備を変更
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("se_equip");
         //一覧からIDを取得
-        GameObject obj = this.gameObject.transform.parent.gameObject;
-        Text it = obj.transform.FindChild("id").GetComponent<Text>();
+        Text it = transform.parent.FindChild("id").GetComponent<Text>();
         //装備外し
         sql = "select " + cname + " as e from hero where id=" + General.SelectedHero;
         DataTable dataTable = sqlDB.ExecuteQuery(sql);
@@ -131,8 +130,7 @@ public class ItemEquip : MonoBehaviour
                     break;
             }
             //一覧からIDを取得
-            GameObject obj = this.gameObject.transform.parent.gameObject;
-            Text it = obj.transform.FindChild("id").GetComponent<Text>();
+            Text it = transform.parent.FindChild("id").GetComponent<Text>();
             //SQLiteを開く
             SqliteDatabase sqlDB = new SqliteDatabase("GameMaster.db");
             //装備外し

@@ -24,7 +24,6 @@ public class chest : MonoBehaviour {
 		if(item_name.Length>0){
 			//アイテム処理終了
 			//移動処理開始
-			Image img_comp = item.GetComponent<Image>();
 			iTween.MoveTo(this.gameObject,iTween.Hash("y",120f,"time",0.5f,"oncomplete", "OnCompleteHandler", "oncompletetarget",this.gameObject,"easetype",iTween.EaseType.easeOutBounce));
 		}
 	}
@@ -107,7 +106,6 @@ public class chest : MonoBehaviour {
 			string weapon_type=string.Empty;
 			string name=string.Empty;
 			int point=0;
-			string typename=string.Empty;
 			int type=0;
 			int rank=0;
 			int skillid=0;
@@ -265,9 +263,6 @@ public class chest : MonoBehaviour {
 				}
 				int a=Random.Range(1, 13);
 				if(a>=10){
-					pp=1;
-				}
-				if(a>=10){
 					switch(a){
 					case 10:
 						newSkillId=46;
@@ -340,7 +335,6 @@ public class chest : MonoBehaviour {
 					point = (int)dataRow["attack"];
 				}
 				rank = (int)dataRow["rank"];
-				typename=iType;
 				type=r;
 				skillid=newSkillId;
 				skilllv=newSkillLv;
@@ -358,12 +352,10 @@ public class chest : MonoBehaviour {
 			}
 			//累計ゴールド
 			string autosellpriceTxt=string.Empty;
-			BigInteger autosellprice = 0;
 			if(General.AutoSellFlg==1){
 				if(General.AutoSellRank-1>=rank){
 					if(weapon_type!="accesory"){
-						autosellprice=(rank+1)*50+100;
-						General.AddMoney(autosellprice);
+						General.AddMoney((rank+1)*50+100);
 						if (Application.systemLanguage == SystemLanguage.Korean) {
 							autosellpriceTxt="(판매)";
 						} else {

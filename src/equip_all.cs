@@ -158,7 +158,6 @@ public class equip_all : MonoBehaviour
 				s = "update item set equip=" + heroid + " where id=" + tmp_MaxAtkWeapon[0].itemid;
 				sqliteDB.ExecuteQuery(s);
 			}
-			dataTable = null;
 		}
 
 		List<equipAccesory> tmp_MaxLvAccesory = new List<equipAccesory>();
@@ -180,7 +179,6 @@ public class equip_all : MonoBehaviour
 			s = "update item set equip=" + heroid + " where id=" + tmp_MaxLvAccesory[0].itemid;
 			sqliteDB.ExecuteQuery(s);
 		}
-		dataTable2 = null;
 		General.ReturnView = 1;
 		General.StatusReturn = 1;
 		FadeManager.Instance.LoadLevel_nonAdd("hero", 0.1f);

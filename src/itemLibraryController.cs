@@ -16,20 +16,20 @@ public class itemLibraryController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        string curscene = string.Empty;
+        string prevScene = string.Empty;
         if (SceneChangeList.SceneChangeArray.Count == 0)
         {
-            curscene = "ETC";
+            prevScene = "ETC";
         }
         else
         {
-            curscene = SceneChangeList.SceneChangeArray[SceneChangeList.SceneChangeArray.Count - 1];
+            prevScene = SceneChangeList.SceneChangeArray[SceneChangeList.SceneChangeArray.Count - 1];
 
 
 
         }
         // アイテムリストとかで開いたとき
-        if (curscene == "ETC" || curscene == "ItemList")
+        if (prevScene == "ETC" || prevScene == "ItemList")
         {
 
 
@@ -109,7 +109,6 @@ public class itemLibraryController : MonoBehaviour {
             else
             {
 
-                type = null;
                 switch (General.SelectedItemType)
                 {
                     case 1:
@@ -172,7 +171,7 @@ public class itemLibraryController : MonoBehaviour {
 				itemNum.Add (9999);
 				itemRank.Add ((int)row["rank"]);
 
-				itemGet.Add ((int)row ["Get"]);
+				itemGet.Add (get);
 
 				}
 				else
@@ -182,7 +181,7 @@ public class itemLibraryController : MonoBehaviour {
 								itemNum.Add ((int)row["num"]);
 								itemRank.Add ((int)row["rank"]);
 
-								itemGet.Add ((int)row ["Get"]);
+								itemGet.Add (get);
 				}
             }
 		}

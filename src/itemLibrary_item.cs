@@ -107,7 +107,7 @@ public class itemLibrary_item : MonoBehaviour {
 
 
 		if (itemLibraryController.itemGet [num] == 0) {
-			this.uiIcon.GetComponent<Image>().color = new Color(0,0,0);
+			uiIcon.color = new Color(0,0,0);
 		}
 	}
 

@@ -113,9 +113,8 @@ public class itemSellDialog : MonoBehaviour {
 					Debug.Log ("select sq;"+query);
 
 					foreach (DataRow row_id in table_id.Rows) {
-						sell = sell + ((int)row_id ["rank"] * 50) + General.roop (new BigInteger (""+250), (int)row_id ["lv"], 1.2f);
+						sell = sell + ((int)row_id ["rank"] * 50) + General.roop (new BigInteger ("250"), (int)row_id ["lv"], 1.2f);
 					}
-					table_id = null;
 					query = "delete from item where (item.id) in (" + CreateQuery(i,1)+ " WHERE equip=0 and item.type = " + i + rankWhere + ")";
 					sqlDB.ExecuteQuery (query);
 				}
@@ -127,7 +126,7 @@ public class itemSellDialog : MonoBehaviour {
 
 			DataTable table_id = sqlDB.ExecuteQuery (query);
 			foreach (DataRow row_id in table_id.Rows) {
-				sell = sell + ((int)row_id ["rank"] * 50) + General.roop (new BigInteger (""+250), (int)row_id ["lv"], 1.2f);
+				sell = sell + ((int)row_id ["rank"] * 50) + General.roop (new BigInteger ("250"), (int)row_id ["lv"], 1.2f);
 			}
 			query = "delete from item where (item.id) in ("+CreateQuery(type,1)+" WHERE equip=0 and "+typeWhere+rankWhere+ ")";
 			sqlDB.ExecuteQuery (query);

@@ -327,8 +327,7 @@ public class itemlistcontroller : MonoBehaviour
         for (int i = 0; i < itemlistcontroller.max; i++)
         {
 
-            GameObject rm = (GameObject)Resources.Load("Prefab/ItemLevelUpNode");
-            GameObject node = GameObject.Instantiate(rm);
+            GameObject node = (GameObject)Instantiate(Resources.Load("Prefab/ItemLevelUpNode"));
             node.transform.SetParent(t, false);
             node.name = string.Empty + i;
 

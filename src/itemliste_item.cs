@@ -131,18 +131,18 @@ public class itemliste_item : MonoBehaviour
         id.text = string.Empty + itemlistcontroller.itemid[itemNumber];
         equip.text = string.Empty;
 
-        string im = string.Empty;
+        string prevScene = string.Empty;
         if (SceneChangeList.SceneChangeArray.Count == 0)
         {
-            im = "ETC";
+            prevScene = "ETC";
         }
         else
         {
-            im = SceneChangeList.SceneChangeArray[SceneChangeList.SceneChangeArray.Count - 1];
+            prevScene = SceneChangeList.SceneChangeArray[SceneChangeList.SceneChangeArray.Count - 1];
         }
         System.Numerics.BigInteger sellMn = (((itemlistcontroller.itemrank[itemNumber] + 1) * 50) + (itemlistcontroller.itemLv[itemNumber] * 100));
 
-        if (im == "ETC" || im == "ItemList")
+        if (prevScene == "ETC" || prevScene == "ItemList")
         {
 
             btn.gameObject.SetActive(false);

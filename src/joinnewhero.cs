@@ -52,8 +52,7 @@ public class joinnewhero : MonoBehaviour
         GameObject go = GameObject.Find("Canvas/View/content");
         //シーンの移動
         iTween.MoveTo(go, iTween.Hash("x", 0, "time", 0.3f));
-        GameObject hsp = GameObject.Find("Canvas/View/content/StatusContents");
-        Destroy(hsp);
+        Destroy(GameObject.Find("Canvas/View/content/StatusContents"));
 
     }
 
