@@ -137,23 +137,23 @@ public class HeroLevelUpButton : MonoBehaviour {
 		}
 
 		int select = int.Parse(gameObject.transform.parent.name); //キャラクタ番号に変換
-		int a = 0;
+		int index = 0;
 		for(int i=0; i<HeroLevelUpScrollController.id.Count; i++){
 			if(HeroLevelUpScrollController.id[i] == select){
-				a = i;
+				index = i;
 			}
 		}
 
 		var needExp = new BigInteger(gameObject.transform.parent.FindChild("Exp").GetComponent<Text>().text);
 		BigInteger totalExp = new BigInteger("0");		
-		BigInteger baseExp = HeroLevelUpScrollController.exp[a];
-		int nowLv = HeroLevelUpScrollController.lv[a];
+		BigInteger baseExp = HeroLevelUpScrollController.exp[index];
+		int nowLv = HeroLevelUpScrollController.lv[index];
 
 		int lvup_a = 0;
 		int lvup_d = 0;
 		int lvup_s = 0;
 		int lvupCount = 0;
-		int r = HeroLevelUpScrollController.rank[a];
+		int r = HeroLevelUpScrollController.rank[index];
 
 		for(int i = 0; i < max; i++){
 			if((nowLv) >= (99 + General.Dimengeion * 10)){
@@ -167,7 +167,7 @@ public class HeroLevelUpButton : MonoBehaviour {
 			nowLv++;
 
 			//実績
-			this.GetAchievment(a, nowLv);
+			this.GetAchievment(index, nowLv);
 
 			//レベルアップしたときの倍率計算
 			needExp = General.roop(baseExp, nowLv , 1.2f);
@@ -175,19 +175,19 @@ public class HeroLevelUpButton : MonoBehaviour {
 			//各能力値上昇
 			//攻撃
 			int n = Random.Range(0, 10); //乱抽出
-			if (n <= HeroLevelUpScrollController.atkup[a]) {
+			if (n <= HeroLevelUpScrollController.atkup[index]) {
 				int plus = Random.Range(1,r + 1);//1からランク上限値
 				lvup_a+=plus;
 			}
 			//防御
 			n = Random.Range(0, 10); //乱抽出
-			if (n <= HeroLevelUpScrollController.defup[a]) {
+			if (n <= HeroLevelUpScrollController.defup[index]) {
 				int plus = Random.Range(1,r + 1);//1からランク上限値
 				lvup_d+=plus;
 			}
 			//知略
 			n = Random.Range(0, 10); //乱抽出
-			if (n <= HeroLevelUpScrollController.schup[a]) {
+			if (n <= HeroLevelUpScrollController.schup[index]) {
 				int plus = Random.Range(1,r + 1);//1からランク上限値
 				lvup_s+=plus;
 			}
@@ -196,15 +196,15 @@ public class HeroLevelUpButton : MonoBehaviour {
 
 		if(lvupCount > 0){
 			//能力値反映
-			HeroLevelUpScrollController.atk[a] += lvup_a;
-			HeroLevelUpScrollController.def[a] += lvup_d;
-			HeroLevelUpScrollController.sch[a] += lvup_s;
-			HeroLevelUpScrollController.lv[a] = nowLv;
+			HeroLevelUpScrollController.atk[index] += lvup_a;
+			HeroLevelUpScrollController.def[index] += lvup_d;
+			HeroLevelUpScrollController.sch[index] += lvup_s;
+			HeroLevelUpScrollController.lv[index] = nowLv;
 
 			// DBに格納
 			SqliteDatabase data = new SqliteDatabase("GameMaster.db");
-			string sql = "update Hero set Atk=" + HeroLevelUpScrollController.atk[a] + ",Def=" + HeroLevelUpScrollController.def[a] + ",";
-			sql += "Sch=" + HeroLevelUpScrollController.sch[a] + ",Lv=" + HeroLevelUpScrollController.lv[a] + " where id=" + HeroLevelUpScrollController.id[a];
+			string sql = "update Hero set Atk=" + HeroLevelUpScrollController.atk[index] + ",Def=" + HeroLevelUpScrollController.def[index] + ",";
+			sql += "Sch=" + HeroLevelUpScrollController.sch[index] + ",Lv=" + HeroLevelUpScrollController.lv[index] + " where id=" + HeroLevelUpScrollController.id[index];
 			data.ExecuteQuery(sql);
 
 			//金減らす
@@ -320,10 +320,10 @@ public class HeroLevelUpButton : MonoBehaviour {
 
 		// 0-を品目番号に変換
 		int select = int.Parse(gameObject.transform.parent.name);
-		int a = 0;
+		int index = 0;
 		for(int i=0; i<HeroLevelUpScrollController.id.Count; i++){
 			if(HeroLevelUpScrollController.id[i] == select){
-				a = i;
+				index = i;
 			}
 		}
 
@@ -334,16 +334,16 @@ public class HeroLevelUpButton : MonoBehaviour {
 
 		bool lvup = false;
 		for(int i = 0; i < max; i++){
-			if(HeroLevelUpScrollController.lv[a] >= (99 + General.Dimengeion * 10)){
+			if(HeroLevelUpScrollController.lv[index] >= (99 + General.Dimengeion * 10)){
 				break;
 			}
 			//必要経金
 			var hexp = new BigInteger(gameObject.transform.parent.FindChild("Exp").GetComponent<Text>().text);
 			if(General.Exp >= hexp){
-				up(a);
+				up(index);
 				//金減らす
 				General.AddExp(-hexp);
-				obj.transform.FindChild("Exp").GetComponent<Text>().text = "" + General.roop(HeroLevelUpScrollController.exp[a],HeroLevelUpScrollController.lv[a], 1.2f);
+				obj.transform.FindChild("Exp").GetComponent<Text>().text = "" + General.roop(HeroLevelUpScrollController.exp[index],HeroLevelUpScrollController.lv[index], 1.2f);
 				lvup = true;	
 			}
 	
@@ -358,8 +358,8 @@ public class HeroLevelUpButton : MonoBehaviour {
 
 			// DBに格納
 			SqliteDatabase data = new SqliteDatabase("GameMaster.db");
-			string sql = "update Hero set Atk=" + HeroLevelUpScrollController.atk[a] + ",Def=" + HeroLevelUpScrollController.def[a] + ",";
-			sql += "Sch=" + HeroLevelUpScrollController.sch[a] + ",Lv=" + HeroLevelUpScrollController.lv[a] + " where id=" + HeroLevelUpScrollController.id[a];
+			string sql = "update Hero set Atk=" + HeroLevelUpScrollController.atk[index] + ",Def=" + HeroLevelUpScrollController.def[index] + ",";
+			sql += "Sch=" + HeroLevelUpScrollController.sch[index] + ",Lv=" + HeroLevelUpScrollController.lv[index] + " where id=" + HeroLevelUpScrollController.id[index];
 			data.ExecuteQuery(sql);
 			//LevelUPエフェクトを付ける 
 			Effect();
